@@ -1,0 +1,162 @@
+using System;
+using System.Collections.Generic;
+using System.IO.Ports;
+using Interfaces;
+
+namespace ImportDetronix
+{
+    public class IStrumentiMng : IUserInterface
+    {
+        public IStrumentiMng() { }
+
+        #region Interfaccia
+
+        public void SetFileName(string csFile)
+        {
+        }
+
+        public string GetName()
+        {
+            return "Strumenti Datronix";
+        }
+
+        public List<IStrumento> GetMarche()
+        {
+            List<IStrumento> cParclist = new List<IStrumento>();
+            IStrumento cParc = new IStrumento("Datronix", "Datronix");
+            cParclist.Add(cParc);
+            return cParclist;
+        }
+
+        public List<IStrumento> GetStrumenti()
+        {
+            List<IStrumento> cParclist = new List<IStrumento>();
+            IStrumento cParc = new IStrumento("Datronix", "Datronix", "D1", 
+                ".csv", TSDataFormat.TS_DF_DATRONIX_D1, TSCommunicationType.TS_COMM_SERIAL, true, false, false);
+            cParclist.Add(cParc);
+            return cParclist;
+        }
+
+        public TSErrorCode StartReadLavoriFromStation(
+            TSCommunicationType cType, SerialPort cSerialPort, ref int nStato)
+        {
+            return TSErrorCode.TSERROR_NOT_IMPLEMENTED;
+        }
+
+
+        public TSErrorCode ReadLavoriFromStation(
+            TSCommunicationType cType, SerialPort cSerialPort,  ref int nStato, ref string csLineIn, out string csValue)
+        {
+            csValue = string.Empty;
+            return TSErrorCode.TSERROR_NOT_IMPLEMENTED;
+        }
+
+        public TSErrorCode StartReadDataFromStation(
+            TSCommunicationType cType, SerialPort cSerialPort, 
+            ref int nStato, string csIdLavoro, string csProtocollo)
+        {
+            return TSErrorCode.TSERROR_NOT_IMPLEMENTED;
+        }
+
+        public TSErrorCode ReadDataFromStation(
+            TSCommunicationType cType, SerialPort cSerialPort, 
+            ref int nStato, out string csLineOut, ref string csDataCorr)
+        {
+            csLineOut = string.Empty;
+            return TSErrorCode.TSERROR_NOT_IMPLEMENTED;
+        }
+
+        public TSErrorCode ExtractDataByDataType(
+            TSDataFormat cDataFormat, string csDataIn, ref List<TSObject> cLibretto, bool bCancelRTCMPoints)
+        {
+            if (cDataFormat == TSDataFormat.TS_DF_DATRONIX_D1)
+            {
+                TSErrorCode cRes = ImportFromDetronixD1(csDataIn, ref cLibretto);
+                return cRes;
+            }
+
+            return TSErrorCode.TSERROR_NOT_IMPLEMENTED;
+        }
+
+        private TSErrorCode ImportFromDetronixD1(string csDataIn, ref List<TSObject> cLibretto)
+        {
+            cLibretto = new List<TSObject>();
+            try 
+            {
+                string[] cRiga = csDataIn.Split(new string[] { "\r\n" }, StringSplitOptions.None);
+                string csLine = string.Empty;
+                TSGPSPoint cCurrPoint = null;
+                for (int i = 0; i < cRiga.Length; i++)
+                {
+                    csLine = cRiga[i];
+                    csLine = csLine.Replace("\n", "");
+
+                    if (!String.IsNullOrEmpty(csLine))
+                    {
+                        //EMO15xx15.raw,N4487.94323,E1135.48641,937.594,0.056
+                        string[] csArray = csLine.Split(',');
+                        string csNomeFile = csArray[0];
+                        string csLat = csArray[1];
+                        string csLon = csArray[2];
+                        string csHgt = csArray[3];
+                        string csPrecVert = string.Empty;
+                        if (csArray.Length > 4)
+                        {
+                            csPrecVert = csArray[4];
+                        }
+
+                        csLat = csLat.Replace('N', ' ').Replace('S', ' ');
+                        csLon = csLon.Replace('E', ' ').Replace('O', ' ');
+                        
+                        double dLat = TSUtil.ConvertToDouble(csLat);
+                        double dLon = TSUtil.ConvertToDouble(csLon);
+                        double dHgt = TSUtil.ConvertToDouble(csHgt);
+                        double dPrecVert = TSUtil.ConvertToDouble(csPrecVert);
+                        
+                        TSGPSPoint cPoint = TSUtil.GetPointGps(csNomeFile, string.Empty, dPrecVert, dLat, dLon, dHgt);
+                        if (cCurrPoint == null)
+                        {
+                            cCurrPoint = cPoint;
+                            cLibretto.Add(cCurrPoint);
+                        }
+                        else
+                        {
+                            cCurrPoint.PointsList.Add(cPoint as TSObject);
+                        }
+                    }
+                }
+            }
+            catch(Exception ex)
+            {
+                System.Windows.Forms.MessageBox.Show(ex.Message, "Errore", System.Windows.Forms.MessageBoxButtons.OK,
+                                         System.Windows.Forms.MessageBoxIcon.Error);
+                return TSErrorCode.TSERROR_WRONG_DATA_FORMAT;
+            }
+            return TSErrorCode.TSERROR_OK;
+        }
+
+
+        public TSErrorCode ExtractCoordinateByDataType(
+            TSDataFormat cDataFormat, string csDataIn, ref List<TSPoint> cCoordinate)
+        {
+            return TSErrorCode.TSERROR_NOT_IMPLEMENTED;
+        }
+
+        public TSErrorCode ExportDataToStation(
+            TSCommunicationType cType, System.IO.Ports.SerialPort cSerialPort, 
+            List<TSObject> cCoordinate, string csNomeLav, ref int m_nIdex, ref string csDataCorr)
+        {
+            return TSErrorCode.TSERROR_NOT_IMPLEMENTED;
+        }
+
+        public TSErrorCode ExportDataByDataType(
+            TSDataFormat cDataFormat, List<TSObject> cCoordinate, out string csDataOut)
+        {
+            csDataOut = string.Empty;
+            return TSErrorCode.TSERROR_NOT_IMPLEMENTED;
+        }
+
+        #endregion
+
+    }
+} 

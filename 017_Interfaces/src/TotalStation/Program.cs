@@ -1,0 +1,140 @@
+using System.Collections.Generic;
+using System.IO;
+using System;
+using System.Windows.Forms ;
+using System.Globalization;
+using System.Threading;
+using Interfaces;
+
+namespace TotalStation
+{
+	/// <summary>
+	/// Descrizione di riepilogo per Program.
+	/// </summary>
+	internal static class Program
+	{
+		#region Property
+
+			public static TSSerialPortManager SerialPortManager
+			{
+				get {return m_cSerialPortManager ;}
+				set {m_cSerialPortManager = value ;}
+			}
+			internal static  TSArchiveMng ArchiveManager
+			{
+				get {return m_cArchiveManager ;}
+				set {m_cArchiveManager = value ;}
+			}
+
+		#endregion
+
+		#region Main
+
+			[STAThread]
+			private static  void Main (string[] Args)
+			{
+                // memorizzo la vecchia cultura
+                CultureInfo oDefaultCulture = CultureInfo.CurrentCulture;
+                // creo la cultura specifica
+                CultureInfo oTSCulture = new CultureInfo(oDefaultCulture.Name, false);
+                // modifico la cltura specifica
+                oTSCulture.NumberFormat.NumberDecimalSeparator = ".";
+                oTSCulture.NumberFormat.NumberGroupSeparator = "";
+                oTSCulture.NumberFormat.NumberDecimalDigits = 6;
+
+                // imposto la nuova cultura
+                Thread.CurrentThread.CurrentCulture   = oTSCulture;
+                Thread.CurrentThread.CurrentUICulture = oTSCulture;
+
+				Application.EnableVisualStyles ();
+
+				// carico l'archivio
+				ArchiveManager.LoadArchive () ;
+
+				// creo la form principale
+				MainFrm = new TSMainFrm ();
+
+				// verifico se è stato passato un argomento
+                if(Args.Length>=1)
+                {
+                    MelbelixFolder = Args[0];
+                    if(Args.Length>=2 && Args[1] == "EXPORT")
+                    {
+                        // leggo le coordinate
+                        ReadCoordinate();
+                        // faccio partire l'esportazione automatica verso melbelix
+                        MainFrm.ViewLibretto( true , 2 );
+                        // imposto che è stata passata la stringa
+                        MainFrm.FormType = 1;
+                    }
+                    else
+                    {
+                        // Imposto che sono in modalità melbelix
+                        IsMelbelix = true;
+                    }
+                }
+
+
+				Application.Run ((Form)MainFrm);
+			}
+
+            static private bool ReadCoordinate()
+            {
+                Coordinate = new System.Collections.Generic.List<TSPoint>();
+
+                string strPath = MelbelixFolder + "\\coordinate.dat";
+                // Leggo il filr con le coordinate
+                if (!File.Exists(strPath))
+                {
+                    System.Windows.Forms.MessageBox.Show("Attenzione file " + strPath + " non trovato!");
+                    return false;
+                }
+                StreamReader oFile = new StreamReader(strPath);
+
+                string strLine;
+                string[] strArray;
+                while ((strLine = oFile.ReadLine()) != null)
+                {
+                    strArray = strLine.Split('|');
+                    if (strArray.Length >= 5)
+                    {
+                        Interfaces.TSPoint oPunto = new TSPoint();
+
+                        Coordinate.Add(oPunto);
+                        oPunto.Nome = strArray[0];
+                        oPunto.Codice = strArray[4];
+                        oPunto.X = Interfaces.TSUtil.ConvertToDouble(strArray[1]);
+                        oPunto.Y = Interfaces.TSUtil.ConvertToDouble(strArray[2]);
+                        oPunto.Z = Interfaces.TSUtil.ConvertToDouble(strArray[3]);
+                    }
+                }
+                oFile.Close();
+
+                Coordinate.Sort(delegate(TSPoint cPunto1, TSPoint cPunto2){return cPunto1.Nome.CompareTo(cPunto2.Nome);});
+
+                return true;
+            }
+
+		#endregion
+        public static TSMainFrm				MainFrm ;
+
+		#region private variable
+
+			private static	TSSerialPortManager m_cSerialPortManager = new TSSerialPortManager () ;
+			private static TSArchiveMng			m_cArchiveManager    = new TSArchiveMng () ; 
+
+		#endregion
+
+        // Lista delle stazioni
+        public static System.Collections.Generic.List<Interfaces.TSStation> Libretto = new System.Collections.Generic.List<Interfaces.TSStation>();
+
+        // Lista delle coordinate
+        public static System.Collections.Generic.List<Interfaces.TSPoint> Coordinate = new System.Collections.Generic.List<Interfaces.TSPoint>();
+
+        public static string MelbelixFolder = @"c:\melbelix2002";
+
+        // campo booleano che serve a vedere se la applicazione è supportata da melbelix
+        public static bool IsMelbelix = false;
+
+    }
+}

@@ -1,0 +1,67 @@
+using System;
+using System.Reflection;
+using System.IO;
+
+namespace TotalStation
+{
+    public class TSCommon
+    {
+        private static Double g_RidOrizzonte = 100.0;
+        public static Double RidOrizzonte { get { return g_RidOrizzonte; } }
+
+        #region Properties
+        public static String ExecutingAssemblyFolderPath
+        {
+            get
+            {
+                Assembly l_assembly = Assembly.GetExecutingAssembly();
+                String l_sFolderPath = Directory.GetParent(l_assembly.Location).FullName;
+                return l_sFolderPath;
+            }
+        }
+
+        public static String LocalFolderPath
+        {
+            get
+            {
+                String l_sFolderPath = Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData) + @"\Melbelix Group";
+                if (!Directory.Exists(l_sFolderPath))
+                {
+                    System.IO.Directory.CreateDirectory(l_sFolderPath);
+                }
+                l_sFolderPath = l_sFolderPath + @"\" + "TotalStation";
+                if (!Directory.Exists(l_sFolderPath))
+                {
+                    System.IO.Directory.CreateDirectory(l_sFolderPath);
+                }
+                return l_sFolderPath;
+            }
+        }
+        public static String FilePathProfiles
+        {
+            get
+            {
+                String l_sArchiveProfilesFilePath = LocalFolderPath + @"\" + "Archive.xml";
+                return l_sArchiveProfilesFilePath;
+            }
+        }
+        public static String FilePathDefaultProfiles
+        {
+            get
+            {
+                String l_sArchiveProfilesFilePath = ExecutingAssemblyFolderPath + @"\" + "Archive.xml";
+                return l_sArchiveProfilesFilePath;
+            }
+        }
+        #endregion
+        public static String FolderPathDllImport
+        {
+            get
+            {
+                String l_sFolderPathDllImport = ExecutingAssemblyFolderPath + @"\" + "DllImport";
+                return l_sFolderPathDllImport;
+            }
+        }
+
+    }
+}
