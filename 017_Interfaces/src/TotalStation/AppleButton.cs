@@ -7,7 +7,7 @@ using System.Drawing;
 using System.ComponentModel;
 using System.Windows.Forms;
 
-namespace TotalStation
+namespace Interfaces
 {
     public class AppleButton : PictureBox
     {

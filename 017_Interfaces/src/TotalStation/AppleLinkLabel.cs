@@ -8,7 +8,7 @@ using System;
 using System.Windows.Forms;
 using System.Drawing;
 
-namespace TotalStation
+namespace Interfaces
 {
     /// <summary>
     /// Classe che gestisce il componente AppleLinkLabel, il quale ridefinendo il Form Link si comporta come un Panel 

@@ -6,7 +6,7 @@ using System.Globalization;
 using System.Threading;
 using Interfaces;
 
-namespace TotalStation
+namespace Interfaces
 {
 	/// <summary>
 	/// Descrizione di riepilogo per Program.

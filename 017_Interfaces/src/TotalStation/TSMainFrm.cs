@@ -19,7 +19,7 @@ using Microsoft.Win32;
 using Interfaces;
 
 
-namespace TotalStation
+namespace Interfaces
 {
    /// <summary>
    /// ComVisible exposes the form to COM, and the PermissionSet attribute demands full trust from
@@ -406,7 +406,7 @@ namespace TotalStation
 
          // pictureBox3
          pictureBox3.Anchor = AnchorStyles.Top | AnchorStyles.Left | AnchorStyles.Right;
-         pictureBox3.Image = TotalStation.Properties.Resources.button_empty;
+         pictureBox3.Image = Interfaces.Properties.Resources.button_empty;
          pictureBox3.Location = new Point(623, 8);
          pictureBox3.Name = "pictureBox3";
          pictureBox3.Size = new Size(334, 36);
@@ -425,26 +425,26 @@ namespace TotalStation
          pictureBox1.TabStop = false;
 
          // appleButton1
-         SetupToolButton(appleButton1, "appleButton1", TotalStation.Properties.Resources.HomeOff, TotalStation.Properties.Resources.HomeOn, 12, 9);
+         SetupToolButton(appleButton1, "appleButton1", Interfaces.Properties.Resources.HomeOff, Interfaces.Properties.Resources.HomeOn, 12, 9);
          appleButton1.Click += new EventHandler(m_linkHome_Click);
 
          // m_pctExport
-         SetupToolButton(m_pctExport, "m_pctExport", TotalStation.Properties.Resources.EsportaOff, TotalStation.Properties.Resources.EsportaOn, 522, 8);
+         SetupToolButton(m_pctExport, "m_pctExport", Interfaces.Properties.Resources.EsportaOff, Interfaces.Properties.Resources.EsportaOn, 522, 8);
 
          // m_pctImport
-         SetupToolButton(m_pctImport, "m_pctImport", TotalStation.Properties.Resources.ImportaOff, TotalStation.Properties.Resources.ImportaOn, 420, 7);
+         SetupToolButton(m_pctImport, "m_pctImport", Interfaces.Properties.Resources.ImportaOff, Interfaces.Properties.Resources.ImportaOn, 420, 7);
          m_pctImport.Click += new EventHandler(m_pctImport_Click);
 
          // m_pctCarica
-         SetupToolButton(m_pctCarica, "m_pctCarica", TotalStation.Properties.Resources.CaricaOff, TotalStation.Properties.Resources.CaricaOn, 318, 6);
+         SetupToolButton(m_pctCarica, "m_pctCarica", Interfaces.Properties.Resources.CaricaOff, Interfaces.Properties.Resources.CaricaOn, 318, 6);
          m_pctCarica.Click += new EventHandler(m_linkCarica_Click);
 
          // m_pctScarica
-         SetupToolButton(m_pctScarica, "m_pctScarica", TotalStation.Properties.Resources.ScaricaOff, TotalStation.Properties.Resources.ScaricaOn, 216, 5);
+         SetupToolButton(m_pctScarica, "m_pctScarica", Interfaces.Properties.Resources.ScaricaOff, Interfaces.Properties.Resources.ScaricaOn, 216, 5);
          m_pctScarica.Click += new EventHandler(m_pctScarica_Click);
 
          // m_pctConfigura
-         SetupToolButton(m_pctConfigura, "m_pctConfigura", TotalStation.Properties.Resources.btnConfiguraOff, TotalStation.Properties.Resources.btnConfiguraOn, 114, 0);
+         SetupToolButton(m_pctConfigura, "m_pctConfigura", Interfaces.Properties.Resources.btnConfiguraOff, Interfaces.Properties.Resources.btnConfiguraOn, 114, 0);
          m_pctConfigura.Click += new EventHandler(m_pctConfigura_Click);
 
          // TSMainFrm

@@ -2,7 +2,7 @@ using System;
 using Interfaces;
 using System.IO;
 
-namespace TotalStation
+namespace Interfaces
 {
     public class TSPregeoMng
     {
