@@ -333,6 +333,27 @@ namespace Interfaces
 		
 
 
+		public static void ConvertWGS84ToUTM(double aXIn, double aYIn, int nFuso, out double aXOut, out double aYOut)
+		{
+			aXOut = 0;
+			aYOut = 0;
+
+			GM_Projection_t src = new GM_Projection_t();
+			src.ProjSys = (PROJSYS)PROJSYS.PROJSYS_NONE;
+			src.Datum = (DATUM)DATUM.DATUM_WGS84;
+			src.Unit = (UNIT)UNIT.UNIT_DEGREE;
+
+			GM_Projection_t dst = new GM_Projection_t();
+			dst.ProjSys = (PROJSYS)(PROJSYS.PROJSYS_UTM_FIRST + 60);
+			dst.Datum = (DATUM)DATUM.DATUM_WGS84;
+			dst.Unit = (UNIT)UNIT.UNIT_METER;
+			dst.Attr1.mAttr = (PROJATTR)PROJATTR.PROJATTR_COORD_BIAS;
+			dst.Attr1.mValue = Convert.ToDouble(nFuso);
+			dst.NumAttrs = 1;
+
+			GlobalMapperDLLWrapper.GlobalMapperDLL.GM_ProjectPoint(aXIn, aYIn, ref aXOut, ref aYOut, ref src, ref dst);
+		}
+
 		public static void ConvertGaussBoagaToWGS84(double aXIn, double aYIn, int nFuso, out double aXOut, out double aYOut)
 		{
 			

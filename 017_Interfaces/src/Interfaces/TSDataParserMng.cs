@@ -501,7 +501,7 @@ namespace Interfaces
                     double dQuota = TSUtil.ConvertToDouble(csRow[6]);
                     double dLat, dLon;
                     int nFuso =  Interfaces.Properties.Settings.Default.g_nFuso;
-                    TSConvertCoord.ConvertGaussBoagaToWGS84(dEst, dNord, nFuso, out dLon, out dLat);
+                    TSConvertAngle.ConvertGaussBoagaToWGS84(dEst, dNord, nFuso, out dLon, out dLat);
                     TSGPSPoint cTSGPSPoint = new TSGPSPoint(csName, "", dLat, dLon, dQuota);
                     if (cSessione == null)
                     {
@@ -892,7 +892,7 @@ namespace Interfaces
                         {
                             double dLon, dLat;
                             int nFuso = Interfaces.Properties.Settings.Default.g_nFuso;
-                            TSConvertCoord.ConvertGaussBoagaToWGS84(dXEstGauss, dYNordGauss, nFuso, out dLon, out dLat);
+                            TSConvertAngle.ConvertGaussBoagaToWGS84(dXEstGauss, dYNordGauss, nFuso, out dLon, out dLat);
                             cTSGPSPoint.Latitude = dLat;
                             cTSGPSPoint.Longitude = dLon;
                         }
@@ -901,7 +901,7 @@ namespace Interfaces
                         {
                             double dLon, dLat;
                             int nFuso = Interfaces.Properties.Settings.Default.g_nFusoUTM;
-                            TSConvertCoord.ConvertUTMToWGS84(dXEstUTM, dYNordUTM, nFuso, out dLon, out dLat);
+                            TSConvertAngle.ConvertUTMToWGS84(dXEstUTM, dYNordUTM, nFuso, out dLon, out dLat);
                             cTSGPSPoint.Latitude = dLat;
                             cTSGPSPoint.Longitude = dLon;
                         }
@@ -1146,7 +1146,7 @@ namespace Interfaces
                             double dX = 0;
                             double dY = 0;
                             int nFusoUTM = Interfaces.Properties.Settings.Default.g_nFusoUTM;
-                            TSConvertCoord.ConvertWGS84ToUTM(dLon, dLat, nFusoUTM, out dX, out dY);
+                            TSConvertAngle.ConvertWGS84ToUTM(dLon, dLat, nFusoUTM, out dX, out dY);
                             csRighelloOut += dX.ToString("f4") + csSep;
 
                         }
@@ -1157,7 +1157,7 @@ namespace Interfaces
                             double dX = 0;
                             double dY = 0;
                             int nFusoUTM = Interfaces.Properties.Settings.Default.g_nFusoUTM;
-                            TSConvertCoord.ConvertWGS84ToUTM(dLon, dLat, nFusoUTM, out dX, out dY);
+                            TSConvertAngle.ConvertWGS84ToUTM(dLon, dLat, nFusoUTM, out dX, out dY);
                             csRighelloOut += dY.ToString("f4") + csSep;
                         }
                     }

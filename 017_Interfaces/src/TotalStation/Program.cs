@@ -5,6 +5,7 @@ using System.Windows.Forms ;
 using System.Globalization;
 using System.Threading;
 using Interfaces;
+using log4net;
 
 namespace Interfaces
 {
@@ -63,7 +64,7 @@ namespace Interfaces
                         // leggo le coordinate
                         ReadCoordinate();
                         // faccio partire l'esportazione automatica verso melbelix
-                        MainFrm.ViewLibretto( true , 2 );
+                        MainFrm.ViewLibretto( true , 1 );
                         // imposto che è stata passata la stringa
                         MainFrm.FormType = 1;
                     }
@@ -80,7 +81,7 @@ namespace Interfaces
 
             static private bool ReadCoordinate()
             {
-                Coordinate = new System.Collections.Generic.List<TSPoint>();
+                Coordinate = new System.Collections.Generic.List<TSObject>();
 
                 string strPath = MelbelixFolder + "\\coordinate.dat";
                 // Leggo il filr con le coordinate
@@ -110,7 +111,7 @@ namespace Interfaces
                 }
                 oFile.Close();
 
-                Coordinate.Sort(delegate(TSPoint cPunto1, TSPoint cPunto2){return cPunto1.Nome.CompareTo(cPunto2.Nome);});
+                Coordinate.Sort(delegate(TSObject cPunto1, TSObject cPunto2){return cPunto1.Nome.CompareTo(cPunto2.Nome);});
 
                 return true;
             }
@@ -126,15 +127,64 @@ namespace Interfaces
 		#endregion
 
         // Lista delle stazioni
-        public static System.Collections.Generic.List<Interfaces.TSStation> Libretto = new System.Collections.Generic.List<Interfaces.TSStation>();
+        public static System.Collections.Generic.List<Interfaces.TSObject> Libretto = new System.Collections.Generic.List<Interfaces.TSObject>();
 
         // Lista delle coordinate
-        public static System.Collections.Generic.List<Interfaces.TSPoint> Coordinate = new System.Collections.Generic.List<Interfaces.TSPoint>();
+        public static System.Collections.Generic.List<Interfaces.TSObject> Coordinate = new System.Collections.Generic.List<Interfaces.TSObject>();
 
         public static string MelbelixFolder = @"c:\melbelix2002";
 
         // campo booleano che serve a vedere se la applicazione è supportata da melbelix
         public static bool IsMelbelix = false;
+
+        // log dell'applicazione
+        public static readonly ILog log = LogManager.GetLogger(typeof(Program));
+
+        // motore di elaborazione del libretto
+        public static TSEngineMng EngineMng = new TSEngineMng();
+
+        // handle della finestra e del disegno LiteCAD del pannello grafico
+        public static int HWnd;
+        public static int HDraw;
+
+        // dimensioni dei simboli e dei testi del disegno del libretto
+        public static double RadiusCerchiStazioni = 1.0;
+        public static double RadiusCerchiPunti = 0.5;
+        public static double RadiusCerchiPF = 1.5;
+        public static double HeightTestiStazioni = 1.0;
+        public static double HeightTestiPunti = 0.8;
+        public static double HeightTestiPF = 1.2;
+        public static double HeightTestiQuote = 0.5;
+
+        /// <summary>
+        /// Imposta la lingua dei messaggi sulla cultura dell'interfaccia
+        /// </summary>
+        public static void InitializeLanguage()
+        {
+            TSCustomResource.Culture = Thread.CurrentThread.CurrentUICulture;
+        }
+
+        /// <summary>
+        /// Esporta le coordinate nella cartella di Melbelix (coordinate.dat)
+        /// </summary>
+        public static void ExportCoordinateInMelbelix()
+        {
+            if (TSPregeoMng.ExportCoordinate(MelbelixFolder + "\\coordinate.dat"))
+                System.Windows.Forms.MessageBox.Show(TSCustomResource.msgFileExpSucc);
+            else
+                System.Windows.Forms.MessageBox.Show(TSCustomResource.msgNoDataFound);
+        }
+
+        /// <summary>
+        /// Esporta il libretto nella cartella di Melbelix (libretto.dat, righe Pregeo)
+        /// </summary>
+        public static void ExportLibrettoInMelbelix()
+        {
+            if (TSPregeoMng.ExportPregeo(MelbelixFolder + "\\libretto.dat"))
+                System.Windows.Forms.MessageBox.Show(TSCustomResource.msgFileExpSucc);
+            else
+                System.Windows.Forms.MessageBox.Show(TSCustomResource.msgNoDataFound);
+        }
 
     }
 }

@@ -51,6 +51,8 @@ namespace Interfaces
          m_cHomePnl = new TSHomeUc();
          m_cLibrettoPnl = new TSLibrettoUc();
          m_cGestProfili = new TSGestioneProfiliUc();
+         m_cFilePnl = new TSFileUc();
+         m_cCadPnl = new TSLiteCADUc();
 
          m_pnlMain.Controls.Add(m_cHomePnl);
          m_cHomePnl.Location = new Point(0, 0);
@@ -66,6 +68,18 @@ namespace Interfaces
          m_cGestProfili.Location = new Point(0, 0);
          m_cGestProfili.Visible = false;
          m_cGestProfili.Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right;
+
+         m_pnlMain.Controls.Add(m_cFilePnl);
+         m_cFilePnl.Location = new Point(0, 0);
+         m_cFilePnl.Size = m_pnlMain.ClientSize;
+         m_cFilePnl.Visible = false;
+         m_cFilePnl.Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right;
+
+         m_pnlMain.Controls.Add(m_cCadPnl);
+         m_cCadPnl.Location = new Point(0, 0);
+         m_cCadPnl.Size = m_pnlMain.ClientSize;
+         m_cCadPnl.Visible = false;
+         m_cCadPnl.Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right;
       }
 
       private System.ComponentModel.IContainer components = null;
@@ -110,7 +124,9 @@ namespace Interfaces
       private AppleLinkLabel m_linkLibretto;
       private Panel panel12;
 
-      private TSLibrettoUc m_cLibrettoPnl;
+      internal TSLibrettoUc m_cLibrettoPnl;
+      internal TSFileUc m_cFilePnl;
+      internal TSLiteCADUc m_cCadPnl;
       private TSHomeUc m_cHomePnl;
       private TSGestioneProfiliUc m_cGestProfili;
 
@@ -430,6 +446,7 @@ namespace Interfaces
 
          // m_pctExport
          SetupToolButton(m_pctExport, "m_pctExport", Interfaces.Properties.Resources.EsportaOff, Interfaces.Properties.Resources.EsportaOn, 522, 8);
+         m_pctExport.Click += new EventHandler(m_linkExport_Click);
 
          // m_pctImport
          SetupToolButton(m_pctImport, "m_pctImport", Interfaces.Properties.Resources.ImportaOff, Interfaces.Properties.Resources.ImportaOn, 420, 7);
@@ -492,7 +509,7 @@ namespace Interfaces
       /// three panels. Callers must then show exactly one panel themselves, or the content area
       /// stays empty.
       /// </summary>
-      private void HideControls()
+      public void HideControls()
       {
          m_linkHome.BackColor = m_cColorDisable;
          m_linkConfigura.BackColor = m_cColorDisable;
@@ -501,6 +518,8 @@ namespace Interfaces
          m_cHomePnl.Visible = false;
          m_cLibrettoPnl.Visible = false;
          m_cGestProfili.Visible = false;
+         m_cFilePnl.Visible = false;
+         m_cCadPnl.Visible = false;
       }
 
       /// <summary>
@@ -602,9 +621,19 @@ namespace Interfaces
 
          m_cLibrettoPnl.SetTabPage(0);
          
-         TSCommunicationDlg CommunicationDlg = new TSCommunicationDlg();
-         CommunicationDlg.ShowDialog(this);
+         TSCommunicationDlg CommunicationDlg = new TSCommunicationDlg(true);
+         DialogResult eRes = CommunicationDlg.ShowDialog(this);
 
+         // file scelto con "carica file": viene importato con lo strumento del profilo
+         if (eRes == DialogResult.Ignore)
+         {
+            TSProfile cProfile;
+            if (TSStrumentiMng.GetCurrentProfile(out cProfile))
+               m_cLibrettoPnl.ImportFile(CommunicationDlg.FilePath, cProfile.Strumento);
+            return;
+         }
+
+         m_cFilePnl.Initialize(CommunicationDlg.Data);
          m_cLibrettoPnl.ExtractPoints();
       }
 
@@ -756,6 +785,28 @@ namespace Interfaces
             m_cLibrettoPnl.FillGrigliaCoordinate( Program.Coordinate );
 
          m_cLibrettoPnl.SetTabPage(nIndex);
+      }
+   
+      /// <summary>
+      /// Mostra il pannello con il testo ricevuto o aperto.
+      /// </summary>
+      public void ViewFile()
+      {
+         HideControls();
+
+         m_cFilePnl.Visible = true;
+         m_lblTitle.Text = "File";
+      }
+
+      /// <summary>
+      /// Mostra il pannello grafico con il disegno del libretto.
+      /// </summary>
+      public void ViewGrafica()
+      {
+         HideControls();
+
+         m_cCadPnl.Visible = true;
+         m_lblTitle.Text = "Grafica";
       }
    }
 }
