@@ -431,6 +431,11 @@ namespace QuariTor
     }
     public class AnError : AnObject
     {
+        /// <summary>Esito negativo delle funzioni del motore</summary>
+        public const int eFALSE = 0;
+        /// <summary>Esito positivo delle funzioni del motore</summary>
+        public const int eTRUE = 1;
+
         private double dV1;
         private double dV2;
         private double dV3;
