@@ -2,10 +2,6 @@ using System;
 using System.Collections.Generic;
 using QuariTor;
 using System.Windows.Forms;
-using netDxf;
-using netDxf.Header;
-using netDxf.Tables;
-using netDxf.Entities;
 
 namespace Interfaces
 {
