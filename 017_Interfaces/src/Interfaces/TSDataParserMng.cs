@@ -202,7 +202,7 @@ namespace Interfaces
                     object objIUserInterface;
                     objIUserInterface = m_cNameTypeDict["IStrumentiMng"].InvokeMember(null, BindingFlags.DeclaredOnly | BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.CreateInstance, null, null, null);
 
-                    TSErrorCode nRes = ((IUserInterface)objIUserInterface).ReadLavoriFromStation(CommunicationType, cSerialPort, ref m_nStato, ref m_csDataCorr, ref csValueOut);
+                    TSErrorCode nRes = ((IUserInterface)objIUserInterface).ReadLavoriFromStation(CommunicationType, cSerialPort, ref m_nStato, ref m_csDataCorr, out csValueOut);
                     if (nRes != TSErrorCode.PROC_CONTINUE)
                     {
                         csLineOut = m_csDataCorr;
@@ -380,7 +380,7 @@ namespace Interfaces
                     object objIUserInterface;
                     objIUserInterface = m_cNameTypeDict["IStrumentiMng"].InvokeMember(null, BindingFlags.DeclaredOnly | BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.CreateInstance, null, null, null);
 
-                    TSErrorCode nRes = ((IUserInterface)objIUserInterface).ReadDataFromStation(CommunicationType, cSerialPort, ref m_nStato, ref csLineOut, ref m_csDataCorr);
+                    TSErrorCode nRes = ((IUserInterface)objIUserInterface).ReadDataFromStation(CommunicationType, cSerialPort, ref m_nStato, out csLineOut, ref m_csDataCorr);
                     if (nRes != TSErrorCode.PROC_CONTINUE)
                     {
                         return nRes;
@@ -713,7 +713,7 @@ namespace Interfaces
                     object objIUserInterface;
                     objIUserInterface = m_cNameTypeDict["IStrumentiMng"].InvokeMember(null, BindingFlags.DeclaredOnly | BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.CreateInstance, null, null, null);
 
-                    TSErrorCode nRes = ((IUserInterface)objIUserInterface).ExportDataByDataType(DataFormat, Program.Coordinate, ref m_csDataOut);
+                    TSErrorCode nRes = ((IUserInterface)objIUserInterface).ExportDataByDataType(DataFormat, Program.Coordinate, out m_csDataOut);
                     if (nRes != TSErrorCode.PROC_CONTINUE)
                     {
                         return nRes;

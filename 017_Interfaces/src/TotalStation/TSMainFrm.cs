@@ -198,8 +198,8 @@ namespace Interfaces
       {
          button.Cursor = Cursors.Hand;
          button.Image = imgOff;
-         button.ImageOff = imgOff;
-         button.ImageOn = imgOn;
+         button.ImageOff = (Bitmap)imgOff;
+         button.ImageOn = (Bitmap)imgOn;
          button.Location = new Point(nLeft, 8);
          button.Name = sName;
          button.Size = new Size(101, 36);
