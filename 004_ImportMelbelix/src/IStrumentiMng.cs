@@ -35,7 +35,7 @@ namespace ImportMelbelix
     {
       List<IStrumento> cStrumenti = new List<IStrumento>();
       IStrumento cStrum;
-      cStrum = new IStrumento("Melbelix", "Melbelix", "Gps ProTrack", ".anls", TSDataFormat.MELBELIX, TSCommunicationType.NONE, false, false,false);
+      cStrum = new IStrumento("Melbelix", "Melbelix", "Gps ProTrack", ".anls", TSDataFormat.MELBELIX_RTK, TSCommunicationType.MELBELIX_RTK, false, false,false);
       cStrumenti.Add(cStrum);
       return cStrumenti;
     }
@@ -43,36 +43,36 @@ namespace ImportMelbelix
 
     public TSErrorCode StartReadLavoriFromStation(TSCommunicationType cType,SerialPort cSerialPort, ref int nStato)
     {
-      return TSErrorCode.INTERFACCIA_STRUMENTO_TIMEOUT_COMUNICAZIONE;
+      return TSErrorCode.TYPENOTFOUND;
     }
 
     public TSErrorCode ReadLavoriFromStation(TSCommunicationType cType, SerialPort cSerialPort, ref int nStato, ref string csLineIn, out string csValue)
     {
       csValue = String.Empty;
-      return TSErrorCode.INTERFACCIA_STRUMENTO_TIMEOUT_COMUNICAZIONE;
+      return TSErrorCode.TYPENOTFOUND;
     }
     
     public TSErrorCode StartReadDataFromStation(TSCommunicationType cType,SerialPort cSerialPort, ref int nStato, String csIdLavoro, String csProtocollo)
     {
-      return TSErrorCode.INTERFACCIA_STRUMENTO_TIMEOUT_COMUNICAZIONE;
+      return TSErrorCode.TYPENOTFOUND;
     }
     
     public TSErrorCode ReadDataFromStation(TSCommunicationType cType, SerialPort cSerialPort, ref int nStato, out String csLineOut, ref String csDataCorr)
     {
       csLineOut = String.Empty;
-      return TSErrorCode.INTERFACCIA_STRUMENTO_TIMEOUT_COMUNICAZIONE;
+      return TSErrorCode.TYPENOTFOUND;
     }
     
     public TSErrorCode ExtractDataByDataType(TSDataFormat cDataFormat, string csDataIn, ref List<TSObject> cLibretto, bool bCancelRTCMPoints)
     {
       switch (cDataFormat)
       {
-        case TSDataFormat.MELBELIX:
+        case TSDataFormat.MELBELIX_RTK:
           return ImportFromMelbelixRtk(csDataIn, ref cLibretto);
         default:
           break;
       }
-      return TSErrorCode.INTERFACCIA_STRUMENTO_TIMEOUT_COMUNICAZIONE;
+      return TSErrorCode.TYPENOTFOUND;
     }
 
     TSErrorCode ImportFromMelbelixRtkRecursive(TSGPSPoint cBase, JArray jEntities, ref List<TSObject> cLibretto)
@@ -153,7 +153,7 @@ namespace ImportMelbelix
       {
         throw ex;
       }
-      return TSErrorCode.NESSUN_ERRORE;
+      return TSErrorCode.OK;
     }
 
     TSErrorCode ImportFromMelbelixRtk(string csDataIn, ref List<TSObject> cLibretto)
@@ -189,13 +189,13 @@ namespace ImportMelbelix
         jEntities = projectObject.Entities;
         
         ImportFromMelbelixRtkRecursive(cBase, jEntities, ref cLibretto);
-        return TSErrorCode.NESSUN_ERRORE;
+        return TSErrorCode.OK;
       }
       catch (Exception e)
       {
         MessageBox.Show(e.Message, "Errore", MessageBoxButtons.OK, MessageBoxIcon.Error);
       }
-      return TSErrorCode.INTERFACCIA_STRUMENTO_IMPOSSIBILE_DECODIFICARE_FORMATO;
+      return TSErrorCode.ERROR;
     }
 
 
@@ -204,18 +204,18 @@ namespace ImportMelbelix
 
     public TSErrorCode ExtractCoordinateByDataType(TSDataFormat cDataFormat, string csDataIn, ref List<TSPoint> cCoordinate)
     {
-      return TSErrorCode.INTERFACCIA_STRUMENTO_TIMEOUT_COMUNICAZIONE;
+      return TSErrorCode.TYPENOTFOUND;
     }
 
     public TSErrorCode ExportDataToStation(TSCommunicationType cType, SerialPort cSerialPort, List<TSObject> cCoordinate, string csNomeLav, ref int m_nIdex, ref string csDataCorr)
     {
-      return TSErrorCode.INTERFACCIA_STRUMENTO_TIMEOUT_COMUNICAZIONE;
+      return TSErrorCode.TYPENOTFOUND;
     }
 
     public TSErrorCode ExportDataByDataType(TSDataFormat cDataFormat, List<TSObject> cCoordinate, out string csDataOut)
     {
       csDataOut = string.Empty;
-      return TSErrorCode.INTERFACCIA_STRUMENTO_TIMEOUT_COMUNICAZIONE;
+      return TSErrorCode.TYPENOTFOUND;
     }
 
 

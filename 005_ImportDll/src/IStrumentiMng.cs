@@ -33,24 +33,24 @@ namespace ImportDll
 
         public TSErrorCode StartReadLavoriFromStation(TSCommunicationType cType, SerialPort cSerialPort, ref int nStato)
         {
-            return TSErrorCode.NothingToDo;
+            return TSErrorCode.TYPENOTFOUND;
         }
 
         public TSErrorCode ReadLavoriFromStation(TSCommunicationType cType, SerialPort cSerialPort, ref int nStato, ref string csLineIn, out string csValue)
         {
             csValue = "";
-            return TSErrorCode.NothingToDo;
+            return TSErrorCode.TYPENOTFOUND;
         }
 
         public TSErrorCode StartReadDataFromStation(TSCommunicationType cType, SerialPort cSerialPort, ref int nStato, string csIdLavoro, string csProtocollo)
         {
-            return TSErrorCode.NothingToDo;
+            return TSErrorCode.TYPENOTFOUND;
         }
 
         public TSErrorCode ReadDataFromStation(TSCommunicationType cType, SerialPort cSerialPort, ref int nStato, out string csLineOut, ref string csDataCorr)
         {
             csLineOut = "";
-            return TSErrorCode.NothingToDo;
+            return TSErrorCode.TYPENOTFOUND;
         }
 
         public TSErrorCode ExtractDataByDataType(TSDataFormat cDataFormat, string csDataIn, ref List<TSObject> cLibretto, bool bCancelRTCMPoints)
@@ -94,32 +94,32 @@ namespace ImportDll
                     }
                 }
 
-                return TSErrorCode.Done;
+                return TSErrorCode.OK;
             }
-            return TSErrorCode.NothingToDo;
+            return TSErrorCode.TYPENOTFOUND;
         }
 
         public TSErrorCode ExtractCoordinateByDataType(TSDataFormat cDataFormat, string csDataIn, ref List<TSPoint> cCoordinate)
         {
-            return TSErrorCode.NothingToDo;
+            return TSErrorCode.TYPENOTFOUND;
         }
 
         public TSErrorCode ExportDataToStation(TSCommunicationType cType, SerialPort cSerialPort, List<TSObject> cCoordinate, string csNomeLav, ref int nIndex, ref string csDataCorr)
         {
             char CTRL_Z = (char)0x1A;
             string ctrlZ = CTRL_Z + "\r\n";
-            if (cType == TSCommunicationType.F_SERIALE)
+            if (cType == TSCommunicationType.LEICA_LW300)
             {
                 string csReaded = ReadData(cSerialPort);
                 if (string.IsNullOrEmpty(csReaded))
                 {
-                    return TSErrorCode.Done;
+                    return TSErrorCode.OK;
                 }
 
                 if (!csReaded.Contains("\n"))
                 {
                     csDataCorr += csReaded;
-                    return TSErrorCode.Done;
+                    return TSErrorCode.OK;
                 }
 
                 csDataCorr += csReaded;
@@ -127,41 +127,41 @@ namespace ImportDll
                 {
                     SendData(cSerialPort, "Lw_300,7,2,1\r\n");
                     csDataCorr = "";
-                    return TSErrorCode.Done;
+                    return TSErrorCode.OK;
                 }
                 else if (csDataCorr == "?\r\n" && nIndex == -1)
                 {
                     nIndex--;
                     SendData(cSerialPort, ctrlZ);
                     csDataCorr = "";
-                    return TSErrorCode.Done;
+                    return TSErrorCode.OK;
                 }
                 else if (csDataCorr == "?\r\n" && nIndex == -2)
                 {
                     nIndex = -3;
                     SendData(cSerialPort, ctrlZ);
                     csDataCorr = "";
-                    return TSErrorCode.Done;
+                    return TSErrorCode.OK;
                 }
                 else if (csDataCorr == "JOB/RCV/OBSERV/1\r\n" && nIndex == -3)
                 {
                     nIndex = -4;
                     SendData(cSerialPort, "Lw_300,7,2,1\r\n");
                     csDataCorr = "";
-                    return TSErrorCode.Done;
+                    return TSErrorCode.OK;
                 }
                 else if (csDataCorr == "?\r\n" && nIndex == -4)
                 {
                     nIndex = 0;
                     SendData(cSerialPort, "Prova_TotalStation,1,1," + cCoordinate.Count + "\r\n");
                     csDataCorr = "";
-                    return TSErrorCode.Done;
+                    return TSErrorCode.OK;
                 }
                 else if (csDataCorr == "JOB/CONF/LIST\r\n")
                 {
                     SendData(cSerialPort, "TotalStation,1,1," + cCoordinate.Count + "\r\n");
                     csDataCorr = "";
-                    return TSErrorCode.Done;
+                    return TSErrorCode.OK;
                 }
                 else if (nIndex >= 0 && nIndex < cCoordinate.Count)
                 {
@@ -174,16 +174,16 @@ namespace ImportDll
 
                     nIndex++;
                     csDataCorr = "";
-                    return TSErrorCode.Done;
+                    return TSErrorCode.OK;
                 }
                 else
                 {
                     SendData(cSerialPort, ctrlZ);
                     csDataCorr = "";
-                    return TSErrorCode.DoneLast;
+                    return TSErrorCode.STOP;
                 }
             }
-            return TSErrorCode.NothingToDo;
+            return TSErrorCode.TYPENOTFOUND;
         }
 
         private string GetStationLine(TSStation cPoint, int nLen)
@@ -288,7 +288,7 @@ namespace ImportDll
         public TSErrorCode ExportDataByDataType(TSDataFormat cDataFormat, List<TSObject> cCoordinate, out string csDataOut)
         {
             csDataOut = "";
-            return TSErrorCode.NothingToDo;
+            return TSErrorCode.TYPENOTFOUND;
         }
     }
 }

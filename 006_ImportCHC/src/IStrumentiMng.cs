@@ -35,12 +35,12 @@ namespace ImportCHC
             IStrumento strumento;
 
             strumento = new IStrumento("CHC", "CHC", "CHC - 112R4 - 600", ".txt",
-                                       TSDataFormat.TSTalladorDataFormatNmeaRazor,
-                                       TSCommunicationType.TSTalladorCommunicationTypeCOM, false, false, false);
+                                       TSDataFormat.CHC_NMEA_RAZOR,
+                                       TSCommunicationType.CHC, false, false, false);
             vStrumenti.Add(strumento);
 
-            strumento = new IStrumento("CHC", "CHC", "CHC - i80", ".csv", TSDataFormat.TSTalladorDataFormatCHCI80,
-                                       TSCommunicationType.TSTalladorCommunicationTypeFILE, true, false, false);
+            strumento = new IStrumento("CHC", "CHC", "CHC - i80", ".csv", TSDataFormat.CHC_I80,
+                                       TSCommunicationType.DEFAULT, true, false, false);
             vStrumenti.Add(strumento);
 
             return vStrumenti;
@@ -48,35 +48,35 @@ namespace ImportCHC
 
         public TSErrorCode StartReadLavoriFromStation(TSCommunicationType cType, SerialPort cSerialPort, ref int nStato)
         {
-            return TSErrorCode.TSTalladorErrorUndefinedError;
+            return TSErrorCode.TYPENOTFOUND;
         }
 
         public TSErrorCode ReadLavoriFromStation(TSCommunicationType cType, SerialPort cSerialPort, ref int nStato,
                                                  ref string csLineIn, out string csValue)
         {
             csValue = string.Empty;
-            return TSErrorCode.TSTalladorErrorUndefinedError;
+            return TSErrorCode.TYPENOTFOUND;
         }
 
         public TSErrorCode StartReadDataFromStation(TSCommunicationType cType, SerialPort cSerialPort, ref int nStato,
                                                     string csIdLavoro, string csProtocollo)
         {
-            return TSErrorCode.TSTalladorErrorUndefinedError;
+            return TSErrorCode.TYPENOTFOUND;
         }
 
         public TSErrorCode ReadDataFromStation(TSCommunicationType cType, SerialPort cSerialPort, ref int nStato,
                                                out string csLineOut, ref string csDataCorr)
         {
             csLineOut = string.Empty;            
-            return TSErrorCode.TSTalladorErrorUndefinedError;
+            return TSErrorCode.TYPENOTFOUND;
         }
 
         public TSErrorCode ExtractDataByDataType(TSDataFormat cDataFormat, string csDataIn, ref List<TSObject> cLibretto, bool bCancelRTCMPoints)
         {
-	        if (cDataFormat == TSDataFormat.TSTalladorDataFormatCHCI80) {
+	        if (cDataFormat == TSDataFormat.CHC_I80) {
                 return ImportFromCHCI80(csDataIn, ref cLibretto);
             } else {
-                return TSErrorCode.TSTalladorErrorUndefinedError;
+                return TSErrorCode.TYPENOTFOUND;
             }												
         }
 
@@ -115,29 +115,29 @@ namespace ImportCHC
             } catch (Exception e)
             {
                 MessageBox.Show(e.Message, "Errore", MessageBoxButtons.OK, MessageBoxIcon.Error);
-                return TSErrorCode.TSTalladorErrorWrongFormat;
+                return TSErrorCode.ERROR;
             }
 
 
-            return TSErrorCode.TSTalladorErrorNoError;
+            return TSErrorCode.OK;
         }
          
         public TSErrorCode ExtractCoordinateByDataType(TSDataFormat cDataFormat, string csDataIn,
                                                        ref List<TSPoint> cCoordinate)
         {
-            return TSErrorCode.TSTalladorErrorUndefinedError;
+            return TSErrorCode.TYPENOTFOUND;
         }
 
         public TSErrorCode ExportDataToStation(TSCommunicationType cType, SerialPort cSerialPort, List<TSObject> cCoordinate, string csNomeLav, ref int m_nIdex,
                                                ref string csDataCorr)
         {                  
-            return TSErrorCode.TSTalladorErrorUndefinedError;
+            return TSErrorCode.TYPENOTFOUND;
         }
 
         public TSErrorCode ExportDataByDataType(TSDataFormat cDataFormat, List<TSObject> cCoordinate, out string csDataOut)
         {
             csDataOut = string.Empty;
-            return TSErrorCode.TSTalladorErrorUndefinedError;
+            return TSErrorCode.TYPENOTFOUND;
         }
 
         #endregion

@@ -31,7 +31,7 @@ namespace ImportCommunicator{
         {
             List<IStrumento> lstStrumenti = new List<IStrumento>();
 
-            IStrumento cStrumento = new IStrumento("Melbelix Internal", "Melbelix Internal", "Communicator", ".json", TSDataFormat.TSJSON, TSCommunicationType.TSFile, false, false, true);
+            IStrumento cStrumento = new IStrumento("Melbelix Internal", "Melbelix Internal", "Communicator", ".json", TSDataFormat.MELBELIX_CMMTR, TSCommunicationType.MELBELIX_CMMTR, false, false, true);
 
             lstStrumenti.Add(cStrumento);
 
@@ -42,51 +42,51 @@ namespace ImportCommunicator{
         #region read data from station
         public TSErrorCode StartReadLavoriFromStation (TSCommunicationType cType, SerialPort cSerialPort, ref int nStato)
         {
-            return TSErrorCode.TSSuccess;
+            return TSErrorCode.TYPENOTFOUND;
         }
 
         public TSErrorCode ReadLavoriFromStation (TSCommunicationType cType, SerialPort cSerialPort, ref int nStato, ref string csLineIn, out string csValue)
         {
             csValue = string.Empty;
-            return TSErrorCode.TSSuccess;
+            return TSErrorCode.TYPENOTFOUND;
         }
 
         public TSErrorCode StartReadDataFromStation(TSCommunicationType cType, SerialPort cSerialPort, ref int nStato, string csIdLavoro, string csProtocollo)
          {
-             return TSErrorCode.TSSuccess;
+             return TSErrorCode.TYPENOTFOUND;
 
          }
         public TSErrorCode ReadDataFromStation(TSCommunicationType cType, SerialPort cSerialPort, ref int nStato, out string csLineOut, ref string csDataCorr)
           {
             csLineOut = "";
-            if (cType == TSCommunicationType.TSFile)
+            if (cType == TSCommunicationType.MELBELIX_CMMTR)
             {
                 int i = cSerialPort.BytesToRead;
                 byte[] bDataIn = new byte[i];
 
                 if (cSerialPort.Read(bDataIn, 0, i) == 0)
                 {
-                    return TSErrorCode.TSEof;
+                    return TSErrorCode.STOP;
                 }
 
                 csDataCorr += TSUtil.ConvertBytesToString(bDataIn);
 
                 csLineOut =csDataCorr;
                 csDataCorr = "";
-                return TSErrorCode.TSOk;
+                return TSErrorCode.OK;
             }
 
-            return TSErrorCode.TSSuccess;
+            return TSErrorCode.TYPENOTFOUND;
         }
 
         public TSErrorCode ExtractDataByDataType(TSDataFormat cDataFormat, string csDataIn, ref List<TSObject> cLibretto, bool bCancelRTCMPoints)
         {
-            return TSErrorCode.TSSuccess;            
+            return TSErrorCode.TYPENOTFOUND;            
         }
 
         public TSErrorCode ExtractCoordinateByDataType (TSDataFormat cDataFormat, string csDataIn, ref List<TSPoint> cCoordinate)
         {
-            return TSErrorCode.TSSuccess;
+            return TSErrorCode.TYPENOTFOUND;
         }
 
         #endregion
@@ -95,12 +95,12 @@ namespace ImportCommunicator{
 
         public TSErrorCode ExportDataToStation(TSCommunicationType cType, SerialPort cSerialPort, List<TSObject> cCoordinate, string csNomeLav, ref int m_nIdex, ref string csDataCorr)
         {
-            return TSErrorCode.TSSuccess;
+            return TSErrorCode.TYPENOTFOUND;
         }
         public TSErrorCode ExportDataByDataType(TSDataFormat cDataFormat, List<TSObject> cCoordinate, out string csDataOut)
         {
             csDataOut = string.Empty;
-            return TSErrorCode.TSSuccess;
+            return TSErrorCode.TYPENOTFOUND;
         }
        
         #endregion

@@ -32,7 +32,7 @@ namespace ImportDetronix
         {
             List<IStrumento> cParclist = new List<IStrumento>();
             IStrumento cParc = new IStrumento("Datronix", "Datronix", "D1", 
-                ".csv", TSDataFormat.TS_DF_DATRONIX_D1, TSCommunicationType.TS_COMM_SERIAL, true, false, false);
+                ".csv", TSDataFormat.DATRONIX_D1, TSCommunicationType.DETRONIX, true, false, false);
             cParclist.Add(cParc);
             return cParclist;
         }
@@ -40,7 +40,7 @@ namespace ImportDetronix
         public TSErrorCode StartReadLavoriFromStation(
             TSCommunicationType cType, SerialPort cSerialPort, ref int nStato)
         {
-            return TSErrorCode.TSERROR_NOT_IMPLEMENTED;
+            return TSErrorCode.TYPENOTFOUND;
         }
 
 
@@ -48,14 +48,14 @@ namespace ImportDetronix
             TSCommunicationType cType, SerialPort cSerialPort,  ref int nStato, ref string csLineIn, out string csValue)
         {
             csValue = string.Empty;
-            return TSErrorCode.TSERROR_NOT_IMPLEMENTED;
+            return TSErrorCode.TYPENOTFOUND;
         }
 
         public TSErrorCode StartReadDataFromStation(
             TSCommunicationType cType, SerialPort cSerialPort, 
             ref int nStato, string csIdLavoro, string csProtocollo)
         {
-            return TSErrorCode.TSERROR_NOT_IMPLEMENTED;
+            return TSErrorCode.TYPENOTFOUND;
         }
 
         public TSErrorCode ReadDataFromStation(
@@ -63,19 +63,19 @@ namespace ImportDetronix
             ref int nStato, out string csLineOut, ref string csDataCorr)
         {
             csLineOut = string.Empty;
-            return TSErrorCode.TSERROR_NOT_IMPLEMENTED;
+            return TSErrorCode.TYPENOTFOUND;
         }
 
         public TSErrorCode ExtractDataByDataType(
             TSDataFormat cDataFormat, string csDataIn, ref List<TSObject> cLibretto, bool bCancelRTCMPoints)
         {
-            if (cDataFormat == TSDataFormat.TS_DF_DATRONIX_D1)
+            if (cDataFormat == TSDataFormat.DATRONIX_D1)
             {
                 TSErrorCode cRes = ImportFromDetronixD1(csDataIn, ref cLibretto);
                 return cRes;
             }
 
-            return TSErrorCode.TSERROR_NOT_IMPLEMENTED;
+            return TSErrorCode.TYPENOTFOUND;
         }
 
         private TSErrorCode ImportFromDetronixD1(string csDataIn, ref List<TSObject> cLibretto)
@@ -121,7 +121,7 @@ namespace ImportDetronix
                         }
                         else
                         {
-                            cCurrPoint.PointsList.Add(cPoint as TSObject);
+                            cCurrPoint.PointsList.Add(cPoint);
                         }
                     }
                 }
@@ -130,30 +130,30 @@ namespace ImportDetronix
             {
                 System.Windows.Forms.MessageBox.Show(ex.Message, "Errore", System.Windows.Forms.MessageBoxButtons.OK,
                                          System.Windows.Forms.MessageBoxIcon.Error);
-                return TSErrorCode.TSERROR_WRONG_DATA_FORMAT;
+                return TSErrorCode.ERROR;
             }
-            return TSErrorCode.TSERROR_OK;
+            return TSErrorCode.OK;
         }
 
 
         public TSErrorCode ExtractCoordinateByDataType(
             TSDataFormat cDataFormat, string csDataIn, ref List<TSPoint> cCoordinate)
         {
-            return TSErrorCode.TSERROR_NOT_IMPLEMENTED;
+            return TSErrorCode.TYPENOTFOUND;
         }
 
         public TSErrorCode ExportDataToStation(
             TSCommunicationType cType, System.IO.Ports.SerialPort cSerialPort, 
             List<TSObject> cCoordinate, string csNomeLav, ref int m_nIdex, ref string csDataCorr)
         {
-            return TSErrorCode.TSERROR_NOT_IMPLEMENTED;
+            return TSErrorCode.TYPENOTFOUND;
         }
 
         public TSErrorCode ExportDataByDataType(
             TSDataFormat cDataFormat, List<TSObject> cCoordinate, out string csDataOut)
         {
             csDataOut = string.Empty;
-            return TSErrorCode.TSERROR_NOT_IMPLEMENTED;
+            return TSErrorCode.TYPENOTFOUND;
         }
 
         #endregion

@@ -35,7 +35,7 @@ namespace ImportFoif
             List<IStrumento> cRet = new List<IStrumento>();
 
             // [Foif]
-            IStrumento cItem = new IStrumento("Foif", "Foif", "OTS538", ".dat", TSDataFormat.TSD_Foif, TSCommunicationType.TSC_FILE, false, false, false);
+            IStrumento cItem = new IStrumento("Foif", "Foif", "OTS538", ".dat", TSDataFormat.FOIF_OTS538, TSCommunicationType.FOIF, false, false, false);
             cRet.Add(cItem);
 
             return cRet;
@@ -43,23 +43,25 @@ namespace ImportFoif
 
         public TSErrorCode StartReadLavoriFromStation(TSCommunicationType cType, SerialPort cSerialPort, ref int nStato)
         {
-            return TSErrorCode.TSERR_COMMON;
+            return TSErrorCode.TYPENOTFOUND;
         }
 
         public TSErrorCode ReadLavoriFromStation(TSCommunicationType cType, SerialPort cSerialPort, ref int nStato, ref string csLineIn, out string csValue)
         {
             csValue = String.Empty;
-            return TSErrorCode.TSERR_COMMON;
+            return TSErrorCode.TYPENOTFOUND;
         }
 
         public TSErrorCode StartReadDataFromStation(TSCommunicationType cType, SerialPort cSerialPort, ref int nStato, string csIdLavoro, string csProtocollo)
         {
-            return TSErrorCode.TSERR_COMMON;
+            return TSErrorCode.TYPENOTFOUND;
         }
 
         public TSErrorCode ReadDataFromStation(TSCommunicationType cType, SerialPort cSerialPort, ref int nStato, out string csLineOut, ref string csDataCorr)
         {
             csLineOut = "";
+            if (cType != TSCommunicationType.FOIF)
+                return TSErrorCode.TYPENOTFOUND;
 
             string Resp = cSerialPort.ReadExisting();
 
@@ -67,14 +69,14 @@ namespace ImportFoif
             //sarà poi la funzione di decodifica a convertire in dato del Libretto
             csLineOut = Resp;
 
-            return TSErrorCode.TSERR_NOERROR;
+            return TSErrorCode.OK;
         }
 
         public TSErrorCode ExtractDataByDataType(TSDataFormat cDataFormat, string csDataIn, ref List<TSObject> cLibretto, bool bCancelRTCMPoints)
         {
-            if (cDataFormat == TSDataFormat.TSD_Foif)
+            if (cDataFormat == TSDataFormat.FOIF_OTS538)
                 return ImportFromFoifOTS538(csDataIn, ref cLibretto);
-            return TSErrorCode.TSERR_COMMON;
+            return TSErrorCode.TYPENOTFOUND;
         }
 
         string GetName(string csVal)
@@ -149,20 +151,20 @@ namespace ImportFoif
             {
 
                 MessageBox.Show(myException1.Message, "Errore", MessageBoxButtons.OK, MessageBoxIcon.Error);
-                return TSErrorCode.TSERR_INVALIDFORMAT;
+                return TSErrorCode.ERROR;
             }
-            return TSErrorCode.TSERR_NOERROR;
+            return TSErrorCode.OK;
         }
 
         public TSErrorCode ExtractCoordinateByDataType(TSDataFormat cDataFormat, string csDataIn, ref List<TSPoint> cCoordinate)
         {
             
-            return TSErrorCode.TSERR_COMMON;
+            return TSErrorCode.TYPENOTFOUND;
         }
 
         public TSErrorCode ExportDataToStation(TSCommunicationType cType, SerialPort cSerialPort, List<TSObject> cCoordinate, string csNomeLav, ref int m_nIdex, ref string csDataCorr)
         {
-            return TSErrorCode.TSERR_COMMON;
+            return TSErrorCode.TYPENOTFOUND;
         }
 
         public TSErrorCode ExportDataByDataType(TSDataFormat cDataFormat, List<TSObject> cCoordinate, out string csDataOut)
@@ -170,7 +172,7 @@ namespace ImportFoif
             // [Inizializzo l'output]
             csDataOut = String.Empty;
 
-            return TSErrorCode.TSERR_COMMON;
+            return TSErrorCode.TYPENOTFOUND;
         }
         // }}
     }

@@ -13,6 +13,13 @@ namespace ImportGeomax
 	{
 		public class IStrumentiMng : IUserInterface
 		{
+			private string m_csFileName = "";
+
+			public void SetFileName(string csFile)
+			{
+				m_csFileName = csFile;
+			}
+
 			public string GetName()
 			{
 				return "Strumenti GeoMax";
@@ -30,7 +37,7 @@ namespace ImportGeomax
 			{
 				List<IStrumento> cList = new List<IStrumento>();
 							  
-				IStrumento cStrumento = new IStrumento("GSIGEOMAX", "GEOMAX", "Geomax - GSI", ".gsi", TSDataFormat.GSI, TSCommunicationType.SERIAL_RS232, true);
+				IStrumento cStrumento = new IStrumento("GSIGEOMAX", "GEOMAX", "Geomax - GSI", ".gsi", TSDataFormat.GSI, TSCommunicationType.GEOMAXGSI, true);
 				cList.Add(cStrumento);
 
 				return cList;
@@ -40,8 +47,8 @@ namespace ImportGeomax
 
 			public TSErrorCode StartReadLavoriFromStation(TSCommunicationType cType, SerialPort cSerialPort, ref int nStato)
 			{
-				if (cType != TSCommunicationType.SERIAL_RS232)
-					return TSErrorCode.INVALID_COMUNICATION_TYPE;
+				if (cType != TSCommunicationType.GEOMAXGSI)
+					return TSErrorCode.TYPENOTFOUND;
 
 				try
 				{
@@ -54,14 +61,14 @@ namespace ImportGeomax
 				catch (Exception ex)
 				{
 					MessageBox.Show(ex.Message, "Errore", MessageBoxButtons.OK, MessageBoxIcon.Error);
-					return TSErrorCode.ERROR_FROM_COMMUNICATION;
+					return TSErrorCode.ERROR;
 				}
 			}
 
 			public TSErrorCode StartReadDataFromStation(TSCommunicationType cType, SerialPort cSerialPort, ref int nStato, string csIdLavoro, string csProtocollo)
 			{
-				if (cType != TSCommunicationType.SERIAL_RS232)
-					return TSErrorCode.INVALID_COMUNICATION_TYPE;
+				if (cType != TSCommunicationType.GEOMAXGSI)
+					return TSErrorCode.TYPENOTFOUND;
 
 				try
 				{
@@ -78,15 +85,15 @@ namespace ImportGeomax
 				catch (Exception ex)
 				{
 					MessageBox.Show(ex.Message, "Errore", MessageBoxButtons.OK, MessageBoxIcon.Error);
-					return TSErrorCode.ERROR_FROM_COMMUNICATION;
+					return TSErrorCode.ERROR;
 				}
 			}
 
-			public TSErrorCode ReadDataFromStation(TSCommunicationType cType, SerialPort cSerialPort, ref int nStato, out string csLineOut)
+			public TSErrorCode ReadDataFromStation(TSCommunicationType cType, SerialPort cSerialPort, ref int nStato, out string csLineOut, ref string csDataCorr)
 			{
 				csLineOut = "";
-				if (cType != TSCommunicationType.SERIAL_RS232)
-					return TSErrorCode.INVALID_COMUNICATION_TYPE;
+				if (cType != TSCommunicationType.GEOMAXGSI)
+					return TSErrorCode.TYPENOTFOUND;
 
 				try
 				{
@@ -94,7 +101,7 @@ namespace ImportGeomax
 					byte[] cBuffer = new byte[nNumBytes];
 					int nBytes = cSerialPort.Read(cBuffer, 0, nNumBytes);
 					if (nBytes == 0)
-						return TSErrorCode.NO_DATA;
+						return TSErrorCode.NODATA;
 
 					csLineOut = ConvertBytesToString(cBuffer);
 
@@ -112,7 +119,7 @@ namespace ImportGeomax
 					if (chCode == 0x1A)
 					{
 						csLineOut = "";
-						return TSErrorCode.ESC_PULSED;
+						return TSErrorCode.STOP;
 					}
 
 					SendData(cSerialPort, "? \r\n");
@@ -122,17 +129,17 @@ namespace ImportGeomax
 				catch (Exception ex)
 				{
 					MessageBox.Show(ex.Message, "Errore", MessageBoxButtons.OK, MessageBoxIcon.Error);
-					return TSErrorCode.ERROR_FROM_COMMUNICATION;
+					return TSErrorCode.ERROR;
 				}
 			}
 
-			public TSErrorCode ReadLavoriFromStation(TSCommunicationType cType, SerialPort cSerialPort, ref int nStato, out string csLineOut, out string csValue)
+			public TSErrorCode ReadLavoriFromStation(TSCommunicationType cType, SerialPort cSerialPort, ref int nStato, ref string csLineOut, out string csValue)
 			{
 
 				csLineOut = "";
 				csValue = "";
-				if (cType != TSCommunicationType.SERIAL_RS232)
-					return TSErrorCode.INVALID_COMUNICATION_TYPE;
+				if (cType != TSCommunicationType.GEOMAXGSI)
+					return TSErrorCode.TYPENOTFOUND;
 
 				try
 				{
@@ -140,7 +147,7 @@ namespace ImportGeomax
 					byte[] cBuffer = new byte[nNumBytes];
 					int nBytes = cSerialPort.Read(cBuffer, 0, nNumBytes);
 					if (nBytes == 0)
-						return TSErrorCode.NO_DATA;
+						return TSErrorCode.NODATA;
 
 					csLineOut = ConvertBytesToString(cBuffer);
 
@@ -152,12 +159,12 @@ namespace ImportGeomax
 						{
 							nStato = 10;
 							SendData(cSerialPort, "JOB/CONF/LIST\r\n");
-							return TSErrorCode.NEXT_DATA;
+							return TSErrorCode.SENDCOMMAND;
 						}
 						else
 						{	
 							SendData(cSerialPort, "? \r\n");
-							return TSErrorCode.ESC_PULSED;
+							return TSErrorCode.STOP;
 						}
 
 					}
@@ -165,13 +172,13 @@ namespace ImportGeomax
 					if (csLineOut == "?\r\n")
 					{
 						SendData(cSerialPort, "FORM/CONF/LIST\r\n");
-						return TSErrorCode.NEXT_DATA;
+						return TSErrorCode.SENDCOMMAND;
 					}
 
 					if (string.IsNullOrEmpty(csLineOut))
 					{
 						SendData(cSerialPort, "? \r\n");
-						return TSErrorCode.NO_DATA; 
+						return TSErrorCode.NODATA; 
 					}
 
 					string csLine = csLineOut.Replace("\r\n", "");
@@ -194,7 +201,7 @@ namespace ImportGeomax
 								csLineOut = csValue2;
 
 								SendData(cSerialPort, "? \r\n");
-								return TSErrorCode.END_DATA;
+								return TSErrorCode.PROTOCOLLO;
 							}
 
 							if (nStato == 10)
@@ -210,13 +217,13 @@ namespace ImportGeomax
 					}
 
 					SendData(cSerialPort, "? \r\n");
-					return TSErrorCode.NO_DATA;
+					return TSErrorCode.NODATA;
 				}
 
 				catch (Exception ex)
 				{
 					MessageBox.Show(ex.Message, "Errore", MessageBoxButtons.OK, MessageBoxIcon.Error);
-					return TSErrorCode.ERROR_FROM_COMMUNICATION;
+					return TSErrorCode.ERROR;
 				}
 			}
 
@@ -393,23 +400,23 @@ namespace ImportGeomax
 
 			#region Read Data
 
-			public TSErrorCode ExportDataByDataType(TSDataFormat cDataFormat, List<TSPoint> cCoordinate, out string csDataOut)
+			public TSErrorCode ExportDataByDataType(TSDataFormat cDataFormat, List<TSObject> cCoordinate, out string csDataOut)
 			{
 				csDataOut = "";
 				if (cDataFormat != TSDataFormat.GSI)
-					return TSErrorCode.INVALID_COMUNICATION_TYPE;
+					return TSErrorCode.TYPENOTFOUND;
 
 				csDataOut = ExportGSI(cCoordinate, 16);
 
 				return TSErrorCode.OK;
 			}
 
-			public TSErrorCode ExtractDataByDataType(TSDataFormat cDataFormat, string csDataIn, ref List<TSStation> cLibretto)
+			public TSErrorCode ExtractDataByDataType(TSDataFormat cDataFormat, string csDataIn, ref List<TSObject> cLibretto, bool bCancelRTCMPoints)
 			{
 				if (cDataFormat != TSDataFormat.GSI)
-					return TSErrorCode.INVALID_COMUNICATION_TYPE;
+					return TSErrorCode.TYPENOTFOUND;
 
-				cLibretto = new List<TSStation>();
+				cLibretto = new List<TSObject>();
 				try
 				{
 					// Convert Text To Strings
@@ -536,20 +543,26 @@ namespace ImportGeomax
 				catch (Exception ex)
 				{
 					MessageBox.Show(ex.Message, "Errore", MessageBoxButtons.OK, MessageBoxIcon.Error);
-					return TSErrorCode.ERROR_FROM_COMMUNICATION;
+					return TSErrorCode.ERROR;
 				}
 
 				return TSErrorCode.OK;
+			}
+
+			public TSErrorCode ExtractCoordinateByDataType(TSDataFormat cDataFormat, string csDataIn, ref List<TSPoint> cCoordinate)
+			{
+				// Geomax: nessun formato di sole coordinate
+				return TSErrorCode.TYPENOTFOUND;
 			}
 
 			#endregion Read Data
 
 			#region Write Data
 
-			public TSErrorCode ExportDataToStation(TSCommunicationType cType, SerialPort cSerialPort, List<TSPoint> cCoordinate, string csNomeLav)
+			public TSErrorCode ExportDataToStation(TSCommunicationType cType, SerialPort cSerialPort, List<TSObject> cCoordinate, string csNomeLav, ref int m_nIdex, ref string csDataCorr)
 			{
-				if (cType != TSCommunicationType.SERIAL_RS232)
-					return TSErrorCode.INVALID_COMUNICATION_TYPE;
+				if (cType != TSCommunicationType.GEOMAXGSI)
+					return TSErrorCode.TYPENOTFOUND;
 
 				IGParamsDlg cDlgParams = new IGParamsDlg();
 				if (cDlgParams.ShowDialog() == DialogResult.Cancel)
@@ -560,32 +573,32 @@ namespace ImportGeomax
 
 				bool bRet = WriteAndWait(cSerialPort, "a");
 				if (!bRet)
-					return TSErrorCode.ERROR_FROM_COMMUNICATION;
+					return TSErrorCode.ERROR;
 
 				bRet = WriteAndWait(cSerialPort, "c");
 				if (!bRet)
-					return TSErrorCode.ERROR_FROM_COMMUNICATION;
+					return TSErrorCode.ERROR;
 
 				string csLine = "JOB/ERASE/" + nPosizioneLav.ToString();
 				bRet = WriteAndWait(cSerialPort, csLine);
 				if (!bRet)
-					return TSErrorCode.ERROR_FROM_COMMUNICATION;
+					return TSErrorCode.ERROR;
 
 				csLine = "JOB/SET/" + csNomeLav + "/" + nPosizioneLav.ToString();
 				bRet = WriteAndWait(cSerialPort, csLine);
 				if (!bRet)
-					return TSErrorCode.ERROR_FROM_COMMUNICATION;
+					return TSErrorCode.ERROR;
 
 				bRet = WriteAndWait(cSerialPort, "FORM/SET/0");
 				if (!bRet)
-					return TSErrorCode.ERROR_FROM_COMMUNICATION;
+					return TSErrorCode.ERROR;
 
 
 				// Send Coordinate
 				csLine = "JOB/SND/COORD/" + nPosizioneLav.ToString();
 				bRet = WriteAndWait(cSerialPort, csLine);
 				if (!bRet)
-					return TSErrorCode.ERROR_FROM_COMMUNICATION;
+					return TSErrorCode.ERROR;
 
 				string[] cRighe = csDataIn.Split(new string[] { "\r\n" }, StringSplitOptions.None);
 				foreach (string csRiga in cRighe)
@@ -595,13 +608,13 @@ namespace ImportGeomax
 
 					bRet = WriteAndWait(cSerialPort, csRiga);
 					if (!bRet)
-						return TSErrorCode.ERROR_FROM_COMMUNICATION;
+						return TSErrorCode.ERROR;
 				}
 
 				csLine = '\u001A' + "";
 				bRet = WriteAndWait(cSerialPort, csLine);
 				if (!bRet)
-					return TSErrorCode.ERROR_FROM_COMMUNICATION;
+					return TSErrorCode.ERROR;
 
 				return TSErrorCode.OK;
 			}
@@ -639,7 +652,7 @@ namespace ImportGeomax
 				return GSI_FIS(cs, nLen);
 			}
 
-			private string ExportGSI(List<TSPoint> cCoordinate, int nLen)
+			private string ExportGSI(List<TSObject> cCoordinate, int nLen)
 			{
 				string csLine;
 				string csLinea = "";
@@ -650,7 +663,7 @@ namespace ImportGeomax
 				string csCoord, csNorth, csEast, csH;
 
 				int k = 0;
-				foreach (TSPoint cPunto in cCoordinate)
+				foreach (TSObject cPunto in cCoordinate)
 				{
 					k++;
 					csID = cPunto.Nome;
@@ -712,7 +725,7 @@ namespace ImportGeomax
 
 			#region Utilities Function
 
-			private TSStation FindStazione(List<TSStation> cLibretto, string csStazioneName)
+			private TSStation FindStazione(List<TSObject> cLibretto, string csStazioneName)
 			{
 
 				foreach (TSStation cStazione in cLibretto)

@@ -43,70 +43,70 @@ namespace ImportDll
 		{
             List<IStrumento> cList = new List<IStrumento>();
 
-			IStrumento cStrumento = new IStrumento("LEICA_FLEX", "LEICA", "Leica Flex GSI", ".gsi", TSDataFormat.GSI2, TSCommunicationType.USB, true);
+			IStrumento cStrumento = new IStrumento("LEICA_FLEX", "LEICA", "Leica Flex GSI", ".gsi", TSDataFormat.GSI2, TSCommunicationType.DEFAULT, true);
 			cList.Add(cStrumento);
 			
-			cStrumento = new IStrumento("LEICA_TCR_705", "LEICA", "Leica TCR 705", ".gsi", TSDataFormat.GSI2, TSCommunicationType.RS232Std, true);
+			cStrumento = new IStrumento("LEICA_TCR_705", "LEICA", "Leica TCR 705", ".gsi", TSDataFormat.GSI2, TSCommunicationType.LEICA_TCR_705, true);
 			cList.Add(cStrumento);
 			
-			cStrumento = new IStrumento("LEICA_TCR_805", "LEICA", "Leica TCR 805", ".gsi", TSDataFormat.GSI2, TSCommunicationType.RS232Std);
+			cStrumento = new IStrumento("LEICA_TCR_805", "LEICA", "Leica TCR 805", ".gsi", TSDataFormat.GSI2, TSCommunicationType.LEICA_TCR_705, false);
 			cList.Add(cStrumento);
 
-            cStrumento = new IStrumento("LEICA_WLD", "LEICA", "Leica Formato WLD", ".wld", TSDataFormat.SurveyLive_GSI);
+            cStrumento = new IStrumento("LEICA_WLD", "LEICA", "Leica Formato WLD", ".wld", TSDataFormat.LEICA_WLD, TSCommunicationType.DEFAULT, false);
             cList.Add(cStrumento);
 
-            cStrumento = new IStrumento("LEICA_1100WLD", "LEICA", "Leica 1100 WLD", ".wld", TSDataFormat.VIVALive_GSI);
+            cStrumento = new IStrumento("LEICA_1100WLD", "LEICA", "Leica 1100 WLD", ".wld", TSDataFormat.LEICA_1100WLD, TSCommunicationType.DEFAULT, false);
             cList.Add(cStrumento);
 
-			cStrumento = new IStrumento("LEICA_GSI_COORD", "LEICA", "Leica GSI Coordinate", ".gsi", TSDataFormat.GSICoordinate, TSCommunicationType.USB, true, true, false);
+			cStrumento = new IStrumento("LEICA_GSI_COORD", "LEICA", "Leica GSI Coordinate", ".gsi", TSDataFormat.GSI_COORD, TSCommunicationType.DEFAULT, true, true, false);
 			cList.Add(cStrumento);
 			
-            cStrumento = new IStrumento("GSI_TS06", "LEICA", "Leica TS 06", ".gsi", TSDataFormat.GSITS06, TSCommunicationType.USB, true);
+            cStrumento = new IStrumento("GSI_TS06", "LEICA", "Leica TS 06", ".gsi", TSDataFormat.GSI_TS06, TSCommunicationType.DEFAULT, true);
             cList.Add(cStrumento);
 
-            cStrumento = new IStrumento("GSI_TS06_PLUS", "LEICA", "Leica TS 06 Plus", ".gsi", TSDataFormat.GSI_TS06_PLUS, TSCommunicationType.USB, true);
+            cStrumento = new IStrumento("GSI_TS06_PLUS", "LEICA", "Leica TS 06 Plus", ".gsi", TSDataFormat.GSI_TS06_PLUS, TSCommunicationType.DEFAULT, true);
             cList.Add(cStrumento);
 
-            cStrumento = new IStrumento("LEICAGPS1200", "LEICA", "Leica GPS 1200", ".txt", TSDataFormat.WAS, TSCommunicationType.RS232GPS, false);
+            cStrumento = new IStrumento("LEICAGPS1200", "LEICA", "Leica GPS 1200", ".txt", TSDataFormat.LEICAGPS1200, TSCommunicationType.GPS, false);
             cList.Add(cStrumento);
 
-            cStrumento = new IStrumento("LEICAGPS1200NOH", "LEICA", "Leica GPS 1200 (No Alt. Antenna)", ".txt", TSDataFormat.WAS_No_H_Antenna, TSCommunicationType.RS232GPS, false);
+            cStrumento = new IStrumento("LEICAGPS1200NOH", "LEICA", "Leica GPS 1200 (No Alt. Antenna)", ".txt", TSDataFormat.LEICAGPS1200NOH, TSCommunicationType.GPS, false);
             cList.Add(cStrumento);
             
-            cStrumento = new IStrumento("LEICAGPSTXT", "LEICA", "Leica GPS Txt", ".txt", TSDataFormat.LEICATXT_GPS, TSCommunicationType.RS232GPS, false);
+            cStrumento = new IStrumento("LEICAGPSTXT", "LEICA", "Leica GPS Txt", ".txt", TSDataFormat.LEICAGPSTXT, TSCommunicationType.GPS, false);
             cList.Add(cStrumento);
 
-            cStrumento = new IStrumento("LEICAGPSCST", "LEICA", "Leica GPS Cst", ".cst", TSDataFormat.LEICATXT_GPS_CST, TSCommunicationType.RS232GPS, false);
+            cStrumento = new IStrumento("LEICAGPSCST", "LEICA", "Leica GPS Cst", ".cst", TSDataFormat.LEICAGPSCST, TSCommunicationType.GPS, false);
             cList.Add(cStrumento);
 
-            cStrumento = new IStrumento("LEICA_VIVA", "LEICA", "Leica GPS Viva (LandXml)", ".xml", TSDataFormat.LANDXML_EXPORTGPS);
+            cStrumento = new IStrumento("LEICA_VIVA", "LEICA", "Leica GPS Viva (LandXml)", ".xml", TSDataFormat.LAND_XML_GPS, TSCommunicationType.DEFAULT, false);
             cList.Add(cStrumento);
 
-            cStrumento = new IStrumento("LEICA_VIVA", "LEICA", "Export GPS LandXml", ".xml", TSDataFormat.LANDXML);
+            cStrumento = new IStrumento("LEICA_VIVA", "LEICA", "Export GPS LandXml", ".xml", TSDataFormat.LANDXML, TSCommunicationType.DEFAULT, false);
             cList.Add(cStrumento);
 
-            cStrumento = new IStrumento("LEICA_VIVA", "LEICA", "Leica GPS Viva (LandXml) - Quota Ortometrica", ".xml", TSDataFormat.LANDXML, TSCommunicationType.RS232GPS, false);
+            cStrumento = new IStrumento("LEICA_VIVA", "LEICA", "Leica GPS Viva (LandXml) - Quota Ortometrica", ".xml", TSDataFormat.LANDXML, TSCommunicationType.GPS, false);
             cList.Add(cStrumento);
 
-            cStrumento = new IStrumento("LEICA_VIVA", "LEICA", "Leica GPS Viva (LandXml) - Coordinate", ".xml", TSDataFormat.LANDXML, TSCommunicationType.RS232GPS, false, true);
+            cStrumento = new IStrumento("LEICA_VIVA", "LEICA", "Leica GPS Viva (LandXml) - Coordinate", ".xml", TSDataFormat.LANDXML, TSCommunicationType.GPS, false, true);
             cList.Add(cStrumento);
             
-            cStrumento = new IStrumento("LEICA_VIVA", "LEICA", "Leica HE XML", ".xml", TSDataFormat.HE_XML);
+            cStrumento = new IStrumento("LEICA_VIVA", "LEICA", "Leica HE XML", ".xml", TSDataFormat.HEXML, TSCommunicationType.DEFAULT, false);
             cList.Add(cStrumento);
 
-            cStrumento = new IStrumento("LEICA_VIVA", "LEICA", "Leica  HE XML 1.9", ".xml", TSDataFormat.HE_XML_1_9);
+            cStrumento = new IStrumento("LEICA_VIVA", "LEICA", "Leica  HE XML 1.9", ".xml", TSDataFormat.HEXML1_9, TSCommunicationType.DEFAULT, false);
             cList.Add(cStrumento);
 
-            cStrumento = new IStrumento("PREXISO_RAW", "PREXISO", "RAW File GPS", ".raw", TSDataFormat.LEICA_PREXISO_RAW, TSCommunicationType.RS232GPS, false);
+            cStrumento = new IStrumento("PREXISO_RAW", "PREXISO", "RAW File GPS", ".raw", TSDataFormat.PREXISO_RAW, TSCommunicationType.GPS, false);
             cList.Add(cStrumento);
 
-            cStrumento = new IStrumento("RAWMISTO", "PREXISO", "RAW File Misto", ".raw", TSDataFormat.LETTURA_MISTA);
+            cStrumento = new IStrumento("RAWMISTO", "PREXISO", "RAW File Misto", ".raw", TSDataFormat.RAWMISTO, TSCommunicationType.DEFAULT, false);
             cList.Add(cStrumento);
 
-            cStrumento = new IStrumento("RAWMISTO2", "1", "RAW File Misto", ".raw", TSDataFormat.LETTURA_MISTA);
+            cStrumento = new IStrumento("RAWMISTO2", "1", "RAW File Misto", ".raw", TSDataFormat.RAWMISTO, TSCommunicationType.DEFAULT, false);
             cList.Add(cStrumento);
 
-            cStrumento = new IStrumento("LEICA_ZSOLUTION", "LEICA", "Leica Z-Solution", ".xls", TSDataFormat.LEICA_ZSOLUTION);
+            cStrumento = new IStrumento("LEICA_ZSOLUTION", "LEICA", "Leica Z-Solution", ".xls", TSDataFormat.LEICA_ZSOLUTION, TSCommunicationType.DEFAULT, false);
             cList.Add(cStrumento);
             
 
@@ -115,14 +115,14 @@ namespace ImportDll
 
         public TSErrorCode StartReadLavoriFromStation(TSCommunicationType cType, SerialPort cSerialPort, ref int nStato)
 		{
-			return TSErrorCode.ERROR;
+			return TSErrorCode.TYPENOTFOUND;
 		}
 
         public TSErrorCode ReadLavoriFromStation(TSCommunicationType cType, SerialPort cSerialPort, ref int nStato, ref string csLineIn, out string csValue)
 		{
             csValue = "";
 
-            return TSErrorCode.ERROR;
+            return TSErrorCode.TYPENOTFOUND;
 		}
 
         private void SendData(SerialPort cSerialPort, string csData)
@@ -134,14 +134,14 @@ namespace ImportDll
 
         public TSErrorCode StartReadDataFromStation(TSCommunicationType cType, SerialPort cSerialPort, ref int nStato, string csIdLavoro, string csProtocollo)
 		{
-			return TSErrorCode.ERROR;
+			return TSErrorCode.TYPENOTFOUND;
 		}
 
         public TSErrorCode ReadDataFromStation(TSCommunicationType cType, SerialPort cSerialPort, ref int nStato, out string csLineOut, ref string csDataCorr)
 		{
             csLineOut = "";
 
-			return TSErrorCode.ERROR;
+			return TSErrorCode.TYPENOTFOUND;
 		}
 
 		public TSErrorCode ExtraxtDataHEXML(string csDataIn, ref List<TSObject> cLibretto, bool bCancelRTCMPoints)
@@ -428,7 +428,7 @@ namespace ImportDll
                 double dHeight = TSUtil.ConvertToDouble(csAltitudePuntoGps);
 
                 double dLat = 0, dLong = 0, dAlt = 0;
-                TSConvertAngle.ConvertCartesianeToWGS84Browing(dListtude, dLongitude, dHeight, ref dLong, ref dLat, ref dAlt);
+                TSConvertAngle.ConvertCartesianeToWGS84Browing(dListtude, dLongitude, dHeight, out dLong, out dLat, out dAlt);
 
                 TSGPSPoint cPointGPS = new TSGPSPoint();
                 cPointGPS.Nome = csNomePuntoGps;
@@ -1009,44 +1009,44 @@ namespace ImportDll
 				return ExtraxtDataLandXML(csDataIn, ref cLibretto, bCancelRTCMPoints); 
             
             
-            if(cDataFormat == TSDataFormat.LANDXML_EXPORTGPS) 
+            if(cDataFormat == TSDataFormat.LAND_XML_GPS) 
 				return ExtraxtDataGpsLandXML(csDataIn, ref cLibretto, bCancelRTCMPoints); 
             
-            if (cDataFormat == TSDataFormat.HE_XML)
+            if (cDataFormat == TSDataFormat.HEXML)
                 return ExtraxtDataHEXML(csDataIn, ref cLibretto, false);
 
-            if (cDataFormat == TSDataFormat.HE_XML_1_9)
+            if (cDataFormat == TSDataFormat.HEXML1_9)
                 return ExtraxtDataHEXML1_9(csDataIn, ref cLibretto, false);
 
-            if (cDataFormat == TSDataFormat.WAS)
+            if (cDataFormat == TSDataFormat.LEICAGPS1200)
                 return ExtraxtDataLeicaGps1200(csDataIn, ref cLibretto, false);   
 
-            if (cDataFormat == TSDataFormat.WAS_No_H_Antenna)
+            if (cDataFormat == TSDataFormat.LEICAGPS1200NOH)
                 return ExtraxtDataLeicaGps1200(csDataIn, ref cLibretto, true);   
             
-            if (cDataFormat == TSDataFormat.LEICATXT_GPS)
+            if (cDataFormat == TSDataFormat.LEICAGPSTXT)
                 return ExtraxtDataLeicaGpsTxt(csDataIn, ref cLibretto);      
             
-            if (cDataFormat == TSDataFormat.LEICA_PREXISO_RAW)
+            if (cDataFormat == TSDataFormat.PREXISO_RAW)
                 return ExtraxtDataPrexisioRAW(csDataIn, ref cLibretto); 
             
-            if (cDataFormat == TSDataFormat.SurveyLive_GSI)
+            if (cDataFormat == TSDataFormat.LEICA_WLD)
                 return ExtraxtDataLeicaWLD(csDataIn, ref cLibretto); 
             
-            if (cDataFormat == TSDataFormat.LETTURA_MISTA)
+            if (cDataFormat == TSDataFormat.RAWMISTO)
                 return ExtractFromRAWMisto(csDataIn, ref cLibretto);
 
-            if (cDataFormat == TSDataFormat.VIVALive_GSI)
+            if (cDataFormat == TSDataFormat.LEICA_1100WLD)
                 return ExtraxtDataLeica1100WLD(csDataIn, ref cLibretto);
 
-            if (cDataFormat == TSDataFormat.LEICATXT_GPS_CST)
+            if (cDataFormat == TSDataFormat.LEICAGPSCST)
                 return ExtraxtDataLeicaGpsCST(csDataIn, ref cLibretto);
 
             if (cDataFormat == TSDataFormat.LEICA_ZSOLUTION)
                 return ExtraxtDataZSolution(csDataIn, ref cLibretto);
 
 
-            return TSErrorCode.ERROR;
+            return TSErrorCode.TYPENOTFOUND;
         }
 
         public TSErrorCode ExtraxtDataLeicaTS06(string csDataIn, ref List<TSObject> cLibretto, int nDec = 1000)
@@ -1187,7 +1187,7 @@ namespace ImportDll
             catch (Exception ex)
             {
                 MessageBox.Show(ex.Message, "Errore", MessageBoxButtons.OK, MessageBoxIcon.Error);
-                return TSErrorCode.ERROR_PARSE;
+                return TSErrorCode.ERROR;
             }
 
             return TSErrorCode.OK;
@@ -1267,12 +1267,12 @@ namespace ImportDll
 
         public TSErrorCode ExtractCoordinateByDataType(TSDataFormat cDataFormat, string csDataIn, ref List<TSPoint> cCoordinate)
         {
-            if (cDataFormat == TSDataFormat.GSICoordinate)
+            if (cDataFormat == TSDataFormat.GSI_COORD)
                 return ImportGSICoord(csDataIn, ref cCoordinate);
             if(cDataFormat == TSDataFormat.LANDXML)
                 return ExtraxtDataLandxmlCoord(csDataIn, ref cCoordinate);
 
-            return TSErrorCode.ERROR;
+            return TSErrorCode.TYPENOTFOUND;
         }
 
         private TSErrorCode ImportGSICoord(string csDataIn, ref List<TSPoint> cCoordinate)
@@ -1423,7 +1423,7 @@ namespace ImportDll
 
         public TSErrorCode ExportDataToStation(TSCommunicationType cType, SerialPort cSerialPort, List<TSObject> cCoordinate, string csNomeLav, ref int m_nIdex, ref string csDataCorr)
         {
-            return TSErrorCode.ERROR;
+            return TSErrorCode.TYPENOTFOUND;
         }
 
         public TSErrorCode ExportDataByDataType(TSDataFormat cDataFormat, List<TSObject> cCoordinate, out string csDataOut)
@@ -1435,7 +1435,8 @@ namespace ImportDll
                 AnLandXmlMngr.m_cGPSPoints.Clear();
                 for (int nT = 0; nT < cCoordinate.Count; nT++)
                 {
-                    AnLandXmlMngr.m_cGPSPoints.Add(cCoordinate[nT] as TSGPSPoint);
+                    TSObject cObj = cCoordinate[nT];
+                    AnLandXmlMngr.m_cGPSPoints.Add(cObj as TSGPSPoint ?? new TSGPSPoint() { Nome = cObj.Nome, Commento = cObj.Commento, X = cObj.X, Y = cObj.Y, Z = cObj.Z });
                 }
 
                 AnLandXmlMngr.ExportFile(ref csDataOut);
@@ -1443,13 +1444,13 @@ namespace ImportDll
                 return TSErrorCode.OK;
             }
             
-            if (cDataFormat == TSDataFormat.SurveyLive_GSI)
+            if (cDataFormat == TSDataFormat.LEICA_WLD)
             {
                 csDataOut = ExportWLD(cCoordinate);
                 return TSErrorCode.OK;
             }
 
-            return TSErrorCode.ERROR;
+            return TSErrorCode.TYPENOTFOUND;
         }
 
         private string ExportWLD(List<TSObject> cCoordinate)
@@ -1676,7 +1677,7 @@ namespace ImportDll
             catch (Exception ex)
             {
                 MessageBox.Show(ex.Message);
-                return TSErrorCode.ERROR_PARSE;
+                return TSErrorCode.ERROR;
             }
 
 

@@ -32,37 +32,37 @@ namespace ImportNikon
         {
             List<IStrumento> cListaStrumenti = new List<IStrumento>();
 
-            IStrumento cStrumento = new IStrumento("NIKONDTM330GEO", "NIKON", "Nikon DTM 330 - Formato GEO", ".geo", TSDataFormat.GEO, TSCommunicationType.TSCT_PRINTERPORTGEO, true, false, false);
+            IStrumento cStrumento = new IStrumento("NIKONDTM330GEO", "NIKON", "Nikon DTM 330 - Formato GEO", ".geo", TSDataFormat.NIKONDTM330GEO, TSCommunicationType.NIKONDTM330GEO, true, false, false);
             cListaStrumenti.Add(cStrumento);
 
-            cStrumento = new IStrumento("NIKON500", "NIKON", "Nikon DTM 500 - Registra", ".txt", TSDataFormat.NIKONDTM500, TSCommunicationType.TSCT_PRINTERPORTSTATION, true, false, false);
+            cStrumento = new IStrumento("NIKON500", "NIKON", "Nikon DTM 500 - Registra", ".txt", TSDataFormat.NIKON500REG, TSCommunicationType.NIKON500_REGISTRA, true, false, false);
             cListaStrumenti.Add(cStrumento);
 
-            cStrumento = new IStrumento("NIKON720", "NIKON", "Nikon DTM 720", ".dtm", TSDataFormat.DTM720, TSCommunicationType.TSCT_PRINTERPORTDTM720, true, false, false);
+            cStrumento = new IStrumento("NIKON720", "NIKON", "Nikon DTM 720", ".dtm", TSDataFormat.NIKONDTM720, TSCommunicationType.NIKONDTM720, true, false, false);
             cListaStrumenti.Add(cStrumento);
 
-            cStrumento = new IStrumento("NIKON720CTS", "NIKON", "Nikon DTM 720 - Formato CTS", ".cts", TSDataFormat.DTM720CTS, TSCommunicationType.TSCT_PRINTERPORTDTM720, true, false, false);
+            cStrumento = new IStrumento("NIKON720CTS", "NIKON", "Nikon DTM 720 - Formato CTS", ".cts", TSDataFormat.NIKONDTM720_CTS, TSCommunicationType.NIKONDTM720, true, false, false);
             cListaStrumenti.Add(cStrumento);
 
-            cStrumento = new IStrumento("NIKON720GEO", "NIKON", "Nikon 720 - Formato GEO", ".geo", TSDataFormat.GEO720G, TSCommunicationType.TSCT_PARALLELPORT, true, false, false);
+            cStrumento = new IStrumento("NIKON720GEO", "NIKON", "Nikon 720 - Formato GEO", ".geo", TSDataFormat.NIKON720GEO, TSCommunicationType.NIKON720GEO, true, false, false);
             cListaStrumenti.Add(cStrumento);
 
-            cStrumento = new IStrumento("NIKON750", "NIKON", "Nikon DTM 750", ".txt", TSDataFormat.NIKONDTM750, TSCommunicationType.TSCT_PRINTERPORT, true, false, false);
+            cStrumento = new IStrumento("NIKON750", "NIKON", "Nikon DTM 750", ".txt", TSDataFormat.NIKONDTM_REG, TSCommunicationType.NIKON750, true, false, false);
             cListaStrumenti.Add(cStrumento);
 
-            cStrumento = new IStrumento("NIKONRAW", "NIKON", "Nikon Formato RAW", ".raw", TSDataFormat.NIKON_RAW, TSCommunicationType.TSCT_PARALLELPORTFILE, false, false, false);
+            cStrumento = new IStrumento("NIKONRAW", "NIKON", "Nikon Formato RAW", ".raw", TSDataFormat.NIKONRAW, TSCommunicationType.NIKONRAW, false, false, false);
             cListaStrumenti.Add(cStrumento);
 
-            cStrumento = new IStrumento("NIKONRAWCOORD", "NIKON", "Nikon Formato RAW Coordinate", ".raw", TSDataFormat.NIKONDATACOORD, TSCommunicationType.TSCT_PARALLELPORTFILE, false, true, false); 
+            cStrumento = new IStrumento("NIKONRAWCOORD", "NIKON", "Nikon Formato RAW Coordinate", ".raw", TSDataFormat.NIKONRAWCOORD, TSCommunicationType.NIKONRAW, false, true, false); 
             cListaStrumenti.Add(cStrumento);
 
-            cStrumento = new IStrumento("NIKONNKN", "NIKON", "Nikon Formato NKN", ".nkn", TSDataFormat.NIKON_RAW, TSCommunicationType.TSCT_PARALLELPORTFILE, false, false, false);
+            cStrumento = new IStrumento("NIKONNKN", "NIKON", "Nikon Formato NKN", ".nkn", TSDataFormat.NIKONRAW, TSCommunicationType.NIKONRAW, false, false, false);
             cListaStrumenti.Add(cStrumento);
 
-            cStrumento = new IStrumento("NIKONNIVO", "NIKON", "Nikon Nivo 5C", ".raw", TSDataFormat.NIKONDATA5C, TSCommunicationType.TSCT_CAMERA, false, false, false);
+            cStrumento = new IStrumento("NIKONNIVO", "NIKON", "Nikon Nivo 5C", ".raw", TSDataFormat.NIKON_NIVO_5C, TSCommunicationType.NIKON_NIVO_5C, false, false, false);
             cListaStrumenti.Add(cStrumento);
 
-            cStrumento = new IStrumento("NIKON", "NIKON", "Nikon .PRE", ".pre", TSDataFormat.NIKONPRE, TSCommunicationType.TSCT_PRINTERPORT, true, false, false);
+            cStrumento = new IStrumento("NIKON", "NIKON", "Nikon .PRE", ".pre", TSDataFormat.NIKON_PRE, TSCommunicationType.NIKON750, true, false, false);
             cListaStrumenti.Add(cStrumento);
 
             return cListaStrumenti;
@@ -72,15 +72,15 @@ namespace ImportNikon
         {
             switch (cType)
             {
-                case TSCommunicationType.TSCT_PRINTERPORT:
-                case TSCommunicationType.TSCT_PRINTERPORTSTATION:
+                case TSCommunicationType.NIKON750:
+                case TSCommunicationType.NIKON500_REGISTRA:
                     {
                         string csResponse = string.Empty;
-                        if (cType == TSCommunicationType.TSCT_PRINTERPORT)
+                        if (cType == TSCommunicationType.NIKON750)
                         {
                             csResponse += " " + '-' + '\x1f' + 'E' + '\x1f' + '1' + '\x1f' + '1' + " " + '-' + '\x1f' + 'V' + " " + '-';
                         }
-                        else if (cType == TSCommunicationType.TSCT_PRINTERPORTSTATION)
+                        else if (cType == TSCommunicationType.NIKON500_REGISTRA)
                         {
                             csResponse += "\x1f" + 'E' + '\x1f' + '0' + '\x1f' + '1' + " " + '-';
                         }
@@ -88,19 +88,19 @@ namespace ImportNikon
                         byte[] csData = TSUtil.ConvertStringToBytes(csResponse);
                         cSerialPort.Write(csData,0, csData.Length);
 
-                        return TSErrorCode.TSERR_NOERROR;
+                        return TSErrorCode.OK;
                     }
             }
-            return TSErrorCode.TSERR_INVALIDDATA;
+            return TSErrorCode.TYPENOTFOUND;
         }
 
         public TSErrorCode ReadLavoriFromStation(TSCommunicationType cType, System.IO.Ports.SerialPort cSerialPort, ref int nStato, ref string csLineIn, out string csValue)
         {
             csValue = "";
                         
-            if (cType != TSCommunicationType.TSCT_PRINTERPORT)
+            if (cType != TSCommunicationType.NIKON750)
             {
-                return TSErrorCode.TSERR_INVALIDDATA;
+                return TSErrorCode.TYPENOTFOUND;
             }
 
             int nBytesRead = cSerialPort.BytesToRead;
@@ -108,7 +108,7 @@ namespace ImportNikon
 
             if (cSerialPort.Read(cBuff, 0, nBytesRead) == 0) 
             {
-                return TSErrorCode.TSERR_RESOURCE_BUSY; 
+                return TSErrorCode.NODATA; 
             }            
 
             csLineIn = csLineIn + TSUtil.ConvertBytesToString(cBuff);
@@ -118,7 +118,7 @@ namespace ImportNikon
             csData += " " + " ";
             if ((csLineIn.Contains(".PRE")) || (csLineIn.Contains(".PCP")) || (csLineIn.Contains(".P.R.E")))
             {
-               if (cType == TSCommunicationType.TSCT_PRINTERPORT)
+               if (cType == TSCommunicationType.NIKON750)
                 {
                     csValue = csLineIn.Substring(2);
                 }
@@ -130,10 +130,10 @@ namespace ImportNikon
                 csLineIn = csLineIn.Substring(2);
                 csLineIn.Replace(csField.ToString(), "");
                 SendData(cSerialPort);
-                return TSErrorCode.TSERR_NOERROR;
+                return TSErrorCode.OK;
             }
            
-            return TSErrorCode.TSERR_NONEAVAIABLEDATA;
+            return TSErrorCode.READ_CONTINUE;
         }
 
         private TSErrorCode StartReadDataNikon750(string csIdLavoro, System.IO.Ports.SerialPort cSerialPort)
@@ -170,7 +170,7 @@ namespace ImportNikon
             byte[] csData = TSUtil.ConvertStringToBytes(csResponse);
             cSerialPort.Write(csData, 0, csData.Length);
 
-            return TSErrorCode.TSERR_NOERROR;
+            return TSErrorCode.OK;
         }
 
         private TSErrorCode StartReadDataNikon500Reg(string csIdLavoro, System.IO.Ports.SerialPort cSerialPort)
@@ -180,20 +180,20 @@ namespace ImportNikon
 
             byte[] cBuff = TSUtil.ConvertStringToBytes(csData);
             cSerialPort.Write(cBuff, 0, cBuff.Length);
-            return TSErrorCode.TSERR_NOERROR;
+            return TSErrorCode.OK;
         }
 
         public TSErrorCode StartReadDataFromStation(TSCommunicationType cType, System.IO.Ports.SerialPort cSerialPort, ref int nStato, string csIdLavoro, string csProtocollo)
         {
-            if (cType == TSCommunicationType.TSCT_PRINTERPORT)
+            if (cType == TSCommunicationType.NIKON750)
             {
                 return StartReadDataNikon750(csIdLavoro, cSerialPort);
             }
-            else if (cType == TSCommunicationType.TSCT_PRINTERPORTSTATION)
+            else if (cType == TSCommunicationType.NIKON500_REGISTRA)
             {
                 return StartReadDataNikon500Reg(csIdLavoro, cSerialPort);
             }
-            return TSErrorCode.TSERR_INVALIDDATA;
+            return TSErrorCode.TYPENOTFOUND;
         }
 
         public TSErrorCode ReadDataNikon750(TSCommunicationType cType, System.IO.Ports.SerialPort cSerialPort, ref int nStato, out string csLineOut, ref string csDataCorr)
@@ -205,7 +205,7 @@ namespace ImportNikon
 
             if (cSerialPort.Read(m_cBuff, 0, nBytesRead) == 0) 
             {
-                return TSErrorCode.TSERR_RESOURCE_BUSY; 
+                return TSErrorCode.NODATA; 
             }            
 
             string csBuff = TSUtil.ConvertBytesToString(m_cBuff);
@@ -222,7 +222,7 @@ namespace ImportNikon
                     SendData(cSerialPort); 
                     nStato = 1; 
                     m_csBuff = string.Empty; 
-                    return TSErrorCode.TSERR_NOERROR; 
+                    return TSErrorCode.OK; 
                 }
                 SendData2(cSerialPort);
             }
@@ -236,14 +236,14 @@ namespace ImportNikon
                     csLineOut = m_csBuff;
                 }
                 m_csBuff = string.Empty;
-                if (csFirstChar == '@') return TSErrorCode.TSERR_NO_DATA;
+                if (csFirstChar == '@') return TSErrorCode.STOP;
             }
             else if ( ((csFirstChar >= 32) && (csFirstChar <= 122)) || (csFirstChar == 124))
             {
 					m_csBuff += csFirstChar.ToString();
             }
             
-            return TSErrorCode.TSERR_NOERROR;
+            return TSErrorCode.OK;
         }
 
         public TSErrorCode ReadDataNikon500Reg(TSCommunicationType cType, System.IO.Ports.SerialPort cSerialPort, ref int nStato, out string csLineOut, ref string csDataCorr)
@@ -253,7 +253,7 @@ namespace ImportNikon
 
             if (String.IsNullOrEmpty(csBuffer))
             {
-                return TSErrorCode.TSERR_RESOURCE_BUSY;
+                return TSErrorCode.NODATA;
             }
 
             csDataCorr = csDataCorr + csBuffer;
@@ -261,7 +261,7 @@ namespace ImportNikon
             if (csDataCorr.Contains("@"))
             {
                 SendData2(cSerialPort); 
-                return TSErrorCode.TSERR_NO_DATA; 
+                return TSErrorCode.STOP; 
             }
                         
             if (nStato == 0)
@@ -270,7 +270,7 @@ namespace ImportNikon
                 {
                     nStato++;
                     SendData(cSerialPort);
-                    return TSErrorCode.TSERR_NOERROR;
+                    return TSErrorCode.OK;
                 }   
             }
             else if (nStato == 1)
@@ -279,74 +279,74 @@ namespace ImportNikon
                 {
                     csLineOut =  csDataCorr.Trim();
                     SendData2(cSerialPort);
-                    return TSErrorCode.TSERR_NOERROR;
+                    return TSErrorCode.OK;
                 }
             }
-            return TSErrorCode.TSERR_NONEAVAIABLEDATA;
+            return TSErrorCode.READ_CONTINUE;
         }
 
         public TSErrorCode ReadDataFromStation(TSCommunicationType cType, System.IO.Ports.SerialPort cSerialPort, ref int nStato, out string csLineOut, ref string csDataCorr)
         {
             csLineOut = "";
 
-            if (cType == TSCommunicationType.TSCT_PRINTERPORT)
+            if (cType == TSCommunicationType.NIKON750)
             {
                 return ReadDataNikon750 (cType, cSerialPort, ref nStato , out csLineOut, ref csDataCorr);
             }
-            else if (cType == TSCommunicationType.TSCT_PRINTERPORTSTATION)
+            else if (cType == TSCommunicationType.NIKON500_REGISTRA)
             {
                 return ReadDataNikon500Reg(cType, cSerialPort, ref nStato, out csLineOut,ref csDataCorr);       
             }
-            else if (cType == TSCommunicationType.TSCT_PARALLELPORTFILE)
+            else if (cType == TSCommunicationType.NIKONRAW)
             {
                 return ReadDataNikonRaw(cType, cSerialPort, ref nStato, out csLineOut,ref csDataCorr);       
             }
 
-            return TSErrorCode.TSERR_INVALIDDATA;
+            return TSErrorCode.TYPENOTFOUND;
         }
 
         
         public TSErrorCode ExtractDataByDataType(TSDataFormat cDataFormat, string csDataIn, ref List<TSObject> cLibretto, bool bCancelRTCMPoints)
         {
 
-            if (cDataFormat == TSDataFormat.NIKONDTM750) // Nikon Dtm 750
+            if (cDataFormat == TSDataFormat.NIKONDTM_REG) // Nikon Dtm 750
             {
                 return ExtraxtDataNikon750(csDataIn, ref cLibretto);
             }
-            else if (cDataFormat == TSDataFormat.NIKONDTM500) // Nikon Dtm 500
+            else if (cDataFormat == TSDataFormat.NIKON500REG) // Nikon Dtm 500
             {
                 return ExtractDataNiko500Reg(csDataIn, ref cLibretto);
             }
-            else if (cDataFormat == TSDataFormat.DTM720) // Nikon Dtm 720
+            else if (cDataFormat == TSDataFormat.NIKONDTM720) // Nikon Dtm 720
             {
                 return ExtractDataNikon720(csDataIn, ref cLibretto);
             }
-            else if (cDataFormat == TSDataFormat.DTM720CTS) // Nikon Dtm 720CTS
+            else if (cDataFormat == TSDataFormat.NIKONDTM720_CTS) // Nikon Dtm 720CTS
             {
                 return ExtractDataNikon720Cts(csDataIn, ref cLibretto);
             }
-            else if (cDataFormat == TSDataFormat.NIKON_RAW) // Nikon Formato Raw
+            else if (cDataFormat == TSDataFormat.NIKONRAW) // Nikon Formato Raw
             {
                 return ExtractDataNikonRaw(csDataIn, ref cLibretto);
             }
-            else if (cDataFormat == TSDataFormat.NIKONDATA5C) // Nikon Nivo 5C
+            else if (cDataFormat == TSDataFormat.NIKON_NIVO_5C) // Nikon Nivo 5C
             {
                 return ExtractDataNikonRaw5C(csDataIn, ref cLibretto);
             }
-            else if (cDataFormat == TSDataFormat.NIKONPRE) // Nikon .PRE
+            else if (cDataFormat == TSDataFormat.NIKON_PRE) // Nikon .PRE
             {
                 return ExtractDataNikonPre(csDataIn, ref cLibretto);
             }
-            else if (cDataFormat == TSDataFormat.GEO)// Geo DTM 330
+            else if (cDataFormat == TSDataFormat.NIKONDTM330GEO)// Geo DTM 330
             {
                 return ExtraxtDataNikon330Geo(csDataIn, ref cLibretto);
             }
-            else if (cDataFormat == TSDataFormat.GEO720G)// Geo DTM 720
+            else if (cDataFormat == TSDataFormat.NIKON720GEO)// Geo DTM 720
             {
                 return ExtraxtDataNikon720Geo(csDataIn, ref cLibretto);
             }
 
-            return TSErrorCode.TSERR_INVALIDDATA;
+            return TSErrorCode.TYPENOTFOUND;
         }
 
         private TSErrorCode ExtractDataNikon720(string csDataIn, ref List<TSObject> cLibretto)
@@ -435,7 +435,7 @@ namespace ImportNikon
                 
             }  
             
-            return TSErrorCode.TSERR_NOERROR;
+            return TSErrorCode.OK;
         }
 
         private TSErrorCode ExtractDataNikon720Cts(string csDataIn, ref List<TSObject> cLibretto)
@@ -475,7 +475,7 @@ namespace ImportNikon
                     }
                 }
             }
-            return TSErrorCode.TSERR_NOERROR;
+            return TSErrorCode.OK;
         }
 
         private TSErrorCode ExtractDataNiko500Reg(string csDataIn, ref List<TSObject> cLibretto)
@@ -520,7 +520,7 @@ namespace ImportNikon
                     }
                 }
             }
-            return TSErrorCode.TSERR_NOERROR;
+            return TSErrorCode.OK;
         }
 
         private TSErrorCode ExtractDataNikonPre(string csDataIn, ref List<TSObject> cLibretto)
@@ -600,7 +600,7 @@ namespace ImportNikon
                     cStazione.ListaPunti.Add(cPunto);
                 }
             }
-            return TSErrorCode.TSERR_NOERROR;
+            return TSErrorCode.OK;
         }
 
         private TSErrorCode ExtractDataNikonRaw5C(string csDataIn, ref List<TSObject> cLibretto)
@@ -694,7 +694,7 @@ namespace ImportNikon
                 }
             }
 
-            return TSErrorCode.TSERR_NOERROR;
+            return TSErrorCode.OK;
         }
 
         private TSErrorCode ExtractDataNikonRaw(string csDataIn, ref List<TSObject> cLibretto)
@@ -774,7 +774,7 @@ namespace ImportNikon
                     cStazione.ListaPunti.Add(cPunto);
                 }
             }
-            return TSErrorCode.TSERR_NOERROR;
+            return TSErrorCode.OK;
         }
 
         private TSStation FindStazione(List<TSObject> cLibretto, string csStazioneName)
@@ -862,7 +862,7 @@ namespace ImportNikon
                 }
             }
 
-            return TSErrorCode.TSERR_NOERROR;
+            return TSErrorCode.OK;
         }
 
         private string GetTok(string csLine, int nPos)
@@ -878,12 +878,12 @@ namespace ImportNikon
 
         public TSErrorCode ExtractCoordinateByDataType(TSDataFormat cDataFormat, string csDataIn, ref List<TSPoint> cCoordinate)
         {
-            if (cDataFormat == TSDataFormat.NIKONDATACOORD) // Nikon Data Coord
+            if (cDataFormat == TSDataFormat.NIKONRAWCOORD) // Nikon Data Coord
             {
                 return ImportNikonRawCoord(csDataIn, ref cCoordinate);
             }
             
-            return TSErrorCode.TSERR_INVALIDDATA;
+            return TSErrorCode.TYPENOTFOUND;
         }
 
         private TSErrorCode ImportNikonRawCoord(string csDataIn, ref List<TSPoint> cCoordinate)
@@ -909,7 +909,7 @@ namespace ImportNikon
                 cCoordinate.Add(cPunto);
 
             }
-            return TSErrorCode.TSERR_NOERROR;
+            return TSErrorCode.OK;
         }
 
         #region EXPORT
@@ -919,7 +919,7 @@ namespace ImportNikon
                                                string csNomeLav,
                                                ref int m_nIdex, ref string csDataCorr)
         {
-            if (TSCommunicationType.TSCT_PARALLELPORTFILE == cType)
+            if (TSCommunicationType.NIKONRAW == cType)
             {
                 foreach (TSObject cObj in cCoordinate)
                 {
@@ -937,16 +937,16 @@ namespace ImportNikon
                     System.Threading.Thread.Sleep(1000);
                 }
 
-                return TSErrorCode.TSERR_NO_DATA;
+                return TSErrorCode.STOP;
             }
             
-            return TSErrorCode.TSERR_INVALIDDATA;
+            return TSErrorCode.TYPENOTFOUND;
         }
         
         public TSErrorCode ExportDataByDataType(TSDataFormat cDataFormat, List<TSObject> cCoordinate, out string csDataOut)
         {
             csDataOut = "";
-            if (cDataFormat == TSDataFormat.NIKON_RAW) // Nikon Formato Raw
+            if (cDataFormat == TSDataFormat.NIKONRAW) // Nikon Formato Raw
             {
                 foreach (TSObject cObj in cCoordinate)
                 {
@@ -962,10 +962,10 @@ namespace ImportNikon
                     csDataOut = csDataOut + csLineOut;
                 }
 
-                return TSErrorCode.TSERR_NOERROR;
+                return TSErrorCode.OK;
             }
             
-            return TSErrorCode.TSERR_INVALIDDATA;
+            return TSErrorCode.TYPENOTFOUND;
         }
 
       
@@ -1151,7 +1151,7 @@ namespace ImportNikon
                
             }
             
-            return TSErrorCode.TSERR_NOERROR;
+            return TSErrorCode.OK;
         }
 
         private TSErrorCode ExtraxtDataNikon720Geo(string csDataIn, ref List<TSObject> cLibretto)
@@ -1219,7 +1219,7 @@ namespace ImportNikon
                 }
             }
 
-            return TSErrorCode.TSERR_NOERROR;
+            return TSErrorCode.OK;
         }
 
         private TSErrorCode ReadDataNikonRaw(TSCommunicationType cType, System.IO.Ports.SerialPort cSerialPort, ref int nStato, out string csLineOut, ref string csDataCorr)
@@ -1229,7 +1229,7 @@ namespace ImportNikon
 
             if (String.IsNullOrEmpty(csBuffer))
             {
-                return TSErrorCode.TSERR_RESOURCE_BUSY;
+                return TSErrorCode.NODATA;
             }
 
             csDataCorr = csDataCorr + csBuffer;
@@ -1247,10 +1247,10 @@ namespace ImportNikon
                 string csNoSTX = '\x0002'.ToString();
 
                 csLineOut = csLineOut.Replace(csNoSTX , "");
-                return TSErrorCode.TSERR_NOERROR;
+                return TSErrorCode.OK;
             }
 
-                return TSErrorCode.TSERR_NOERROR; //Continua a leggere premendo successivo
+                return TSErrorCode.OK; //Continua a leggere premendo successivo
         }
     }
 }

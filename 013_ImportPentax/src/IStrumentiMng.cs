@@ -41,35 +41,35 @@ namespace ImportPentax
         public List<IStrumento> GetStrumenti()
         {
             List<IStrumento> cListaStrumenti = new List<IStrumento>();
-            IStrumento cNewStrumento = new IStrumento("PENTAX_HITARGETZ320", "1", "Pentax Hi Target Z-320", ".gt7", TSDataFormat.eTSHiTargetZ320,
-                                                    TSCommunicationType.eTSSeriale, false, false, false);
+            IStrumento cNewStrumento = new IStrumento("PENTAX_HITARGETZ320", "1", "Pentax Hi Target Z-320", ".gt7", TSDataFormat.HITARGET_Z320,
+                                                    TSCommunicationType.PENTAXR425, false, false, false);
             cListaStrumenti.Add(cNewStrumento);
-            cNewStrumento = new IStrumento("PENTAX_GPSHITARGET", "1", "Pentax Gps Hi Target", ".csv", TSDataFormat.eTSGpsHiTarget, TSCommunicationType.eTSFile,
+            cNewStrumento = new IStrumento("PENTAX_GPSHITARGET", "1", "Pentax Gps Hi Target", ".csv", TSDataFormat.GPSHITARGET, TSCommunicationType.DEFAULT,
                                              false, false, false);
             cListaStrumenti.Add(cNewStrumento);
-            cNewStrumento = new IStrumento("5743451713633337430", "1", "Pentax R-425 VDN (Dati Polari DC1)", ".dc1", TSDataFormat.eTSDc1,
-                                                    TSCommunicationType.eTSSeriale, false, false, false);
+            cNewStrumento = new IStrumento("5743451713633337430", "1", "Pentax R-425 VDN (Dati Polari DC1)", ".dc1", TSDataFormat.DC1,
+                                                    TSCommunicationType.PENTAXR425, false, false, false);
             cListaStrumenti.Add(cNewStrumento);
-            cNewStrumento = new IStrumento("5743451713633337440", "1", "Pentax R-425 VDN (Dati Polari AUX)", ".aux", TSDataFormat.eTSDc1,
-                                           TSCommunicationType.eTSFile, false, false, false);
+            cNewStrumento = new IStrumento("5743451713633337440", "1", "Pentax R-425 VDN (Dati Polari AUX)", ".aux", TSDataFormat.DC1,
+                                           TSCommunicationType.DEFAULT, false, false, false);
             cListaStrumenti.Add(cNewStrumento);
-            cNewStrumento = new IStrumento("PENTAXR300", "1", "Pentax R-300", ".odb", TSDataFormat.eTSOdb, TSCommunicationType.eTSFile,
+            cNewStrumento = new IStrumento("PENTAXR300", "1", "Pentax R-300", ".odb", TSDataFormat.PENTAX_ODB, TSCommunicationType.DEFAULT,
                                            false, false, false);
             cListaStrumenti.Add(cNewStrumento);
-            cNewStrumento = new IStrumento("PENTAXPCS515", "1", "Pentax PCS 515", ".odb", TSDataFormat.eTSPcs515, TSCommunicationType.eTSFile,
+            cNewStrumento = new IStrumento("PENTAXPCS515", "1", "Pentax PCS 515", ".odb", TSDataFormat.PENTAX_PCS515, TSCommunicationType.DEFAULT,
                                            false, false, false);
             cListaStrumenti.Add(cNewStrumento);
-            cNewStrumento = new IStrumento("PENTAXRWB", "1", "Pentax Formato RAW/RWB", ".raw", TSDataFormat.eTSPentaxRwb, TSCommunicationType.eTSFile,
+            cNewStrumento = new IStrumento("PENTAXRWB", "1", "Pentax Formato RAW/RWB", ".raw", TSDataFormat.PENTAX_RWB, TSCommunicationType.DEFAULT,
                                                false, false, false);
             cListaStrumenti.Add(cNewStrumento);
-            cNewStrumento = new IStrumento("PENTAXDC16", "1", "Pentax DC16", ".txt", TSDataFormat.eTSPentaxDC16, TSCommunicationType.eTSFile,
+            cNewStrumento = new IStrumento("PENTAXDC16", "1", "Pentax DC16", ".txt", TSDataFormat.PENTAX_DC16, TSCommunicationType.DEFAULT,
                                                           false, false, false);
             cListaStrumenti.Add(cNewStrumento);
-            cNewStrumento = new IStrumento("ZTS320", "ZTS", "ZTS-320", ".txt", TSDataFormat.eTSZts320, TSCommunicationType.eTSFile, false, false, false);
+            cNewStrumento = new IStrumento("ZTS320", "ZTS", "ZTS-320", ".txt", TSDataFormat.ZTS320, TSCommunicationType.DEFAULT, false, false, false);
             cListaStrumenti.Add(cNewStrumento);
-            cNewStrumento = new IStrumento("RS232", "ZTS", "RS232", ".txt", TSDataFormat.eTSRS232, TSCommunicationType.eTSFile, false, false, false);
+            cNewStrumento = new IStrumento("RS232", "ZTS", "RS232", ".txt", TSDataFormat.RS232, TSCommunicationType.DEFAULT, false, false, false);
             cListaStrumenti.Add(cNewStrumento);
-            cNewStrumento = new IStrumento("PENTAX_V325N", "1", "Pentax Formato V-325N- coordinate", ".odb", TSDataFormat.eTSPentaxV325N, TSCommunicationType.eTSFile,
+            cNewStrumento = new IStrumento("PENTAX_V325N", "1", "Pentax Formato V-325N- coordinate", ".odb", TSDataFormat.PENTAX_V325N, TSCommunicationType.DEFAULT,
                                                false, false, false);
             cListaStrumenti.Add(cNewStrumento);  
             return cListaStrumenti;
@@ -85,7 +85,7 @@ namespace ImportPentax
         public TSErrorCode StartReadLavoriFromStation(TSCommunicationType cType, SerialPort cSerialPort,ref int nStato)
         {
             //per le pentax non codificate,non c'è la gestione della comunicazione
-            return TSErrorCode.eTSErrStrumentoNonCodificato;
+            return TSErrorCode.TYPENOTFOUND;
         }
 
         /// <summary>
@@ -98,7 +98,7 @@ namespace ImportPentax
         public TSErrorCode ReadLavoriFromStation(TSCommunicationType cType, SerialPort cSerialPort,ref int nStato, ref string csLineIn, out string csValue)
         {
             csValue = "";
-            return TSErrorCode.eTSErrStrumentoNonCodificato;
+            return TSErrorCode.TYPENOTFOUND;
         }
 
         /// <summary>
@@ -112,13 +112,13 @@ namespace ImportPentax
         /// <returns>Ritorna l'errore</returns>
         public TSErrorCode StartReadDataFromStation(TSCommunicationType cType, SerialPort cSerialPort,ref int nStato, string csIdLavoro, string csProtocollo)
         {
-            if (cType == TSCommunicationType.eTSSeriale)
+            if (cType == TSCommunicationType.PENTAXR425)
             {
                 byte[] result = { 0x05 };  //invio <ENQ>
                 cSerialPort.Write(result, 0, 1);
-                return TSErrorCode.eTSOk;
+                return TSErrorCode.OK;
             }
-            return TSErrorCode.eTSErrStrumentoNonCodificato;
+            return TSErrorCode.TYPENOTFOUND;
         }
 
         /// <summary>
@@ -133,12 +133,12 @@ namespace ImportPentax
         public TSErrorCode ReadDataFromStation(TSCommunicationType cType, SerialPort cSerialPort,ref int nStato,out string csLineOut,ref string csDataCorr)
         {
             csLineOut = "";
-            if (cType == TSCommunicationType.eTSSeriale)
+            if (cType == TSCommunicationType.PENTAXR425)
             {
                 DataReceaveFromDC1(cSerialPort, out csLineOut);
-                return TSErrorCode.eTSOk;
+                return TSErrorCode.OK;
             }
-            return TSErrorCode.eTSErrStrumentoNonCodificato;
+            return TSErrorCode.TYPENOTFOUND;
         }
 
         /// <summary>
@@ -167,47 +167,47 @@ namespace ImportPentax
         {
             switch (cDataFormat)
             {
-                case TSDataFormat.eTSDc1:
+                case TSDataFormat.DC1:
                     //devo ritornare una lista di libretti
                     ImportFromDC1(csDataIn, ref cLibretto);
-                    return TSErrorCode.eTSOk;
-                case TSDataFormat.eTSPentaxDC16:
+                    return TSErrorCode.OK;
+                case TSDataFormat.PENTAX_DC16:
                     //devo ritornare una lista di libretti
                     ImportFromDC16(csDataIn, ref cLibretto);
-                    return TSErrorCode.eTSOk;
-                case TSDataFormat.eTSDc1Aux:
+                    return TSErrorCode.OK;
+                case TSDataFormat.AUX:
                     //devo ritornare una lista di libretti
                     ImportFromDC1(csDataIn, ref cLibretto);
-                    return TSErrorCode.eTSOk;
-                case TSDataFormat.eTSOdb:
+                    return TSErrorCode.OK;
+                case TSDataFormat.PENTAX_ODB:
                     //devo ritornare una lista di libretti
                     ImportFromPentaxODB(csDataIn, ref cLibretto);
-                    return TSErrorCode.eTSOk;
-                case TSDataFormat.eTSPcs515:
+                    return TSErrorCode.OK;
+                case TSDataFormat.PENTAX_PCS515:
                     //devo ritornare una lista di libretti
                     ImportFromPentaxPCS515(csDataIn, ref cLibretto);
-                    return TSErrorCode.eTSOk;
-                case TSDataFormat.eTSPentaxRwb:
+                    return TSErrorCode.OK;
+                case TSDataFormat.PENTAX_RWB:
                     //devo ritornare una lista di libretti
                     ImportFromPentaxRWB(csDataIn, ref cLibretto);
-                    return TSErrorCode.eTSOk;                            
-                case TSDataFormat.eTSGpsHiTarget:
+                    return TSErrorCode.OK;                            
+                case TSDataFormat.GPSHITARGET:
                     //devo ritornare una lista di libretti
                     ImportFromGpsHiTarget(csDataIn, ref cLibretto);
-                    return TSErrorCode.eTSOk;
-                case TSDataFormat.eTSZts320:
+                    return TSErrorCode.OK;
+                case TSDataFormat.ZTS320:
                     //devo ritornare una lista di libretti
                     ImportFromZts320(csDataIn, ref cLibretto);
-                    return TSErrorCode.eTSOk;
-                case TSDataFormat.eTSRS232:
+                    return TSErrorCode.OK;
+                case TSDataFormat.RS232:
                     //devo ritornare una lista di libretti
                     ImportFromRS232(csDataIn, ref cLibretto);
-                    return TSErrorCode.eTSOk;
-                case TSDataFormat.eTSPentaxV325N:
+                    return TSErrorCode.OK;
+                case TSDataFormat.PENTAX_V325N:
                     ImportFromPentaxV325N(csDataIn, ref cLibretto);
-                    return TSErrorCode.eTSOk;
+                    return TSErrorCode.OK;
             }
-            return TSErrorCode.eTSErrStrumentoNonCodificato;
+            return TSErrorCode.TYPENOTFOUND;
         }
         /// <summary>
         /// Ricerca il punto gps nella lista dei punti
@@ -261,7 +261,7 @@ namespace ImportPentax
                 cStationPnt.PointsList = cPntsList;
                 cLibretto.Add(cStationPnt);
             }
-            return TSErrorCode.eTSOk;
+            return TSErrorCode.OK;
         }
         private TSErrorCode ImportFromZts320(string csDataIn, ref List<TSObject> cLibretto)
         {
@@ -363,7 +363,7 @@ namespace ImportPentax
                     }                   
                 }
             }
-            return TSErrorCode.eTSOk;
+            return TSErrorCode.OK;
         }
         private void ImportFromRS232(string csDataIn, ref List<TSObject> cLibretto)
         {
@@ -881,18 +881,18 @@ namespace ImportPentax
         public TSErrorCode ExtractCoordinateByDataType(TSDataFormat cDataFormat, string csDataIn, ref List<TSPoint> cCoordinate)
         {
             //per le pentax non codificate,non c'è l'importazione delle coordinate
-            return TSErrorCode.eTSErrStrumentoNonCodificato;
+            return TSErrorCode.TYPENOTFOUND;
         }
 
         public TSErrorCode ExportDataToStation(TSCommunicationType cType, SerialPort cSerialPort, List<TSObject> cCoordinate, string csNomeLav,ref int m_nIdex, ref string csDataCorr)
         {          
-            return TSErrorCode.eTSErrStrumentoNonCodificato;
+            return TSErrorCode.TYPENOTFOUND;
         }
 
         public TSErrorCode ExportDataByDataType(TSDataFormat cDataFormat, List<TSObject> cCoordinate, out string csDataOut)
         {
             csDataOut = "";
-            return TSErrorCode.eTSErrStrumentoNonCodificato;
+            return TSErrorCode.TYPENOTFOUND;
         }
         #endregion
     }

@@ -55,75 +55,75 @@ namespace ImportDll
             IStrumento item;
 
 
-            item = new IStrumento("SOKKIA_SDR", "SOKKIA", "Sokkia Formato SDR", ".sdr", TSDataFormat.anSokkia,
-                                  TSCommunicationType.acNoCom, false, false, false);
+            item = new IStrumento("SOKKIA_SDR", "SOKKIA", "Sokkia Formato SDR", ".sdr", TSDataFormat.SOKKIA_SDR,
+                                  TSCommunicationType.SOKKIA_SDR, false, false, false);
             cStrumenti.Add(item);
 
 
-            item = new IStrumento("SOKKIA_MM3", "SOKKIA", "Sokkia Formato MM3", ".mm3", TSDataFormat.anSokkia_MM3,
-                                  TSCommunicationType.acNoCom, false, false, false);
+            item = new IStrumento("SOKKIA_MM3", "SOKKIA", "Sokkia Formato MM3", ".mm3", TSDataFormat.SOKKIA_MM3,
+                                  TSCommunicationType.SOKKIA_SDR, false, false, false);
             cStrumenti.Add(item);
 
 
-            item = new IStrumento("SOKKIA_SDR_600", "SOKKIA", "Sokkia PowerSet 600", ".sdr", TSDataFormat.anSokkia600,
-                                  TSCommunicationType.acNoCom, false, false, false);
+            item = new IStrumento("SOKKIA_SDR_600", "SOKKIA", "Sokkia PowerSet 600", ".sdr", TSDataFormat.SOKKIA_SDR_600,
+                                  TSCommunicationType.SOKKIA_SDR, false, false, false);
             cStrumenti.Add(item);
 
 
             item = new IStrumento("SOKKIA_SDR_3000", "SOKKIA", "Sokkia PowerSet 3000", ".sdr",
-                                  TSDataFormat.anSokkia3000, TSCommunicationType.acNoCom, false, false, false);
+                                  TSDataFormat.SOKKIA_SDR_3000, TSCommunicationType.SOKKIA_SDR, false, false, false);
             cStrumenti.Add(item);
 
 
-            item = new IStrumento("SOKKIA_SDR_SET2X", "SOKKIA", "Sokkia SET2X", ".sdr", TSDataFormat.anSokkiaSet2X,
-                                  TSCommunicationType.acNoCom, false, false, false);
+            item = new IStrumento("SOKKIA_SDR_SET2X", "SOKKIA", "Sokkia SET2X", ".sdr", TSDataFormat.SOKKIA_SDR_SET2X,
+                                  TSCommunicationType.SOKKIA_SDR, false, false, false);
             cStrumenti.Add(item);
 
 
-            item = new IStrumento("SOKKIA_SET3C", "SOKKIA", "Sokkia SET3C", ".txt", TSDataFormat.anSokkiaSet3C,
-                                  TSCommunicationType.acNoCom, false, false, false);
+            item = new IStrumento("SOKKIA_SET3C", "SOKKIA", "Sokkia SET3C", ".txt", TSDataFormat.SOKKIA_SET3C,
+                                  TSCommunicationType.SOKKIA_SDR, false, false, false);
             cStrumenti.Add(item);
 
 
             item = new IStrumento("SOKKIA_SET5_PSION", "SOKKIA", "Sokkia Set 5 Psion", ".dat",
-                                  TSDataFormat.anSokkiaSet5Psion, TSCommunicationType.acXModem, false, false, false);
+                                  TSDataFormat.SOKKIA_SET5_PSION, TSCommunicationType.SOKKIA_SET5_PSION, false, false, false);
             cStrumenti.Add(item);
 
 
-            item = new IStrumento("SOKKIA_SET_5X_SDR", "SOKKIA", "Sokkia Set 5x SDR", ".sdr", TSDataFormat.anSokkiaSet5X,
-                                  TSCommunicationType.acNoCom, false, false, false);
+            item = new IStrumento("SOKKIA_SET_5X_SDR", "SOKKIA", "Sokkia Set 5x SDR", ".sdr", TSDataFormat.SOKKIA_SET_5X_SDR,
+                                  TSCommunicationType.SOKKIA_SDR, false, false, false);
             cStrumenti.Add(item);
 
 
             item = new IStrumento("SOKKIA_SDR_GPS", "SOKKIA", "Sokkia GPS Formato SDR", ".sdr",
-                                  TSDataFormat.anSokkiaGPS_SDR, TSCommunicationType.acBluetooth, false, false, false);
+                                  TSDataFormat.SOKKIA_GPS_SDR, TSCommunicationType.GPS, false, false, false);
             cStrumenti.Add(item);
 
-            item = new IStrumento("SOKKIA_TXT_GPS", "SOKKIA", "Sokkia GPS TXT", ".txt", TSDataFormat.anSokkiaGPS_TXT,
-                                  TSCommunicationType.acBluetooth, false, false, false);
-            cStrumenti.Add(item);
-
-
-            item = new IStrumento("KTS-440R", "KOLIDA", "KTS-442R", ".txt", TSDataFormat.anSokkia,
-                                  TSCommunicationType.acBluetooth_24_01, false, false, false);
-            cStrumenti.Add(item);
-
-            item = new IStrumento("KTS-442RLC", "KOLIDA", "KTS-442RLC", ".txt", TSDataFormat.anKOLIDAKTS442RLC,
-                                  TSCommunicationType.acBluetooth_24_01, false, false, false);
-            cStrumenti.Add(item);
-
-            item = new IStrumento("KTS-445", "KOLIDA", "KTS-445", ".txt", TSDataFormat.anKOLIDAKTS445,
-                                  TSCommunicationType.acBluetooth_24_01, false, false, false);
+            item = new IStrumento("SOKKIA_TXT_GPS", "SOKKIA", "Sokkia GPS TXT", ".txt", TSDataFormat.SOKKIA_GPS_TXT,
+                                  TSCommunicationType.GPS, false, false, false);
             cStrumenti.Add(item);
 
 
-            item = new IStrumento("ZEISS_ELTA", "ZEISS", "Zeiss Elta", ".txt", TSDataFormat.anZeissElta,
-                                  TSCommunicationType.acNoCom, false, false, false);
+            item = new IStrumento("KTS-440R", "KOLIDA", "KTS-442R", ".txt", TSDataFormat.SOKKIA_SDR,
+                                  TSCommunicationType.DEFAULT, false, false, false);
+            cStrumenti.Add(item);
+
+            item = new IStrumento("KTS-442RLC", "KOLIDA", "KTS-442RLC", ".txt", TSDataFormat.KOLIDA_KTS442RLC,
+                                  TSCommunicationType.DEFAULT, false, false, false);
+            cStrumenti.Add(item);
+
+            item = new IStrumento("KTS-445", "KOLIDA", "KTS-445", ".txt", TSDataFormat.KOLIDA_KTS445,
+                                  TSCommunicationType.DEFAULT, false, false, false);
             cStrumenti.Add(item);
 
 
-            item = new IStrumento("ZEISS_ELTA_50R", "ZEISS", "Zeiss Elta 50R", ".txt", TSDataFormat.anZeissElta50R,
-                                  TSCommunicationType.acNoCom, false, false, false);
+            item = new IStrumento("ZEISS_ELTA", "ZEISS", "Zeiss Elta", ".txt", TSDataFormat.ZEISS_ELTA,
+                                  TSCommunicationType.SOKKIA_SDR, false, false, false);
+            cStrumenti.Add(item);
+
+
+            item = new IStrumento("ZEISS_ELTA_50R", "ZEISS", "Zeiss Elta 50R", ".txt", TSDataFormat.ZEISS_ELTA50R,
+                                  TSCommunicationType.SOKKIA_SDR, false, false, false);
             cStrumenti.Add(item);
 
             return cStrumenti;
@@ -133,7 +133,7 @@ namespace ImportDll
         public TSErrorCode StartReadLavoriFromStation(TSCommunicationType cType, SerialPort cSerialPort,
                                                       ref int nStato)
         {
-            return TSErrorCode.anErrorValNotHandled;
+            return TSErrorCode.TYPENOTFOUND;
         }
 
 
@@ -141,14 +141,14 @@ namespace ImportDll
                                                  ref string csLineOut, out string csValue)
         {
             csValue = "";
-            return TSErrorCode.anErrorValNotHandled;
+            return TSErrorCode.TYPENOTFOUND;
         }
 
 
         public TSErrorCode StartReadDataFromStation(TSCommunicationType cType, SerialPort cSerialPort, ref int nStato,
                                                     string csIdLavoro, string csProtocollo)
         {
-            return TSErrorCode.anErrorValNotHandled;
+            return TSErrorCode.TYPENOTFOUND;
         }
 
 
@@ -156,9 +156,9 @@ namespace ImportDll
                                                out string csLineOut, ref string csDataCorr)
         {
             csLineOut = "";
-            if (cType != TSCommunicationType.acXModem)
+            if (cType != TSCommunicationType.SOKKIA_SET5_PSION)
             {
-                return TSErrorCode.anErrorValNotHandled;
+                return TSErrorCode.TYPENOTFOUND;
             }
 
 
@@ -166,87 +166,87 @@ namespace ImportDll
             csLineOut = csLineIn;
             if (!String.IsNullOrEmpty(csLineIn) && csLineIn.Contains("END\r\n"))
             {
-                return TSErrorCode.acErrDataCompleteFromStation;
+                return TSErrorCode.STOP;
             }
 
 
-            return TSErrorCode.anNone;
+            return TSErrorCode.OK;
         }
 
 
         public TSErrorCode ExtractDataByDataType(TSDataFormat cDataFormat, string csDataIn,
                                                  ref List<TSObject> cLibretto, bool bCancelRTCMPoints)
         {
-            if (cDataFormat == TSDataFormat.anKOLIDAKTS442RLC)
+            if (cDataFormat == TSDataFormat.KOLIDA_KTS442RLC)
             {
                 return ImportKOLIDAKTS442RLC(csDataIn, ref cLibretto);
             }
 
-            if (cDataFormat == TSDataFormat.anKOLIDAKTS445)
+            if (cDataFormat == TSDataFormat.KOLIDA_KTS445)
             {
                 return ImportKOLIDAKTS445(csDataIn, ref cLibretto);
             }
 
-            if (cDataFormat == TSDataFormat.anSokkia)
+            if (cDataFormat == TSDataFormat.SOKKIA_SDR)
             {
                 return ImportSokkiaSDR(csDataIn, ref cLibretto);
             }
 
-            if (cDataFormat == TSDataFormat.anSokkia_MM3)
+            if (cDataFormat == TSDataFormat.SOKKIA_MM3)
             {
                 return ImportSokkiaMM3(csDataIn, ref cLibretto);
             }
 
-            if (cDataFormat == TSDataFormat.anSokkia600)
+            if (cDataFormat == TSDataFormat.SOKKIA_SDR_600)
             {
                 return ImportSokkiaSDR600(csDataIn, ref cLibretto);
             }
 
-            if (cDataFormat == TSDataFormat.anSokkia3000)
+            if (cDataFormat == TSDataFormat.SOKKIA_SDR_3000)
             {
                 return ImportSokkiaSDR3000(csDataIn, ref cLibretto);
             }
 
-            if (cDataFormat == TSDataFormat.anSokkiaSet3C)
+            if (cDataFormat == TSDataFormat.SOKKIA_SET3C)
             {
                 return ImportSokkiaSDRSet3C(csDataIn, ref cLibretto);
             }
 
-            if (cDataFormat == TSDataFormat.anSokkiaSet2X)
+            if (cDataFormat == TSDataFormat.SOKKIA_SDR_SET2X)
             {
                 return ImportSokkiaSDRSet2x(csDataIn, ref cLibretto);
             }
 
-            if (cDataFormat == TSDataFormat.anSokkiaSet5Psion)
+            if (cDataFormat == TSDataFormat.SOKKIA_SET5_PSION)
             {
                 return ImportSokkiaSet5Psion(csDataIn, ref cLibretto);
             }
 
-            if (cDataFormat == TSDataFormat.anSokkiaSet5EPsion)
+            if (cDataFormat == TSDataFormat.SOKKIA_SET5E_PSION)
             {
                 return ImportSokkiaSet5EPsion(csDataIn, ref cLibretto);
             }
 
-            if (cDataFormat == TSDataFormat.anSokkiaGPS_SDR)
+            if (cDataFormat == TSDataFormat.SOKKIA_GPS_SDR)
             {
                 return ImportSokkiaGPS_SDR(csDataIn, ref cLibretto);
             }
 
-            if (cDataFormat == TSDataFormat.anZeissElta)
+            if (cDataFormat == TSDataFormat.ZEISS_ELTA)
             {
                 return ImportZeissElta(csDataIn, ref cLibretto);
             }
 
-            if (cDataFormat == TSDataFormat.anZeissElta50R)
+            if (cDataFormat == TSDataFormat.ZEISS_ELTA50R)
             {
                 return ImportZeissElta50R(csDataIn, ref cLibretto);
             }
 
-            if (cDataFormat == TSDataFormat.anSokkiaGPS_TXT)
+            if (cDataFormat == TSDataFormat.SOKKIA_GPS_TXT)
             {
                 return ImportSokkiaTxtGps(csDataIn, ref cLibretto);
             }
-            return TSErrorCode.anErrorValNotHandled;
+            return TSErrorCode.TYPENOTFOUND;
         }
 
 
@@ -324,7 +324,7 @@ namespace ImportDll
                 cCurrLib.Nome = csCod;
                 cCurrLib.HStrumento = nHPrismaCorr;
             }
-            return TSErrorCode.anNone;
+            return TSErrorCode.OK;
         }
 
 
@@ -398,7 +398,7 @@ namespace ImportDll
                 csNome = csNome.TrimEnd();
                 cCurrLib.Commento = csNome;
             }
-            return TSErrorCode.anNone;
+            return TSErrorCode.OK;
         }
 
 
@@ -626,12 +626,12 @@ namespace ImportDll
                 catch (Exception ex)
                 {
                     MessageBox.Show(ex.Message);
-                    return TSErrorCode.anErrorReadingDataFile;
+                    return TSErrorCode.ERROR;
                 }
             }
 
 
-            return TSErrorCode.anNone;
+            return TSErrorCode.OK;
         }
 
 
@@ -697,7 +697,7 @@ namespace ImportDll
                 TSPoint cPointTmp = new TSPoint(csIdPunto, csNome, nHSta, dZen, dDist, dAng);
                 cCurrLib.ListaPunti.Add(cPointTmp);
             }
-            return TSErrorCode.anNone;
+            return TSErrorCode.OK;
         }
 
 
@@ -771,7 +771,7 @@ namespace ImportDll
                 csNome = csNome.TrimEnd();
                 cCurrLib.Commento = csNome;
             }
-            return TSErrorCode.anNone;
+            return TSErrorCode.OK;
         }
 
 
@@ -917,7 +917,7 @@ namespace ImportDll
                 }
             }
 
-            return TSErrorCode.anNone;
+            return TSErrorCode.OK;
         }
 
 
@@ -1056,7 +1056,7 @@ namespace ImportDll
                 }
             }
 
-            return TSErrorCode.anNone;
+            return TSErrorCode.OK;
         }
 
 
@@ -1144,7 +1144,7 @@ namespace ImportDll
                 }
             }
 
-            return TSErrorCode.anNone;
+            return TSErrorCode.OK;
         }
 
 
@@ -1227,7 +1227,7 @@ namespace ImportDll
                 csNome = csNome.TrimEnd();
                 cCurrLib.Commento = csNome;
             }
-            return TSErrorCode.anNone;
+            return TSErrorCode.OK;
         }
 
 
@@ -1302,7 +1302,7 @@ namespace ImportDll
                 csNome = csNome.TrimEnd();
                 cCurrLib.Commento = csNome;
             }
-            return TSErrorCode.anNone;
+            return TSErrorCode.OK;
         }
 
 
@@ -1379,7 +1379,7 @@ namespace ImportDll
             }
 
 
-            return TSErrorCode.anNone;
+            return TSErrorCode.OK;
         }
 
 
@@ -1458,7 +1458,7 @@ namespace ImportDll
                     cCurrLib.ListaPunti.Add(cPointTmp);
                 }
             }
-            return TSErrorCode.anNone;
+            return TSErrorCode.OK;
         }
 
 
@@ -1562,10 +1562,10 @@ namespace ImportDll
             }
             catch
             {
-                return TSErrorCode.anErrorReadingDataFile;
+                return TSErrorCode.ERROR;
             }
 
-            return TSErrorCode.anNone;
+            return TSErrorCode.OK;
         }
 
 
@@ -1685,14 +1685,14 @@ namespace ImportDll
                 }
             }
 
-            return TSErrorCode.anNone;
+            return TSErrorCode.OK;
         }
 
 
         public TSErrorCode
             ExtractCoordinateByDataType(TSDataFormat cDataFormat, string csDataIn, ref List<TSPoint> cCoordinate)
         {
-            return TSErrorCode.anErrorValNotHandled;
+            return TSErrorCode.TYPENOTFOUND;
         }
 
 
@@ -1700,7 +1700,7 @@ namespace ImportDll
                                                List<TSObject> cCoordinate, string csNomeLav, ref int m_nIdex,
                                                ref string csDataCorr)
         {
-            if (cType == TSCommunicationType.acNoCom)
+            if (cType == TSCommunicationType.SOKKIA_SDR)
             {
                 /* Inizo la connessione. */
                 byte[] send = TSUtil.ConvertStringToBytes("a\r\n");
@@ -1739,10 +1739,10 @@ namespace ImportDll
                 System.Threading.Thread.Sleep(150);
 
 
-                return TSErrorCode.acErrDataCompleteFromStation;
+                return TSErrorCode.STOP;
             }
 
-            return TSErrorCode.anErrorValNotHandled;
+            return TSErrorCode.TYPENOTFOUND;
         }
 
 
@@ -1750,7 +1750,7 @@ namespace ImportDll
         {
             csDataOut = "";
 
-            if (cDataFormat == TSDataFormat.anSokkia)
+            if (cDataFormat == TSDataFormat.SOKKIA_SDR)
             {
                 csDataOut += "00NMSDR33 V04-04.02     00-000-00 00:00 211121\r\n";
                 csDataOut += "10NMprova2          121111\r\n";
@@ -1766,9 +1766,9 @@ namespace ImportDll
                     string csLine = cTp + csCod + csOrd + csAxis + csH + csName + "\r\n";
                     csDataOut += csLine;
                 }
-                return TSErrorCode.anNone;
+                return TSErrorCode.OK;
             }
-            else if (cDataFormat == TSDataFormat.anSokkiaSet5X)
+            else if (cDataFormat == TSDataFormat.SOKKIA_SET_5X_SDR)
             {
                 csDataOut += "00NMSDR33  V04-03.00    Apr-00-00 00:00 111111\r\n";
                 csDataOut += "10NMTOTALSTATION    121111\r\n";
@@ -1788,9 +1788,9 @@ namespace ImportDll
                     string csLine = cTp + csCod + csOrd + csAxis + csH + csName + "\r\n";
                     csDataOut += csLine;
                 }
-                return TSErrorCode.anNone;
+                return TSErrorCode.OK;
             }
-            else if (cDataFormat == TSDataFormat.anSokkiaGPS_SDR)
+            else if (cDataFormat == TSDataFormat.SOKKIA_GPS_SDR)
             {
                 csDataOut += "00NMSDR33  V04-03.00    Apr-00-00 00:00 111111\r\n";
                 csDataOut += "10NMTOTALSTATION    121111\r\n";
@@ -1831,10 +1831,10 @@ namespace ImportDll
                     csDataOut += csLine;
                 }
 
-                return TSErrorCode.anNone;
+                return TSErrorCode.OK;
             }
 
-            return TSErrorCode.anErrorValNotHandled;
+            return TSErrorCode.TYPENOTFOUND;
         }
 
 

@@ -32,46 +32,46 @@ namespace ImportDll
         public List<IStrumento> GetStrumenti()
         {
             List<IStrumento> cStruments = new List<IStrumento>();
-            IStrumento cstrumento = new IStrumento("TOPCON_GPT", "TOPCON", "Topcon GPT (Acknak)", ".mm2", TSDataFormat.TOPCON_GPT, TSCommunicationType.ACK_NAK, false, false, false);
+            IStrumento cstrumento = new IStrumento("TOPCON_GPT", "TOPCON", "Topcon GPT (Acknak)", ".mm2", TSDataFormat.TOPCON_GPT, TSCommunicationType.TOPCON_ACKNAK, false, false, false);
             cStruments.Add(cstrumento);
-            cstrumento = new IStrumento("TOPCON_GPT_MM2", "TOPCON", "Topcon GPT MM2", ".mm2", TSDataFormat.TOPCON_GPT, TSCommunicationType.TXT_FILE, false, false, false);
+            cstrumento = new IStrumento("TOPCON_GPT_MM2", "TOPCON", "Topcon GPT MM2", ".mm2", TSDataFormat.TOPCON_GPT, TSCommunicationType.DEFAULT, false, false, false);
             cStruments.Add(cstrumento);
-            cstrumento = new IStrumento("TOPCON_GPT_TXT", "TOPCON", "Topcon GPT TXT", ".txt", TSDataFormat.TOPCON_GPT_TXT, TSCommunicationType.TXT_FILE, false, false, false);
+            cstrumento = new IStrumento("TOPCON_GPT_TXT", "TOPCON", "Topcon GPT TXT", ".txt", TSDataFormat.TOPCON_GPT_TXT, TSCommunicationType.DEFAULT, false, false, false);
             cStruments.Add(cstrumento);
-            cstrumento = new IStrumento("TOPCON_GPT_1000", "TOPCON", "Topcon GPT 1000/2000", ".mm2", TSDataFormat.TOPCON_GPT_1000, TSCommunicationType.WARP2, false, false, false);
+            cstrumento = new IStrumento("TOPCON_GPT_1000", "TOPCON", "Topcon GPT 1000/2000", ".mm2", TSDataFormat.TOPCON_GPT_1000_2000, TSCommunicationType.TOPCON_GPT_1000_2000, false, false, false);
             cStruments.Add(cstrumento);
-            cstrumento = new IStrumento("TOPCON_GTS_221", "TOPCON", "Topcon GTS 221", ".mm2", TSDataFormat.TOPCON_GTS_221, TSCommunicationType.WARP2, false, false, false);
+            cstrumento = new IStrumento("TOPCON_GTS_221", "TOPCON", "Topcon GTS 221", ".mm2", TSDataFormat.TOPCON_GTS_221, TSCommunicationType.TOPCON_GPT_1000_2000, false, false, false);
             cStruments.Add(cstrumento);
-            cstrumento = new IStrumento("TOPCON_GPT_3000", "TOPCON", "Topcon GPT 3000", ".mm2", TSDataFormat.TOPCON_GPT, TSCommunicationType.WARP_3005, false, false, false);
+            cstrumento = new IStrumento("TOPCON_GPT_3000", "TOPCON", "Topcon GPT 3000", ".mm2", TSDataFormat.TOPCON_GPT, TSCommunicationType.TOPCON_GPT_3000, false, false, false);
             cStruments.Add(cstrumento);
-            cstrumento = new IStrumento("TOPCON_GPT_3100", "TOPCON", "Topcon GPT 3100", ".txt", TSDataFormat.TOPCON_GPT3100_MM2, TSCommunicationType.ACK_NAK_PUNTIPRIV, false, false, false);
+            cstrumento = new IStrumento("TOPCON_GPT_3100", "TOPCON", "Topcon GPT 3100", ".txt", TSDataFormat.TOPCON_GPT_3100, TSCommunicationType.TOPCON_GPT_3100, false, false, false);
             cStruments.Add(cstrumento);
-            cstrumento = new IStrumento("TOPCON_GPT_3700", "TOPCON", "Topcon GPT 3700", ".mm2", TSDataFormat.TOPCON_MEMOTOP_MM2_3700, TSCommunicationType.WARP_3005, false, false, false);
+            cstrumento = new IStrumento("TOPCON_GPT_3700", "TOPCON", "Topcon GPT 3700", ".mm2", TSDataFormat.TOPCON_GPT_3700, TSCommunicationType.TOPCON_GPT_3000, false, false, false);
             cStruments.Add(cstrumento);
-            cstrumento = new IStrumento("TOPCON_GPT_3500", "TOPCON", "Topcon GPT 3500", ".mm2", TSDataFormat.TOPCON_GPT_1000, TSCommunicationType.WARP_3005, false, false, false);
+            cstrumento = new IStrumento("TOPCON_GPT_3500", "TOPCON", "Topcon GPT 3500", ".mm2", TSDataFormat.TOPCON_GPT_1000_2000, TSCommunicationType.TOPCON_GPT_3000, false, false, false);
             cStruments.Add(cstrumento);
-            cstrumento = new IStrumento("TOPCON_GPT_3005", "TOPCON", "Topcon GPT 3005", ".txt", TSDataFormat.TOPCON_GPT_3005, TSCommunicationType.WARP_3005, false, false, false);
+            cstrumento = new IStrumento("TOPCON_GPT_3005", "TOPCON", "Topcon GPT 3005", ".txt", TSDataFormat.TOPCON_GPT_3005, TSCommunicationType.TOPCON_GPT_3000, false, false, false);
             cStruments.Add(cstrumento);
-            cstrumento = new IStrumento("TOPCON_GPT_6000", "TOPCON", "Topcon GPT 6000/8000", ".mm2", TSDataFormat.TOPCON_GPT_6000_8000, TSCommunicationType.WARP2_VERSIOM_6000_8000, false, false, false);
+            cstrumento = new IStrumento("TOPCON_GPT_6000", "TOPCON", "Topcon GPT 6000/8000", ".mm2", TSDataFormat.TOPCON_GPT_6000_8000, TSCommunicationType.TOPCON_GPT_6000_8000, false, false, false);
             cStruments.Add(cstrumento);
-            cstrumento = new IStrumento("TOPCON_GTS", "TOPCON", "Topcon GTS (Acknak)", ".mm2", TSDataFormat.TOPCON_GPT_1000, TSCommunicationType.ACK_NAK, false, false, false);
-            cStruments.Add(cstrumento);
-
-            cstrumento = new IStrumento("TOPCON_MEMOTOP_MM2", "TOPCON", "Topcon Memotop MM2 (Acknak)", ".mm2", TSDataFormat.TOPCON_MEMOTOP_MM2, TSCommunicationType.ACK_NAK, false, false, false);
-            cStruments.Add(cstrumento);
-            cstrumento = new IStrumento("TOPCON_MEMOTOP_MM2", "TOPCON", "Topcon Memotop MM2 Coordinate", ".mm2", TSDataFormat.TOPCON_MEMOTOP_COORD, TSCommunicationType.ACK_NAK, false, true, false);
+            cstrumento = new IStrumento("TOPCON_GTS", "TOPCON", "Topcon GTS (Acknak)", ".mm2", TSDataFormat.TOPCON_GPT_1000_2000, TSCommunicationType.TOPCON_ACKNAK, false, false, false);
             cStruments.Add(cstrumento);
 
-            cstrumento = new IStrumento("TOPCON_GPT_COORD", "TOPCON", "Topcon GPT Coordinate", ".txt", TSDataFormat.TOPCON_COORD, TSCommunicationType.TXT_FILE, false, false, false);
+            cstrumento = new IStrumento("TOPCON_MEMOTOP_MM2", "TOPCON", "Topcon Memotop MM2 (Acknak)", ".mm2", TSDataFormat.TOPCON_MEMOTOP_MM2, TSCommunicationType.TOPCON_ACKNAK, false, false, false);
+            cStruments.Add(cstrumento);
+            cstrumento = new IStrumento("TOPCON_MEMOTOP_MM2", "TOPCON", "Topcon Memotop MM2 Coordinate", ".mm2", TSDataFormat.TOPCON_MEMOTOP_MM2_COORD, TSCommunicationType.TOPCON_ACKNAK, false, true, false);
             cStruments.Add(cstrumento);
 
-            cstrumento = new IStrumento("SOUTH_NTS", "SOUTH", "South NTS", ".txt", TSDataFormat.TOPCON_GPT_1000, TSCommunicationType.SOUTH_NTS, false, false, false);
+            cstrumento = new IStrumento("TOPCON_GPT_COORD", "TOPCON", "Topcon GPT Coordinate", ".txt", TSDataFormat.TOPCON_GPT_COORD, TSCommunicationType.DEFAULT, false, false, false);
             cStruments.Add(cstrumento);
 
-            cstrumento = new IStrumento("SOUTH_NTS_COORD", "SOUTH", "South NTS (Coordinate)", ".txt", TSDataFormat.TSDataFormat_SOUTH_NTS_COORD, TSCommunicationType.SOUTH_NTS, false, true, false);
+            cstrumento = new IStrumento("SOUTH_NTS", "SOUTH", "South NTS", ".txt", TSDataFormat.TOPCON_GPT_1000_2000, TSCommunicationType.SOUTH, false, false, false);
             cStruments.Add(cstrumento);
 
-            cstrumento = new IStrumento("SOUTH_NTS_CEL", "SOUTH", "South NTS Cel", ".txt", TSDataFormat.TSDataFormat_SOUTH_NTS_CEL, TSCommunicationType.WARP2_VERSIOM_6000_8000, false, false, false);
+            cstrumento = new IStrumento("SOUTH_NTS_COORD", "SOUTH", "South NTS (Coordinate)", ".txt", TSDataFormat.SOUTH_COORDINATE, TSCommunicationType.SOUTH, false, true, false);
+            cStruments.Add(cstrumento);
+
+            cstrumento = new IStrumento("SOUTH_NTS_CEL", "SOUTH", "South NTS Cel", ".txt", TSDataFormat.SOUTH_NTS_CEL, TSCommunicationType.TOPCON_GPT_6000_8000, false, false, false);
             cStruments.Add(cstrumento);
 
             return cStruments;
@@ -89,41 +89,41 @@ namespace ImportDll
         }
         public TSErrorCode StartReadLavoriFromStation(TSCommunicationType cType, SerialPort cSerialPort, ref int nStato)
         {
-            return TSErrorCode.FUNCTION_NOT_SUPPORTED;
+            return TSErrorCode.TYPENOTFOUND;
         }
 
         public TSErrorCode ReadLavoriFromStation(TSCommunicationType cType, SerialPort cSerialPort, ref int nStato, ref string csLineIn, out string csValue)
         {
             csValue = "";
 
-            return TSErrorCode.FUNCTION_NOT_SUPPORTED;
+            return TSErrorCode.TYPENOTFOUND;
         }
 
         public TSErrorCode StartReadDataFromStation(TSCommunicationType cType, SerialPort cSerialPort, ref int nStato, string csIdLavoro, string csProtocollo)
         {
-            if (cType == TSCommunicationType.ACK_NAK || cType == TSCommunicationType.WARP2 || cType == TSCommunicationType.WARP_3005)
+            if (cType == TSCommunicationType.TOPCON_ACKNAK || cType == TSCommunicationType.TOPCON_GPT_1000_2000 || cType == TSCommunicationType.TOPCON_GPT_3000)
             {
                 string csMessage = "";
                 csMessage += (char)5;
-                if (cType == TSCommunicationType.ACK_NAK)
+                if (cType == TSCommunicationType.TOPCON_ACKNAK)
                 {
                     csMessage += "\r\n";
                 }
                 if (!SendData(cSerialPort, csMessage))
-                    return TSErrorCode.COMMUNICATION_FAILED;
+                    return TSErrorCode.ERROR;
 
                 return TSErrorCode.NONE;
             }
-            else if (cType == TSCommunicationType.SOUTH_NTS) {
+            else if (cType == TSCommunicationType.SOUTH) {
                 string csMessage = "";
                 csMessage += (char)5;
                 if (!SendData(cSerialPort, csMessage))
-                    return TSErrorCode.COMMUNICATION_FAILED;
+                    return TSErrorCode.ERROR;
 
                 return TSErrorCode.NONE;
             }
 
-            return TSErrorCode.FUNCTION_NOT_SUPPORTED;
+            return TSErrorCode.TYPENOTFOUND;
         }
 
 
@@ -135,11 +135,11 @@ namespace ImportDll
             const string csASCIIEOT = "\u0004\u000D\u000A";
             const string csOK = "\u0002";
 
-            if (cType == TSCommunicationType.WARP2)
+            if (cType == TSCommunicationType.TOPCON_GPT_1000_2000)
             {
                 string s = cSerialPort.ReadExisting();
                 if (string.IsNullOrEmpty(s))
-                    return TSErrorCode.NO_INPUT;
+                    return TSErrorCode.NODATA;
 
                 csDataCorr += s;
 
@@ -161,23 +161,23 @@ namespace ImportDll
                     char csASKK = (char)6;
                     SendData(cSerialPort, csASKK.ToString());
 
-                    return TSErrorCode.CANCELLED;
+                    return TSErrorCode.STOP;
                 }
                 else
-                    return TSErrorCode.WAITING;
+                    return TSErrorCode.READ_CONTINUE;
             }
-            else if (cType == TSCommunicationType.WARP_3005)
+            else if (cType == TSCommunicationType.TOPCON_GPT_3000)
             {
                 string s = cSerialPort.ReadExisting();
 
                 if (string.IsNullOrEmpty(s))
-                    return TSErrorCode.NO_INPUT;
+                    return TSErrorCode.NODATA;
 
                 csDataCorr += s;
 
                 char cEND = (char)3;
                 if (!csDataCorr.Contains(cEND.ToString()))
-                    return TSErrorCode.WAITING;
+                    return TSErrorCode.READ_CONTINUE;
 
                 bool bIsExecute = false;
                 int nLonhgthData = csDataCorr.Length;
@@ -199,15 +199,15 @@ namespace ImportDll
                 if (csLineOut == csEOT || bIsExecute)
                 {
                     csLineOut = "";
-                    return TSErrorCode.CANCELLED;
+                    return TSErrorCode.STOP;
                 }
                 return TSErrorCode.NONE;
             }
-            else if (cType == TSCommunicationType.ACK_NAK_PUNTIPRIV || cType == TSCommunicationType.SOUTH_NTS)
+            else if (cType == TSCommunicationType.TOPCON_GPT_3100 || cType == TSCommunicationType.SOUTH)
             {
                 string s = cSerialPort.ReadExisting();
                 if (string.IsNullOrEmpty(s))
-                    return TSErrorCode.NO_INPUT;
+                    return TSErrorCode.NODATA;
 
                 csDataCorr += s;
 
@@ -227,13 +227,13 @@ namespace ImportDll
 
                     char csAKK = (char)6;
                     SendData(cSerialPort, csAKK.ToString());
-                    return TSErrorCode.CANCELLED;
+                    return TSErrorCode.STOP;
                 }
                 else
-                    return TSErrorCode.WAITING;
+                    return TSErrorCode.READ_CONTINUE;
             }
 
-            return TSErrorCode.FUNCTION_NOT_SUPPORTED;
+            return TSErrorCode.TYPENOTFOUND;
         }
 
         public TSErrorCode ExtractDataByDataType(TSDataFormat cDataFormat, string csDataIn, ref List<TSObject> cLibretto, bool bCancelRTCMPoints)
@@ -242,22 +242,22 @@ namespace ImportDll
                 return ExtractTopConGpt(csDataIn, cDataFormat, ref cLibretto);
             else if (cDataFormat == TSDataFormat.TOPCON_GPT_3005)
                 return ExtractTopConGpt3005(csDataIn, ref cLibretto);
-            else if (cDataFormat == TSDataFormat.TOPCON_GPT_1000)
+            else if (cDataFormat == TSDataFormat.TOPCON_GPT_1000_2000)
                 return ExtractTopConGpt1000(csDataIn, ref cLibretto);
             else if (cDataFormat == TSDataFormat.TOPCON_GTS_221)
                 return ExtractTopConGpt1000(csDataIn, ref cLibretto, true);
             else if (cDataFormat == TSDataFormat.TOPCON_GPT_6000_8000)
                 return ExtractTopConGpt6000_8000(csDataIn, ref cLibretto);
-            else if (cDataFormat == TSDataFormat.TOPCON_MEMOTOP_MM2_3700)
+            else if (cDataFormat == TSDataFormat.TOPCON_GPT_3700)
                 return ExtractTopConMemotopMM23700(csDataIn, ref cLibretto);
-            else if (cDataFormat == TSDataFormat.TOPCON_GPT3100_MM2)
+            else if (cDataFormat == TSDataFormat.TOPCON_GPT_3100)
                 return ExtractTopCon3100(csDataIn, ref cLibretto);
             else if (cDataFormat == TSDataFormat.TOPCON_MEMOTOP_MM2)
                 return ExtractTopConMemotopMM2(csDataIn, ref cLibretto);
-            else if (cDataFormat == TSDataFormat.TSDataFormat_SOUTH_NTS_CEL)
+            else if (cDataFormat == TSDataFormat.SOUTH_NTS_CEL)
                 return ImportSouthCoordCel(csDataIn, ref cLibretto);
 
-            return TSErrorCode.FUNCTION_NOT_SUPPORTED;
+            return TSErrorCode.TYPENOTFOUND;
         }
 
         private TSErrorCode ImportSouthCoordCel(string csDataIn, ref List<TSObject> cLibretto)
@@ -1425,12 +1425,12 @@ namespace ImportDll
 
         public TSErrorCode ExtractCoordinateByDataType(TSDataFormat cDataFormat, string csDataIn, ref List<TSPoint> cCoordinate)
         {
-            if (cDataFormat == TSDataFormat.TOPCON_MEMOTOP_COORD)
+            if (cDataFormat == TSDataFormat.TOPCON_MEMOTOP_MM2_COORD)
                 return ImportTopconMm2Coord(csDataIn, ref cCoordinate);
-            else if (cDataFormat == TSDataFormat.TSDataFormat_SOUTH_NTS_COORD)
+            else if (cDataFormat == TSDataFormat.SOUTH_COORDINATE)
                 return ImportSouthCoord(csDataIn, ref cCoordinate);
 
-            return TSErrorCode.FUNCTION_NOT_SUPPORTED;
+            return TSErrorCode.TYPENOTFOUND;
         }
 
 
@@ -1589,7 +1589,7 @@ namespace ImportDll
 
         public TSErrorCode ExportDataToStation(TSCommunicationType cType, SerialPort cSerialPort, List<TSObject> cCoordinate, string csNomeLav, ref int nIdex, ref string csDataCorr)
         {
-            if (TSCommunicationType.WARP2_VERSIOM_6000_8000 == cType)
+            if (TSCommunicationType.TOPCON_GPT_6000_8000 == cType)
             {
                 string csBase;
 
@@ -1620,9 +1620,9 @@ namespace ImportDll
                 byte[] buff = TSUtil.ConvertStringToBytes(csBase);
                 cSerialPort.Write(buff, 0, buff.Length);
 
-                return TSErrorCode.CANCELLED;
+                return TSErrorCode.STOP;
             }
-            else if (TSCommunicationType.ACK_NAK_PUNTIPRIV == cType)
+            else if (TSCommunicationType.TOPCON_GPT_3100 == cType)
             {
                 string csBase;
                 char cMessageBase;
@@ -1701,10 +1701,10 @@ namespace ImportDll
                 csBase += Convert.ToString(cMessageBase);
 
                 WriteLine(cSerialPort, csBase);
-                return TSErrorCode.CANCELLED;
+                return TSErrorCode.STOP;
             }
 
-            return TSErrorCode.FUNCTION_NOT_SUPPORTED;
+            return TSErrorCode.TYPENOTFOUND;
         }
         private bool WriteLine(SerialPort cSerialPort, string csData)
         {
@@ -1721,7 +1721,7 @@ namespace ImportDll
         public TSErrorCode ExportDataByDataType(TSDataFormat cDataFormat, List<TSObject> cCoordinate, out string csDataOut)
         {
             csDataOut = "";
-            return TSErrorCode.FUNCTION_NOT_SUPPORTED;
+            return TSErrorCode.TYPENOTFOUND;
         }
         private bool SendData(SerialPort cSerialPort, string csData)
         {

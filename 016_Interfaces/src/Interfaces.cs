@@ -227,6 +227,22 @@ namespace Interfaces
 
 			try
 			{
+				if (Environment.OSVersion.Platform == PlatformID.Unix)
+				{
+					///gdaltransform del pacchetto gdal-bin, senza file batch ne' componente da scaricare
+					ProcessStartInfo cInfo = new ProcessStartInfo("gdaltransform", "-s_srs EPSG:4326 -t_srs EPSG:4978") { UseShellExecute = false, RedirectStandardInput = true, RedirectStandardOutput = true };
+					using (Process cProc = Process.Start(cInfo))
+					{
+						cProc.StandardInput.WriteLine(string.Format(System.Globalization.CultureInfo.InvariantCulture, "{0} {1} {2}", dLong, dLat, dAlt));
+						cProc.StandardInput.Close();
+						string[] arXYZ = cProc.StandardOutput.ReadToEnd().Split(new char[] { ' ', '\n' }, StringSplitOptions.RemoveEmptyEntries);
+						cProc.WaitForExit();
+						return arXYZ.Length >= 3 && double.TryParse(arXYZ[0], System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out dX)
+							&& double.TryParse(arXYZ[1], System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out dY)
+							&& double.TryParse(arXYZ[2], System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out dZ);
+					}
+				}
+
 				string csDir = @"C:\Melbelix Group\Converter";
 				if (Directory.Exists(csDir) == false)
 				{
@@ -614,7 +630,7 @@ namespace Interfaces
 
 			double dX, dY, dZ;
 			if (TSConvertAngle.ConvertWGS84ToCartesianeGDAL(dLong, dLat, dEl, out dX, out dY, out dZ) == false)
-				return null;
+				throw new Exception("Conversione del punto GPS " + csName + " in coordinate geocentriche non riuscita (gdaltransform).");
 
 			TSGPSPoint cGps = new TSGPSPoint()
 			{
@@ -734,6 +750,9 @@ namespace Interfaces
 		FOIF = 29,
 		MELBELIX_RTK = 30,
 		MELBELIX_CMMTR = 31,
+		LAMPO_2 = 32,
+		LAMPO_3 = 33,
+		NET_INTERNET = 34,
 	}
 
 	public enum TSDataFormat
@@ -844,6 +863,10 @@ namespace Interfaces
 		FORMATO_PREGEO = 102,
 		MELBELIX_CMMTR = 103,
 		PENTAX_V325N = 104,
+		GENERICA = 105,
+		CHC_NMEA_RAZOR = 106,
+		HITARGET_Z320 = 107,
+		TOPCON_GPT_COORD = 108,
 	}
 
 	public enum TSErrorCode

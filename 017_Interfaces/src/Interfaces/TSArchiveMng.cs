@@ -430,7 +430,7 @@ namespace Interfaces
         private void LoadStrumentiDefault()
         {
             Program.log.Info("Starting LoadStrumentiDefault() ...");
-            TSStrumento cStrumento = new TSStrumento("PENZC (separatore virgola)", "0", "1", TSDataFormat.TR_Point, 0, ".txt", false, false);
+            TSStrumento cStrumento = new TSStrumento("PENZC (separatore virgola)", "0", "1", TSDataFormat.USERFORMAT, 0, ".txt", false, false);
             cStrumento.IsDefault = true;
             cStrumento.Separator = ",";
             cStrumento.ColumnsList.Add(TSUserFormatColumn.Nome);
@@ -440,7 +440,7 @@ namespace Interfaces
             cStrumento.ColumnsList.Add(TSUserFormatColumn.Commento);
             m_cStrumentiUtente.Add(cStrumento);
 
-            cStrumento = new TSStrumento("PENZC (separatore punto e virgola)", "0", "2", TSDataFormat.TR_Point, 0, ".txt", false, false);
+            cStrumento = new TSStrumento("PENZC (separatore punto e virgola)", "0", "2", TSDataFormat.USERFORMAT, 0, ".txt", false, false);
             cStrumento.IsDefault = true;
             cStrumento.Separator = ";";
             cStrumento.ColumnsList.Add(TSUserFormatColumn.Nome);
@@ -450,7 +450,7 @@ namespace Interfaces
             cStrumento.ColumnsList.Add(TSUserFormatColumn.Commento);
             m_cStrumentiUtente.Add(cStrumento);
 
-            cStrumento = new TSStrumento("PENZC (separatore spazio)", "0", "3", TSDataFormat.TR_Point, 0, ".txt", false, false);
+            cStrumento = new TSStrumento("PENZC (separatore spazio)", "0", "3", TSDataFormat.USERFORMAT, 0, ".txt", false, false);
             cStrumento.IsDefault = true;
             cStrumento.Separator = " ";
             cStrumento.ColumnsList.Add(TSUserFormatColumn.Nome);
@@ -460,7 +460,7 @@ namespace Interfaces
             cStrumento.ColumnsList.Add(TSUserFormatColumn.Commento);
             m_cStrumentiUtente.Add(cStrumento);
 
-            cStrumento = new TSStrumento("GPS (P,Lat,Long,Q,HAnt,C,T)", "0", "4", TSDataFormat.TR_Point, 0, ".txt", false, false);
+            cStrumento = new TSStrumento("GPS (P,Lat,Long,Q,HAnt,C,T)", "0", "4", TSDataFormat.USERFORMAT, 0, ".txt", false, false);
             cStrumento.IsDefault = true;
             cStrumento.IsGPS = true;
             cStrumento.Separator = ",";
@@ -473,17 +473,17 @@ namespace Interfaces
             cStrumento.ColumnsGPSList.Add(TSGPSUserFormatColumn.Tipologia);
             m_cStrumentiUtente.Add(cStrumento);
 
-            cStrumento = new TSStrumento("GPS Formato UNV", "0", "FORMATO_UNV", TSDataFormat.UNV, 0, ".unv", false, false);
+            cStrumento = new TSStrumento("GPS Formato UNV", "0", "FORMATO_UNV", TSDataFormat.FORMATO_UNV, 0, ".unv", false, false);
             cStrumento.IsDefault = true;
             cStrumento.IsGPS = true;
             m_cStrumentiUtente.Add(cStrumento);
 
-            cStrumento = new TSStrumento("PREGEO", "0", "FORMATO_PREGEO", TSDataFormat.Pregeo_GPS, 0, ".unv", false, false);
+            cStrumento = new TSStrumento("PREGEO", "0", "FORMATO_PREGEO", TSDataFormat.FORMATO_PREGEO, 0, ".unv", false, false);
             cStrumento.IsDefault = true;
             cStrumento.IsGPS = false;
             m_cStrumentiUtente.Add(cStrumento);
 
-            cStrumento = new TSStrumento("GPS IperPro", "TOPCON", "TOPCON_IPERPRO", TSDataFormat.TR_Point, 0, ".txt", false, false);
+            cStrumento = new TSStrumento("GPS IperPro", "TOPCON", "TOPCON_IPERPRO", TSDataFormat.USERFORMAT, 0, ".txt", false, false);
             cStrumento.IsDefault = true;
             cStrumento.IsGPS = true;
             cStrumento.Separator = ",";
@@ -496,7 +496,7 @@ namespace Interfaces
             cStrumento.ColumnsGPSList.Add(TSGPSUserFormatColumn.Tipologia);
             m_cStrumenti.Add(cStrumento);
 
-            cStrumento = new TSStrumento("GPS V9", "TRIMBLE_KEYTOP", "TRIMBLE_V9CSV", TSDataFormat.TR_Point, 0, ".csv", false, false);
+            cStrumento = new TSStrumento("GPS V9", "TRIMBLE_KEYTOP", "TRIMBLE_V9CSV", TSDataFormat.USERFORMAT, 0, ".csv", false, false);
             cStrumento.IsDefault = true;
             cStrumento.IsGPS = true;
             cStrumento.Separator = ",";

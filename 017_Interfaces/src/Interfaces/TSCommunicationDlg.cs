@@ -151,7 +151,7 @@ namespace Interfaces
                 }
 
                 // Lampo - controllo del protocollo
-                if (communicationType == TSCommunicationType.LAMPO || communicationType == TSCommunicationType.LAMPO_2)
+                if (communicationType == TSCommunicationType.LEICA_LW300 || communicationType == TSCommunicationType.LAMPO_2)
                 {
                     if (String.IsNullOrEmpty(m_csProtocollo))
                     {
@@ -483,8 +483,8 @@ namespace Interfaces
 
             TSCommunicationType communicationType = m_cStrumentoSel.CommunicationType;
 
-            if (e.Stato == TSErrorCode.ACC_READ_LAVORI ||
-                e.Stato == TSErrorCode.EPSILON_LAVORI ||
+            if (e.Stato == TSErrorCode.STOP ||
+                e.Stato == TSErrorCode.MULTILINE ||
                 (communicationType == TSCommunicationType.LAMPO_3 && e.Data.Contains("END")))
             {
                 this.Cursor = Cursors.Arrow;
@@ -500,7 +500,7 @@ namespace Interfaces
                 Close();
                 return;
             }
-            else if (communicationType == TSCommunicationType.SOKKIA && e.Data.Contains(charRisEOT.ToString()))
+            else if (communicationType == TSCommunicationType.SOKKIA_SDR && e.Data.Contains(charRisEOT.ToString()))
             {
                 this.Cursor = Cursors.Arrow;
                 Opacity = 100;
@@ -533,7 +533,7 @@ namespace Interfaces
             string csValue = e.Value;
 
             // aggiungo direttamente alla lista
-            if (e.Stato == TSErrorCode.EPSILON_LAVORI)
+            if (e.Stato == TSErrorCode.MULTILINE)
             {
                 String[] arLavori = csMessage.Split(new string[] { "\r\n" }, StringSplitOptions.None);
                 String[] arLavoriTag = csValue.Split(new string[] { "\r\n" }, StringSplitOptions.None);
@@ -546,7 +546,7 @@ namespace Interfaces
                 }
             }
 
-            if (e.Stato == TSErrorCode.ACC_READ_LAVORI || e.Stato == TSErrorCode.EPSILON_LAVORI)
+            if (e.Stato == TSErrorCode.STOP || e.Stato == TSErrorCode.MULTILINE)
             {
                 m_btnElencoLavori.Enabled = true;
                 m_btnStopLavori.Enabled = false;
@@ -559,12 +559,12 @@ namespace Interfaces
                 Opacity = 100;
             }
 
-            else if (e.Stato == TSErrorCode.ACC_READ_PROTOCOL)
+            else if (e.Stato == TSErrorCode.PROTOCOLLO)
             {
                 m_csProtocollo = csMessage;
             }
 
-            else if (e.Stato == TSErrorCode.ACC_READ_PROGRESS)
+            else if (e.Stato == TSErrorCode.SENDCOMMAND)
             {
                 m_lblProtocolli.Text = "Lettura protocolli in corso: " + csMessage;
             }

@@ -164,13 +164,13 @@ namespace Interfaces
                     object objIUserInterface;
                     objIUserInterface = m_cNameTypeDict["IStrumentiMng"].InvokeMember(null, BindingFlags.DeclaredOnly | BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.CreateInstance, null, null, null);
                     TSErrorCode nRes = ((IUserInterface)objIUserInterface).StartReadLavoriFromStation(CommunicationType, cSerialPort, ref m_nStato);
-                    if (nRes != TSErrorCode.PROC_CONTINUE)
+                    if (nRes != TSErrorCode.TYPENOTFOUND)
                     {
                         return nRes;
                     }
                 }
             }
-            return TSErrorCode.PROC_NOT_FOUND;
+            return TSErrorCode.TYPENOTFOUND;
         }
 
         /// <summary>
@@ -203,10 +203,10 @@ namespace Interfaces
                     objIUserInterface = m_cNameTypeDict["IStrumentiMng"].InvokeMember(null, BindingFlags.DeclaredOnly | BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.CreateInstance, null, null, null);
 
                     TSErrorCode nRes = ((IUserInterface)objIUserInterface).ReadLavoriFromStation(CommunicationType, cSerialPort, ref m_nStato, ref m_csDataCorr, ref csValueOut);
-                    if (nRes != TSErrorCode.PROC_CONTINUE)
+                    if (nRes != TSErrorCode.TYPENOTFOUND)
                     {
                         csLineOut = m_csDataCorr;
-                        if (nRes == TSErrorCode.PROC_ERROR_CHKSUM)
+                        if (nRes == TSErrorCode.PROTOCOLLO)
                         {
                             string[] cArray = csLineOut.Split(new char[] { ',' });
                             if (cArray.Length > 1)
@@ -214,7 +214,7 @@ namespace Interfaces
                                 m_cProtocolList.Add(cArray[0] + "," + cArray[1]);
                             }
                         }
-                        if (nRes != TSErrorCode.PROC_ACQUIRED_LINE)
+                        if (nRes != TSErrorCode.READ_CONTINUE)
                         {
                             m_csDataCorr = "";
                         }
@@ -222,7 +222,7 @@ namespace Interfaces
                     }
                 }
             }
-            return TSErrorCode.PROC_NOT_FOUND;
+            return TSErrorCode.TYPENOTFOUND;
         }
 
         /// <summary>
@@ -260,13 +260,13 @@ namespace Interfaces
                     objIUserInterface = m_cNameTypeDict["IStrumentiMng"].InvokeMember(null, BindingFlags.DeclaredOnly | BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.CreateInstance, null, null, null);
 
                     TSErrorCode nRes = ((IUserInterface)objIUserInterface).StartReadDataFromStation(CommunicationType, cSerialPort, ref m_nStato, csIdLavoro, csProtocollo);
-                    if (nRes != TSErrorCode.PROC_CONTINUE)
+                    if (nRes != TSErrorCode.TYPENOTFOUND)
                     {
                         return nRes;
                     }
                 }
             }
-            return TSErrorCode.PROC_NOT_FOUND;
+            return TSErrorCode.TYPENOTFOUND;
         }
 
         private bool ReadDictionaryFromDll(string csFilePath)
@@ -298,10 +298,10 @@ namespace Interfaces
         {
             csLineOut = "";
             TSErrorCode nRes = ReadDataFromDll(cSerialPort, out csLineOut);
-            if (nRes == TSErrorCode.PROC_NOT_FOUND)
+            if (nRes == TSErrorCode.TYPENOTFOUND)
             {
                 TSErrorCode nResD = GetDataFromStation(cSerialPort, out csLineOut);
-                if (nResD == TSErrorCode.PROC_OK)
+                if (nResD == TSErrorCode.OK)
                 {
                     AppendLineToFile(csLineOut);
                 }
@@ -338,9 +338,9 @@ namespace Interfaces
             if (csLineOut.Contains(csFileFine))
             {
                 csLineOut = csLineOut.Trim((char)(0x03));
-                return TSErrorCode.PROC_END;
+                return TSErrorCode.STOP;
             }
-            return TSErrorCode.PROC_OK;
+            return TSErrorCode.OK;
         }
 
         private void AppendLineToFile(string csLine)
@@ -381,13 +381,13 @@ namespace Interfaces
                     objIUserInterface = m_cNameTypeDict["IStrumentiMng"].InvokeMember(null, BindingFlags.DeclaredOnly | BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.CreateInstance, null, null, null);
 
                     TSErrorCode nRes = ((IUserInterface)objIUserInterface).ReadDataFromStation(CommunicationType, cSerialPort, ref m_nStato, ref csLineOut, ref m_csDataCorr);
-                    if (nRes != TSErrorCode.PROC_CONTINUE)
+                    if (nRes != TSErrorCode.TYPENOTFOUND)
                     {
                         return nRes;
                     }
                 }
             }
-            return TSErrorCode.PROC_NOT_FOUND;
+            return TSErrorCode.TYPENOTFOUND;
         }
 
         /// <summary>
@@ -398,7 +398,7 @@ namespace Interfaces
         {
             Program.Coordinate = new List<TSObject>();
             Program.Libretto = new List<TSObject>();
-            if (DataFormat == TSDataFormat.USER)
+            if (DataFormat == TSDataFormat.USERFORMAT)
             {
                 if (IsGPS)
                 {
@@ -410,12 +410,12 @@ namespace Interfaces
                     ImportUserFormat();
                 }
             }
-            else if(DataFormat == TSDataFormat.FORMATO_UNIV)
+            else if(DataFormat == TSDataFormat.FORMATO_UNV)
             {
                 ImportFormatoUNV();
                 Program.EngineMng.ProcessLibretto(ref Program.Libretto, true);
             }
-            else if (DataFormat == TSDataFormat.PREGEO)
+            else if (DataFormat == TSDataFormat.FORMATO_PREGEO)
             {
                 string csPregeoNewPath = this.ImportFormatoPregeo();
                 if (!string.IsNullOrEmpty(csPregeoNewPath))
@@ -438,7 +438,7 @@ namespace Interfaces
             else if (IsCoordFormat)
             {
                 TSErrorCode nRes = ExtractCoordinateFromDll();
-                if (nRes == TSErrorCode.PROC_ABORT)
+                if (nRes == TSErrorCode.ERROR)
                 {
                     MessageBox.Show("Errore nell'elaborazione del file scaricato.");
                     return false;
@@ -447,7 +447,7 @@ namespace Interfaces
             else
             {
                 TSErrorCode nRes = ExtractDataFromDll();
-                if (nRes == TSErrorCode.PROC_ABORT)
+                if (nRes == TSErrorCode.ERROR)
                 {
                     MessageBox.Show("Errore nell'elaborazione del file scaricato.");
                     return false;
@@ -529,8 +529,8 @@ namespace Interfaces
         /// <returns></returns>
         public bool ExportDataByFormat(string csFilePath)
         {
-            TSErrorCode nRes = TSErrorCode.PROC_CONTINUE; // Usato per fare il "default".
-            if (DataFormat == TSDataFormat.USER)
+            TSErrorCode nRes = TSErrorCode.TYPENOTFOUND; // Usato per fare il "default".
+            if (DataFormat == TSDataFormat.USERFORMAT)
             {
                 nRes = ExportUserFormat();
             }
@@ -539,13 +539,13 @@ namespace Interfaces
                 nRes = ExportDataByFormatDll();
             }
 
-            if (nRes == TSErrorCode.PROC_CONTINUE)
+            if (nRes == TSErrorCode.TYPENOTFOUND)
             {
                 GetExportDataDefault();
-                nRes = TSErrorCode.PROC_OK;
+                nRes = TSErrorCode.OK;
             }
 
-            if (nRes != TSErrorCode.PROC_OK)
+            if (nRes != TSErrorCode.OK)
             {
                 return false;
             }
@@ -566,10 +566,10 @@ namespace Interfaces
         {
             if (Program.Coordinate == null || Program.Coordinate.Count == 0)
             {
-                return TSErrorCode.PROC_INVALID_PARAMETER;
+                return TSErrorCode.NODATA;
             }
             TSErrorCode nRes = ExportDataToStationDll(cSerialPort);
-            if (nRes == TSErrorCode.PROC_CONTINUE) //Fallimento.
+            if (nRes == TSErrorCode.TYPENOTFOUND) //Fallimento.
             {
                 return ExportDataToStationDefault();
             }
@@ -584,7 +584,7 @@ namespace Interfaces
         {
             GetExportDataDefault();
             Program.SerialPortManager.SendAllData(m_csDataOut);
-            return TSErrorCode.PROC_END;
+            return TSErrorCode.STOP;
         }
 
         private bool GetExportDataDefault()
@@ -623,13 +623,13 @@ namespace Interfaces
                     objIUserInterface = m_cNameTypeDict["IStrumentiMng"].InvokeMember(null, BindingFlags.DeclaredOnly | BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.CreateInstance, null, null, null);
 
                     TSErrorCode nRes = ((IUserInterface)objIUserInterface).ExportDataToStation(CommunicationType, cSerialPort, Program.Coordinate, m_csNomeLav, ref m_nIdex, ref m_csDataCorr);
-                    if (nRes != TSErrorCode.PROC_CONTINUE)
+                    if (nRes != TSErrorCode.TYPENOTFOUND)
                     {
                         return nRes;
                     }
                 }
             }
-            return TSErrorCode.PROC_CONTINUE;
+            return TSErrorCode.TYPENOTFOUND;
         }
 
         /// <summary>
@@ -650,7 +650,7 @@ namespace Interfaces
 
                         ((IUserInterface)objIUserInterface).SetFileName(m_csPathFile);
                         TSErrorCode nRes = ((IUserInterface)objIUserInterface).ExtractDataByDataType(DataFormat, m_csDataIn, ref Program.Libretto, Interfaces.Properties.Settings.Default.g_bCancelPointRTCM);
-                        if (nRes != TSErrorCode.PROC_CONTINUE)
+                        if (nRes != TSErrorCode.TYPENOTFOUND)
                         {
                             return nRes;
                         }
@@ -660,9 +660,9 @@ namespace Interfaces
             catch (Exception ex)
             {
                 MessageBox.Show(ex.Message);
-                return TSErrorCode.PROC_ABORT;    //7 errore
+                return TSErrorCode.ERROR;    //7 errore
             }
-            return TSErrorCode.PROC_NOT_FOUND;
+            return TSErrorCode.TYPENOTFOUND;
         }
 
         /// <summary>
@@ -682,7 +682,7 @@ namespace Interfaces
                         objIUserInterface = m_cNameTypeDict["IStrumentiMng"].InvokeMember(null, BindingFlags.DeclaredOnly | BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.CreateInstance, null, null, null);
                         List<TSPoint> cPointsList = new List<TSPoint>();
                         TSErrorCode nRes = ((IUserInterface)objIUserInterface).ExtractCoordinateByDataType(DataFormat, m_csDataIn, ref cPointsList);
-                        if (nRes != TSErrorCode.PROC_CONTINUE)
+                        if (nRes != TSErrorCode.TYPENOTFOUND)
                         {
                             Program.Coordinate = new List<TSObject>();
                             Program.Coordinate.AddRange(cPointsList);
@@ -694,9 +694,9 @@ namespace Interfaces
             catch (Exception ex)
             {
                 MessageBox.Show(ex.Message);
-                return TSErrorCode.PROC_ABORT;    //7 errore
+                return TSErrorCode.ERROR;    //7 errore
             }
-            return TSErrorCode.PROC_NOT_FOUND;
+            return TSErrorCode.TYPENOTFOUND;
         }
 
         /// <summary>
@@ -714,13 +714,13 @@ namespace Interfaces
                     objIUserInterface = m_cNameTypeDict["IStrumentiMng"].InvokeMember(null, BindingFlags.DeclaredOnly | BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.CreateInstance, null, null, null);
 
                     TSErrorCode nRes = ((IUserInterface)objIUserInterface).ExportDataByDataType(DataFormat, Program.Coordinate, ref m_csDataOut);
-                    if (nRes != TSErrorCode.PROC_CONTINUE)
+                    if (nRes != TSErrorCode.TYPENOTFOUND)
                     {
                         return nRes;
                     }
                 }
             }
-            return TSErrorCode.PROC_CONTINUE;
+            return TSErrorCode.TYPENOTFOUND;
         }
 
 
@@ -1039,7 +1039,7 @@ namespace Interfaces
 
             if (string.IsNullOrEmpty(csSep))
             {
-                return TSErrorCode.PROC_ABORT;
+                return TSErrorCode.ERROR;
             }
 
             if (ColumnsGPSList == null || ColumnsGPSList.Count == 0)
@@ -1052,7 +1052,7 @@ namespace Interfaces
 
             if (Program.Coordinate.Count == 0)
             {
-                return TSErrorCode.PROC_ABORT;
+                return TSErrorCode.ERROR;
             }
 
             m_csDataOut = "";
@@ -1100,7 +1100,7 @@ namespace Interfaces
                     TSGPSPoint cTSGPSPoint = cPuntoGPS as TSGPSPoint;
                     if (cTSGPSPoint == null)
                     {
-                        return TSErrorCode.PROC_CONTINUE;
+                        return TSErrorCode.TYPENOTFOUND;
                     }
                     foreach (TSGPSUserFormatColumn cColumns in ColumnsGPSList)
                     {
@@ -1164,7 +1164,7 @@ namespace Interfaces
                     m_csDataOut = m_csDataOut + csRighelloOut + "\r\n";
                 }
             }
-            return TSErrorCode.PROC_OK;
+            return TSErrorCode.OK;
         }
 
 

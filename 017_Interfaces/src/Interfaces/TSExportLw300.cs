@@ -68,10 +68,10 @@ namespace Interfaces
         private void _serialPort_DataReceived_Export(object sender, SerialDataReceivedEventArgs e)
         {
             TSErrorCode cErrorCode = ExportDataToStation(ref m_nIdex);
-            if (cErrorCode == TSErrorCode.EndExport || cErrorCode == TSErrorCode.Error)
+            if (cErrorCode == TSErrorCode.STOP || cErrorCode == TSErrorCode.ERROR)
             {
                 StopListening(true);
-                if (cErrorCode == TSErrorCode.EndExport)
+                if (cErrorCode == TSErrorCode.STOP)
                     MessageBox.Show(TSCustomResource.msgConfOk + "\n" + TSCustomResource.msgClickImport);
             }
         }
@@ -94,7 +94,7 @@ namespace Interfaces
                 m_nIdex = -2;
                 if (!SendDataAndWait(m_cSerialPort, "a", csEnd))
                 {
-                    return TSErrorCode.ClosePort;
+                    return TSErrorCode.ERROR;
                 }
             }
             else if (m_nIdex == -2)
@@ -102,7 +102,7 @@ namespace Interfaces
                 m_nIdex = -3;
                 if (!SendDataAndWait(m_cSerialPort, "c", csEnd))
                 {
-                    return TSErrorCode.ClosePort;
+                    return TSErrorCode.ERROR;
                 }
             }
             else if (m_nIdex == -3)
@@ -111,7 +111,7 @@ namespace Interfaces
                 string csUpdate = "FORM/SND/" + m_csPosition;
                 if (!SendDataAndWait(m_cSerialPort, csUpdate, csEnd))
                 {
-                    return TSErrorCode.ClosePort;
+                    return TSErrorCode.ERROR;
                 }
             }
             else if (m_nIdex >= 0)
@@ -121,7 +121,7 @@ namespace Interfaces
                 {
                     string csCtrlz = new string((char)0x1A, 1);
                     SendDataAndWait(m_cSerialPort, csCtrlz, csEnd);
-                    return TSErrorCode.EndExport;
+                    return TSErrorCode.STOP;
                 }
                 else
                 {

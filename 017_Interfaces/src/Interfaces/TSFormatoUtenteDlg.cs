@@ -211,7 +211,7 @@ namespace Interfaces
 			m_cStrumento.CodiceMarca = ((TSStrumento)m_cmbMarche.SelectedItem).CodiceMarca;
 			m_cStrumento.ExtensionFile = strExtension;
 			m_cStrumento.Separator = strSeparator;
-			m_cStrumento.DataFormat = TSDataFormat.UNDEF;
+			m_cStrumento.DataFormat = TSDataFormat.USERFORMAT;
 
 			DialogResult = DialogResult.OK;
 			Close();

@@ -198,7 +198,7 @@ namespace Interfaces
         {
             // Without a profile there is no instrument to speak the protocol, so this returns
             // UNMATCHING_PROTOCOL without touching the port.
-            if (m_cCurrentProfile == null) return TSErrorCode.UNMATCHING_PROTOCOL;
+            if (m_cCurrentProfile == null) return TSErrorCode.PROT;
 
             return m_cCurrentProfile.Strumento.ExportDataToStation(m_cSerialPort);
         }
@@ -264,7 +264,7 @@ namespace Interfaces
             // the final code.
             TSErrorCode enError = m_cCurrentProfile.Strumento.ExportDataToStation(m_cSerialPort);
 
-            if (enError == TSErrorCode.FILE_SENDED || enError == TSErrorCode.STATION_NOT_CONNECTED)
+            if (enError == TSErrorCode.STOP || enError == TSErrorCode.ERROR)
             {
                 this.StopListening(true);
             }
@@ -286,7 +286,7 @@ namespace Interfaces
                 TSErrorCode enError = m_cCurrentProfile.Strumento.ReadLavoriFromStation(m_cSerialPort, out csIdLavoro, out csXML);
 
                 //Se finito di leggere il file correttamente
-                if (enError == TSErrorCode.END_OF_RECEIVING || enError == TSErrorCode.END_OF_TRANSMISSION || enError == TSErrorCode.STATION_NOT_CONNECTED)
+                if (enError == TSErrorCode.STOP || enError == TSErrorCode.MULTILINE || enError == TSErrorCode.ERROR)
                 {
                     if (NewSerialDataLavoriRecieved != null)
                     {
@@ -298,7 +298,7 @@ namespace Interfaces
                 {
                     switch(enError)
                     {
-                        case TSErrorCode.NON_VALID_INPUT :
+                        case TSErrorCode.PROT :
                             {
                                 //Inviata una richiesta errata
                                 if (NewSerialDataLavoriRecieved != null)
@@ -307,8 +307,8 @@ namespace Interfaces
                                 }
                             }
                             break;
-                        case TSErrorCode.START_OF_TRANSMISSION :
-                        case TSErrorCode.READING :
+                        case TSErrorCode.PROTOCOLLO :
+                        case TSErrorCode.OK :
                             {
                                 //Stazione connessa e la communicazione e' iniziata
                                 if (NewSerialDataLavoriRecieved != null)
@@ -329,7 +329,7 @@ namespace Interfaces
                 // closed.
                 TSErrorCode enError = m_cCurrentProfile.Strumento.ReadDataFromStation(m_cSerialPort, out csData);
 
-                if (enError == TSErrorCode.FILE_RECEIVED || enError == TSErrorCode.STATION_NOT_CONNECTED)
+                if (enError == TSErrorCode.STOP || enError == TSErrorCode.ERROR)
                     this.StopListening(true);   
              
                 if (NewSerialDataRecieved != null)
