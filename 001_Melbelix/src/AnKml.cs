@@ -8,8 +8,6 @@
  * GetKmlStyle for points and fixed ids for polylines.
  */
 using Melbelix;
-using Melbelix.Dto;
-using Melbelix.Traverse;
 using Autodesk.AutoCAD.Geometry;
 
 namespace Melbelix

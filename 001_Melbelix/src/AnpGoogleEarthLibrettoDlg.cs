@@ -17,6 +17,7 @@ using System.IO;
 using System.Windows.Forms;
 using System.Runtime.InteropServices;
 using System.Security.Permissions;
+using Interfaces;
 
 namespace Melbelix
 {
@@ -171,7 +172,7 @@ namespace Melbelix
 
                 // The position is sent as a search string, latitude then longitude in DMS joined
                 // by ", ", to toggleGeLocation rather than to toggleView.
-                string saTempLocation = AnConvertAngle.DegToDms( AnUtil.ConvertToDouble(latitude) ) + ", " + AnConvertAngle.DegToDms( AnUtil.ConvertToDouble(longitude) );
+                string saTempLocation = TSConvertAngle.DegToDms( AnUtil.ConvertToDouble(latitude) ) + ", " + TSConvertAngle.DegToDms( AnUtil.ConvertToDouble(longitude) );
 
                 this.webBrowserGe.Document.InvokeScript("toggleGeLocation", new string[] { saTempLocation });
             }
@@ -294,10 +295,10 @@ namespace Melbelix
 							string screenAlt)
         {
             m_dLatitudineSelected = AnUtil.ConvertToDouble(screenLat);
-            m_txtLatitude.Text = AnConvertAngle.DegToDms( m_dLatitudineSelected );
+            m_txtLatitude.Text = TSConvertAngle.DegToDms( m_dLatitudineSelected );
 
             m_dLongitudeSelected = AnUtil.ConvertToDouble(screenLong);
-            m_txtLongitude.Text = AnConvertAngle.DegToDms( m_dLongitudeSelected );
+            m_txtLongitude.Text = TSConvertAngle.DegToDms( m_dLongitudeSelected );
 
         }
 
@@ -576,7 +577,7 @@ namespace Melbelix
             {
                 lvItem = new ListViewItem(cPoint.Name);
 
-                lvItem.SubItems.Add(AnConvertAngle.DegToDms( cPoint.Latitude ) + ", " + AnConvertAngle.DegToDms( cPoint.Longitude ) );
+                lvItem.SubItems.Add(TSConvertAngle.DegToDms( cPoint.Latitude ) + ", " + TSConvertAngle.DegToDms( cPoint.Longitude ) );
 
                 lvItem.Tag = cPoint;
                 m_lvPoints.Items.Add(lvItem);
@@ -713,8 +714,8 @@ namespace Melbelix
             AnLatLongEditDlg testDlg = new AnLatLongEditDlg(cPoint.Latitude, cPoint.Longitude);
             if (testDlg.ShowDialog(this) == DialogResult.OK)
             {
-                cPoint.Latitude = AnConvertAngle.DmsToDeg(testDlg.Latitudine);
-                cPoint.Longitude = AnConvertAngle.DmsToDeg(testDlg.Longitudine);
+                cPoint.Latitude = TSConvertAngle.DmsToDeg(testDlg.Latitudine);
+                cPoint.Longitude = TSConvertAngle.DmsToDeg(testDlg.Longitudine);
             }
 
             AddRow(cPoint);
@@ -816,13 +817,13 @@ namespace Melbelix
                 return;
             }
 
-            if (!AnConvertAngle.IsDeg(m_txtLatitude.Text))
+            if (!TSConvertAngle.IsDeg(m_txtLatitude.Text))
             {
                 AnUtil.AnpMessageWarning("Attenzione campo latitudine non corretto");
                 m_txtLatitude.Focus();
                 return;
             }
-            if (!AnConvertAngle.IsDeg(m_txtLongitude.Text))
+            if (!TSConvertAngle.IsDeg(m_txtLongitude.Text))
             {
                 AnUtil.AnpMessageWarning("Attenzione campo longitudine non corretto");
                 m_txtLongitude.Focus();
@@ -855,8 +856,8 @@ namespace Melbelix
 
             // The point object is changed directly, so a list entry that already holds it sees the
             // new values even before AddRow.
-            cPoint.Latitude = AnConvertAngle.DmsToDeg( m_txtLatitude.Text);
-            cPoint.Longitude = AnConvertAngle.DmsToDeg(m_txtLongitude.Text);
+            cPoint.Latitude = TSConvertAngle.DmsToDeg( m_txtLatitude.Text);
+            cPoint.Longitude = TSConvertAngle.DmsToDeg(m_txtLongitude.Text);
 
             AddRow(cPoint);
             this.Cursor = Cursors.Arrow;
@@ -951,21 +952,21 @@ namespace Melbelix
             if (cPoint == null)
                 return;
 
-            if (!AnConvertAngle.IsDeg( m_txtLatitude.Text))
+            if (!TSConvertAngle.IsDeg( m_txtLatitude.Text))
             {
                 AnUtil.AnpMessageWarning("Attenzione campo latitudine non corretto");
                 m_txtLatitude.Focus();
                 return;
             }
-            if (!AnConvertAngle.IsDeg( m_txtLongitude.Text))
+            if (!TSConvertAngle.IsDeg( m_txtLongitude.Text))
             {
                 AnUtil.AnpMessageWarning("Attenzione campo longitudine non corretto");
                 m_txtLongitude.Focus();
                 return;
             }
 
-            cPoint.Latitude = AnConvertAngle.DmsToDeg(m_txtLatitude.Text);
-            cPoint.Longitude = AnConvertAngle.DmsToDeg(m_txtLongitude.Text);
+            cPoint.Latitude = TSConvertAngle.DmsToDeg(m_txtLatitude.Text);
+            cPoint.Longitude = TSConvertAngle.DmsToDeg(m_txtLongitude.Text);
 
             AddRow(cPoint);
         }

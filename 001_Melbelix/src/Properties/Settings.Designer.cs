@@ -12,5 +12,14 @@ namespace Melbelix.Properties {
                 return defaultInstance;
             }
         }
+        
+        [global::System.Configuration.ApplicationScopedSettingAttribute()]
+        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+        [global::System.Configuration.DefaultSettingValueAttribute("http://127.0.0.1:8093/fiduciali/")]
+        public string FiducialiUrl {
+            get {
+                return ((string)(this["FiducialiUrl"]));
+            }
+        }
     }
 }
