@@ -98,7 +98,7 @@ namespace Autodesk.AutoCAD.EditorInput
 
         private bool Risposta(string csPrompt, out string csRisp)
         {
-            Console.Write(csPrompt);
+            Console.Write(csPrompt.EndsWith(" ") ? csPrompt : csPrompt + ": ");
             csRisp = m_cRisposte.Count > 0 ? m_cRisposte.Dequeue() : null;
             Console.WriteLine(csRisp ?? "*Annulla*");
             return csRisp != null;
