@@ -65,6 +65,8 @@ namespace MelbelixExample
                 File.WriteAllText(csLibretto, LibrettoCeli);
                 QuandoAperto("AnpGoogleEarthLibrettoDlg", cDlg =>
                 {
+                    foreach (TreeNode cStaz in Campo<TreeView>(cDlg, "m_tvLibretto").Nodes[0].Nodes)
+                        Console.WriteLine("  stazione {0}: {1}", cStaz.Text, string.Join(", ", cStaz.Nodes.Cast<TreeNode>().Select(n => n.Text)));
                     ListView cLista = Campo<ListView>(cDlg, "m_lvPoints");
                     foreach (ListViewItem cRiga in cLista.Items)
                         Console.WriteLine("  riga {0}: {1}", cRiga.Text, cRiga.SubItems[1].Text);
@@ -75,6 +77,11 @@ namespace MelbelixExample
                     Console.WriteLine("  dopo l'assegnazione a mano di {0}: {1}", cLista.Items[1].Text, cLista.Items[1].SubItems[1].Text);
                 });
                 Esegui(cDoc, "MLXLIBRETTO");
+
+                // finestra di importazione del terreno (layout dal suo .resx)
+                QuandoAperto("AnpGoogleEarthImpDlg", cDlg => Console.WriteLine("  aperto \"{0}\", vista di Google Earth in {1}",
+                    cDlg.Text, Campo<Panel>(cDlg, "m_pnlGoogle").Bounds));
+                Esegui(cDoc, "MLXTERRENO");
 
                 // 3. layer, polilinea e testo nel disegno
                 Console.WriteLine("\n=== 3. Layer e disegno ===");

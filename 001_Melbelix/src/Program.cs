@@ -8,6 +8,7 @@ using System.Collections.Generic;
 
 [assembly: ExtensionApplication(typeof(Melbelix.Program))]
 [assembly: CommandClass(typeof(Melbelix.Program))]
+[assembly: System.Runtime.CompilerServices.InternalsVisibleTo("TotalStation.Tests")]
 
 namespace Melbelix
 {
