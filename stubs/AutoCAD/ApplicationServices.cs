@@ -22,7 +22,7 @@ namespace Autodesk.AutoCAD.ApplicationServices
         }
     }
 
-    public class DocumentCollection : IEnumerable
+    public class DocumentCollection
     {
         private List<Document> m_cDocs = new List<Document>();
         private Dictionary<string, MethodInfo> m_cComandi = new Dictionary<string, MethodInfo>(StringComparer.OrdinalIgnoreCase);
@@ -38,8 +38,6 @@ namespace Autodesk.AutoCAD.ApplicationServices
             MdiActiveDocument = d;
             return d;
         }
-
-        public IEnumerator GetEnumerator() { return m_cDocs.GetEnumerator(); }
 
         internal void Esegui(Document cDoc, string csComando)
         {

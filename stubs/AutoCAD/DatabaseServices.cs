@@ -49,7 +49,6 @@ namespace Autodesk.AutoCAD.DatabaseServices
         private List<TypedValue> m_cValori = new List<TypedValue>();
         public ResultBuffer(params TypedValue[] aValori) { m_cValori.AddRange(aValori); }
         public void Add(TypedValue v) { m_cValori.Add(v); }
-        public TypedValue[] AsArray() { return m_cValori.ToArray(); }
         public IEnumerator GetEnumerator() { return m_cValori.GetEnumerator(); }
     }
 
@@ -57,8 +56,6 @@ namespace Autodesk.AutoCAD.DatabaseServices
     {
         private List<ObjectId> m_cIds = new List<ObjectId>();
         public int Add(ObjectId id) { m_cIds.Add(id); return m_cIds.Count - 1; }
-        public int Count { get { return m_cIds.Count; } }
-        public ObjectId this[int i] { get { return m_cIds[i]; } }
         public IEnumerator GetEnumerator() { return m_cIds.GetEnumerator(); }
     }
 

@@ -107,7 +107,6 @@ namespace Autodesk.AutoCAD.EditorInput
         private static bool Numero(string cs, out double d) { return double.TryParse(cs, NumberStyles.Float, CultureInfo.InvariantCulture, out d); }
 
         public void WriteMessage(string csMessage) { Console.Write(csMessage); }
-        public void WriteMessage(string csFormat, params object[] aArgs) { Console.Write(csFormat, aArgs); }
 
         public PromptPointResult GetPoint(PromptPointOptions cOpt)
         {
