@@ -13,14 +13,14 @@ namespace TotalStation.Tests
         [Fact]
         public void LibrettoPregeoRestituisceStazioniPuntiECoordinate()
         {
-            int hEngine = Melbelix.EngineCreate();
+            int hEngine = QuariTor.Melbelix.EngineCreate();
             try
             {
-                Assert.Equal(Melbelix.eOk, Melbelix.EngineImport(hEngine, Path.Combine(m_csDataDir, "libretto.dat"), Melbelix.ePregeo));
-                Assert.Equal(Melbelix.eOk, Melbelix.EngineProcess(hEngine, 0));
+                Assert.Equal(QuariTor.Melbelix.eOk, QuariTor.Melbelix.EngineImport(hEngine, Path.Combine(m_csDataDir, "libretto.dat"), QuariTor.Melbelix.ePregeo));
+                Assert.Equal(QuariTor.Melbelix.eOk, QuariTor.Melbelix.EngineProcess(hEngine, 0));
 
                 List<AnObject> cItems = new List<AnObject>();
-                Melbelix.GetSurvey(hEngine).GetItems(Melbelix.PELVIDOR_STATION_CEL, cItems);
+                QuariTor.Melbelix.GetSurvey(hEngine).GetItems(QuariTor.Melbelix.PELVIDOR_STATION_CEL, cItems);
                 Assert.Equal(2, cItems.Count);
                 AnStationCel cS1 = (AnStationCel)cItems[0], cS2 = (AnStationCel)cItems[1];
                 Assert.Equal("S1", cS1.Name);
@@ -39,29 +39,29 @@ namespace TotalStation.Tests
                 // P2 dalla seconda stazione, orientata sulla prima: azimut 100 gon, zenitale 90 gon
                 double dX, dY, dZ;
                 int nProcessed;
-                Assert.True(Melbelix.CoordDicGet(hEngine, "P2", out dX, out dY, out dZ, out nProcessed));
+                Assert.True(QuariTor.Melbelix.CoordDicGet(hEngine, "P2", out dX, out dY, out dZ, out nProcessed));
                 Assert.Equal(30 * Math.Sin(0.45 * Math.PI), dX, 6);
                 Assert.Equal(100.0, dY, 6);
                 Assert.Equal(30 * Math.Cos(0.45 * Math.PI), dZ, 6);
-                Assert.Equal(4, Melbelix.CoordDicCount(hEngine));
+                Assert.Equal(4, QuariTor.Melbelix.CoordDicCount(hEngine));
             }
             finally
             {
-                Melbelix.EngineRelease(hEngine);
+                QuariTor.Melbelix.EngineRelease(hEngine);
             }
         }
 
         [Fact]
         public void FileMancanteDaErroreConTesto()
         {
-            int hEngine = Melbelix.EngineCreate();
+            int hEngine = QuariTor.Melbelix.EngineCreate();
             string csPath = Path.Combine(m_csDataDir, "manca.dat");
-            Assert.Equal(Melbelix.eFileOpenError, Melbelix.EngineImport(hEngine, csPath, Melbelix.ePregeo));
-            Assert.Equal(1, Melbelix.GetErrorCount(hEngine));
+            Assert.Equal(QuariTor.Melbelix.eFileOpenError, QuariTor.Melbelix.EngineImport(hEngine, csPath, QuariTor.Melbelix.ePregeo));
+            Assert.Equal(1, QuariTor.Melbelix.GetErrorCount(hEngine));
             string csErr;
-            Melbelix.GetErrorAt(hEngine, 0, out csErr);
+            QuariTor.Melbelix.GetErrorAt(hEngine, 0, out csErr);
             Assert.Contains("manca.dat", csErr);
-            Melbelix.EngineRelease(hEngine);
+            QuariTor.Melbelix.EngineRelease(hEngine);
         }
     }
 }

@@ -93,9 +93,7 @@ namespace Interfaces
             this.m_lblTimeout.Size = new Size(150, 20);
             this.m_lblTimeout.Text = "Timeout (ms)";
             this.m_numTimeout.Location = new Point(170, 24);
-            this.m_numTimeout.Maximum = 600000;
-            this.m_numTimeout.Minimum = 100;
-            this.m_numTimeout.Increment = 100;
+            this.m_numTimeout.Maximum = 1000;
             this.m_numTimeout.Name = "m_numTimeout";
             this.m_numTimeout.Size = new Size(140, 20);
             this.m_numTimeout.TabIndex = 1;

@@ -122,7 +122,7 @@ namespace Interfaces.Properties {
         
         [global::System.Configuration.UserScopedSettingAttribute()]
         [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
-        [global::System.Configuration.DefaultSettingValueAttribute("3000")]
+        [global::System.Configuration.DefaultSettingValueAttribute("500")]
         public int g_nTimeout {
             get {
                 return ((int)(this["g_nTimeout"]));
