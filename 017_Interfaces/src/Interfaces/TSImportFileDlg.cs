@@ -99,7 +99,7 @@ namespace Interfaces
             }
             if (string.IsNullOrEmpty(m_txtFile.Text) || (!m_bExport && !System.IO.File.Exists(m_txtFile.Text)))
             {
-                MessageBox.Show(TSCustomResource.msgAttFile);
+                MessageBox.Show(TSCustomResource.msgAttFile + " " + m_txtFile.Text + " non trovato!");
                 return;
             }
 

@@ -57,7 +57,7 @@ namespace Interfaces
             }
             catch (Exception ex)
             {
-                MessageBox.Show(TSCustomResource.msgExtFileError + "\n" + ex.Message);
+                MessageBox.Show(TSCustomResource.msgAttFile + " " + csFilePath + "\n" + ex.Message);
                 return;
             }
 
