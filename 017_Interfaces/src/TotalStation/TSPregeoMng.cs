@@ -16,7 +16,7 @@ namespace Interfaces
 
             StreamWriter file = new StreamWriter(csFilePath);
 
-            foreach (TSPoint item in Program.Coordinate)
+            foreach (TSObject item in Program.Coordinate)
             {
                 string csLine = String.Format("{0}|{1}|{2}|{3}|{4}|", item.Nome, item.X.ToString(), item.Y.ToString(), item.Z.ToString(),
                                 item.Codice);
