@@ -478,7 +478,7 @@ namespace Interfaces
             cStrumento.IsGPS = true;
             m_cStrumentiUtente.Add(cStrumento);
 
-            cStrumento = new TSStrumento("PREGEO", "0", "FORMATO_PREGEO", TSDataFormat.FORMATO_PREGEO, 0, ".unv", false, false);
+            cStrumento = new TSStrumento("PREGEO", "0", "FORMATO_PREGEO", TSDataFormat.FORMATO_PREGEO, 0, ".dat", false, false);
             cStrumento.IsDefault = true;
             cStrumento.IsGPS = false;
             m_cStrumentiUtente.Add(cStrumento);

@@ -175,7 +175,12 @@ namespace Interfaces
             cObj.Y = dY;
             cObj.Z = dZ;
             if (cNomi.Contains(cObj.Nome))
+            {
+                // la stazione gia' battuta prende il posto del punto tra le coordinate
+                if (cObj is TSStation)
+                    Program.Coordinate[cNomi.IndexOf(cObj.Nome)] = cObj;
                 return;
+            }
             cNomi.Add(cObj.Nome);
             Program.Coordinate.Add(cObj);
         }

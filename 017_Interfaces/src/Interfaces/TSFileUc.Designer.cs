@@ -154,8 +154,6 @@ namespace Interfaces
             this.m_lbData.FullRowSelect = true;
             this.m_lbData.HeaderStyle = System.Windows.Forms.ColumnHeaderStyle.None;
             this.m_lbData.HideSelection = false;
-            this.m_lbData.Items.AddRange(new System.Windows.Forms.ListViewItem[] {
-            ((System.Windows.Forms.ListViewItem)(resources.GetObject("m_lbData.Items")))});
             this.m_lbData.MultiSelect = false;
             this.m_lbData.Name = "m_lbData";
             this.m_lbData.UseCompatibleStateImageBehavior = false;
