@@ -42,7 +42,7 @@ namespace Interfaces
             csLine = "9||||||||";
             file.WriteLine(csLine);
 
-            foreach (TSStation cStazione in Program.Libretto)
+            foreach (TSStation cStazione in System.Linq.Enumerable.OfType<TSStation>(Program.Libretto))
             {
                 csLine = String.Format("1|{0}|{1}|{2}|", cStazione.Nome, cStazione.HStrumento, cStazione.Codice);
                 file.WriteLine(csLine);
