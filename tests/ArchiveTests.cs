@@ -1,3 +1,5 @@
+using System;
+using System.IO;
 using System.Linq;
 using Interfaces;
 using Xunit;
@@ -8,6 +10,22 @@ namespace TotalStation.Tests
     {
         [Fact]
         public void ProfiloEFormatoUtenteSalvatiSiRitrovanoDopoIlRicaricamento()
+        {
+            // archivio in una cartella nuova (TSCommon.LocalFolderPath segue XDG_CONFIG_HOME sotto Mono)
+            string csConfig = Environment.GetEnvironmentVariable("XDG_CONFIG_HOME");
+            Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString()));
+            try
+            {
+                Verifica();
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", csConfig);
+                Program.ArchiveManager.LoadArchive();
+            }
+        }
+
+        private static void Verifica()
         {
             TSArchiveMng cArchivio = Program.ArchiveManager;
             cArchivio.LoadArchive();
