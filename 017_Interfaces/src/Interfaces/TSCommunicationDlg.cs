@@ -184,14 +184,16 @@ namespace Interfaces
 
                 Program.SerialPortManager.IsReadLavori = false;
                 bReturn = Program.SerialPortManager.StartListening(out csErrorMessage, false);
-                Program.SerialPortManager.StartReadDataFromStation(csSelectedLavoro, m_csProtocollo);
+                if (bReturn)
+                    Program.SerialPortManager.StartReadDataFromStation(csSelectedLavoro, m_csProtocollo);
             }
             else
             {
                 // eseguo lettura 
                 Program.SerialPortManager.IsReadLavori = false;
                 bReturn = Program.SerialPortManager.StartListening(out csErrorMessage, false);
-                Program.SerialPortManager.StartReadDataFromStation("", "");
+                if (bReturn)
+                    Program.SerialPortManager.StartReadDataFromStation("", "");
 
                 // disabilito i comandi
                 m_btnStart.Enabled = false;

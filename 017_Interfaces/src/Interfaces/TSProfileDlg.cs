@@ -175,8 +175,9 @@ namespace Interfaces
                 MessageBox.Show(TSCustomResource.msgNoLengthSel);
                 return;
             }
-            text = text.ToUpper();
-            if (!text.StartsWith("COM"))
+            if (!text.StartsWith("/"))   // i nomi di porta Unix (/dev/ttyS0, /tmp/ttyTS0) restano come sono
+                text = text.ToUpper();
+            if (!text.StartsWith("COM") && !text.StartsWith("/"))
             {
                 MessageBox.Show(TSCustomResource.msgPortNameError);
                 return;

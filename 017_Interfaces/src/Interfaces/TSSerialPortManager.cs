@@ -13,6 +13,7 @@ using System.Collections.Generic;
 using System.IO.Ports;
 using System.ComponentModel;
 using System.Reflection;
+using System.Threading;
 
 namespace Interfaces
 {
@@ -72,6 +73,9 @@ namespace Interfaces
         /// measurement data.
         /// </summary>
         private bool m_bIsReadLavori = false;
+
+        // Mono non implementa ReceivedBytesThreshold e non solleva mai DataReceived
+        private static readonly bool m_bIsMono = Type.GetType("Mono.Runtime") != null;
 
         public bool IsReadLavori
         {
@@ -137,7 +141,8 @@ namespace Interfaces
                 m_cSerialPort.ReadTimeout = Properties.Settings.Default.g_nTimeout;                
                 // A threshold of 1 raises DataReceived as soon as any byte is buffered, so the
                 // Strumento reader is called repeatedly as data trickles in.
-                m_cSerialPort.ReceivedBytesThreshold = 1;
+                if (!m_bIsMono)
+                    m_cSerialPort.ReceivedBytesThreshold = 1;
                 m_cSerialPort.DtrEnable = Properties.Settings.Default.g_bIsDTR;
                 m_cSerialPort.RtsEnable = Properties.Settings.Default.g_bIsRTS;
                 // Handshake is reset to None first, so XOn/XOff is active only when the setting
@@ -171,6 +176,8 @@ namespace Interfaces
                 // Open throws if the port is missing or held by another process. The catch turns
                 // that into csError and a false return.
                 m_cSerialPort.Open();
+                if (m_bIsMono)
+                    StartPolling(m_cSerialPort, bIsExport ? SerialDataExportEventHandler : SerialDataEventHandler);
             }
             catch (Exception e)
             {   
@@ -337,6 +344,40 @@ namespace Interfaces
             }
         }
         #endregion
+
+        /// <summary>
+        /// Sotto Mono fa le veci di DataReceived: un thread in background chiama il gestore quando
+        /// arrivano byte nuovi, finche' la porta resta aperta.
+        /// </summary>
+        private void StartPolling(SerialPort cPort, SerialDataReceivedEventHandler cHandler)
+        {
+            Thread cThread = new Thread(() =>
+            {
+                try
+                {
+                    int nLast = 0;
+                    while (cPort.IsOpen)
+                    {
+                        int nBytes = cPort.BytesToRead;
+                        if (nBytes > 0 && nBytes != nLast)
+                        {
+                            cHandler(cPort, null);
+                            nLast = cPort.IsOpen ? cPort.BytesToRead : 0;
+                        }
+                        else
+                        {
+                            nLast = nBytes;
+                            Thread.Sleep(20);
+                        }
+                    }
+                }
+                catch
+                {
+                }
+            });
+            cThread.IsBackground = true;
+            cThread.Start();
+        }
 
         /// <summary>
         /// Stops listening to the commands incoming in the serial interface
