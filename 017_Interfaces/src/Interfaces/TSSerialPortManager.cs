@@ -177,7 +177,11 @@ namespace Interfaces
                 // that into csError and a false return.
                 m_cSerialPort.Open();
                 if (m_bIsMono)
+                {
+                    // una porta chiusa non riceve: i byte rimasti nella pseudo-tty sono vecchi
+                    m_cSerialPort.DiscardInBuffer();
                     StartPolling(m_cSerialPort, bIsExport ? SerialDataExportEventHandler : SerialDataEventHandler);
+                }
             }
             catch (Exception e)
             {   
@@ -346,8 +350,8 @@ namespace Interfaces
         #endregion
 
         /// <summary>
-        /// Sotto Mono fa le veci di DataReceived: un thread in background chiama il gestore quando
-        /// arrivano byte nuovi, finche' la porta resta aperta.
+        /// Sotto Mono fa le veci di DataReceived: un thread in background chiama il gestore finche'
+        /// ci sono byte da leggere e la porta resta aperta.
         /// </summary>
         private void StartPolling(SerialPort cPort, SerialDataReceivedEventHandler cHandler)
         {
@@ -355,18 +359,18 @@ namespace Interfaces
             {
                 try
                 {
-                    int nLast = 0;
                     while (cPort.IsOpen)
                     {
                         int nBytes = cPort.BytesToRead;
-                        if (nBytes > 0 && nBytes != nLast)
+                        if (nBytes > 0)
                         {
                             cHandler(cPort, null);
-                            nLast = cPort.IsOpen ? cPort.BytesToRead : 0;
+                            // un gestore che non legge non va richiamato a vuoto senza pausa
+                            if (cPort.IsOpen && cPort.BytesToRead == nBytes)
+                                Thread.Sleep(20);
                         }
                         else
                         {
-                            nLast = nBytes;
                             Thread.Sleep(20);
                         }
                     }

@@ -1,4 +1,1 @@
-using System.Runtime.CompilerServices;
-
-// i test (tests/Tests.csproj) usano Program.SerialPortManager e Program.Coordinate
-[assembly: InternalsVisibleTo("TotalStation.Tests")]
+[assembly: System.Runtime.CompilerServices.InternalsVisibleTo("TotalStation.Tests")]
