@@ -4,7 +4,7 @@
  * di Mono (libMonoPosixHelper, set_signal, chiamata da Open per DTR e RTS) fallisce allora con
  * "Inappropriate ioctl for device". Caricata con LD_PRELOAD, questa libreria risponde a quelle
  * sole richieste come una porta senza linee attive; una porta seriale vera non passa mai di qui.
- * Compilazione: gcc -shared -fPIC -o libptymodem.so ptymodem.c -ldl
+ * Compilazione: cc -shared -fPIC -o libptymodem.so ptymodem.c -ldl
  */
 #define _GNU_SOURCE
 #include <dlfcn.h>

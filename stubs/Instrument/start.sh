@@ -11,7 +11,7 @@ LATO=${TS_PORTA_STRUMENTO:-/tmp/ttyTS1}
 [ $# -eq 3 ] || { echo "uso: $0 <geomax|pentax|topcon|nikon> <file dati> <file registro>"; exit 1; }
 # linee modem della pseudo-tty per la SerialPort di Mono (vedi ptymodem.c)
 mkdir -p "$BIN"
-[ -f "$BIN/libptymodem.so" ] || gcc -shared -fPIC -o "$BIN/libptymodem.so" "$DIR/ptymodem.c" -ldl
+[ -f "$BIN/libptymodem.so" ] || cc -shared -fPIC -o "$BIN/libptymodem.so" "$DIR/ptymodem.c" -ldl
 socat pty,raw,echo=0,link="$PORTA" pty,raw,echo=0,link="$LATO" &
 SOCAT=$!
 trap 'kill $SOCAT 2>/dev/null' EXIT INT TERM
