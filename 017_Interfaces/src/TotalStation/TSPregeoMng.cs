@@ -16,7 +16,7 @@ namespace Interfaces
 
             StreamWriter file = new StreamWriter(csFilePath);
 
-            foreach (TSPoint item in Program.Coordinate)
+            foreach (TSObject item in Program.Coordinate)
             {
                 string csLine = String.Format("{0}|{1}|{2}|{3}|{4}|", item.Nome, item.X.ToString(), item.Y.ToString(), item.Z.ToString(),
                                 item.Codice);
@@ -42,7 +42,7 @@ namespace Interfaces
             csLine = "9||||||||";
             file.WriteLine(csLine);
 
-            foreach (TSStation cStazione in Program.Libretto)
+            foreach (TSStation cStazione in System.Linq.Enumerable.OfType<TSStation>(Program.Libretto))
             {
                 csLine = String.Format("1|{0}|{1}|{2}|", cStazione.Nome, cStazione.HStrumento, cStazione.Codice);
                 file.WriteLine(csLine);
