@@ -28,7 +28,8 @@ namespace ImportDll
 
         public List<IStrumento> GetStrumenti()
         {
-            return new List<IStrumento> { };
+            // formato GENERICA sotto la marca "Generale" (codice 0) dell'host
+            return new List<IStrumento> { new IStrumento("GENERICA", "0", "Formato Generica", ".txt", TSDataFormat.GENERICA, TSCommunicationType.DEFAULT, false) };
         }
 
         public TSErrorCode StartReadLavoriFromStation(TSCommunicationType cType, SerialPort cSerialPort, ref int nStato)
