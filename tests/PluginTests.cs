@@ -157,6 +157,7 @@ namespace TotalStation.Tests
         [Fact]
         public void FormatoUtentePenzcDaColonne()
         {
+            // file con i soli a capo LF
             Importa("0", "PENZC (separatore virgola)", "000_penzc.txt");
 
             Assert.Empty(Program.Libretto);
@@ -183,7 +184,26 @@ namespace TotalStation.Tests
             Assert.Equal("P1", cPunto.Nome);
             Assert.True(cPunto.Latitude > cSessione.Latitude && cPunto.Longitude > cSessione.Longitude);
 
-            // con UNV anche la sessione si mostra tra le coordinate
+            // con UNV anche la sessione si mostra tra le coordinate, geocentriche
+            Assert.Equal(new[] { "B1", "P1" }, Program.Coordinate.Select(c => c.Nome));
+            Assert.Equal(4438593.0, cSessione.X, 2.0);
+            Assert.Equal(4479041.2, cSessione.Z, 2.0);
+            Assert.True(cPunto.X > 4.4e6);
+        }
+
+        [Fact]
+        public void FormatoUtenteGpsSessioneEPuntiGeocentrici()
+        {
+            Importa("0", "GPS (P,Lat,Long,Q,HAnt,C,T)", "000_gps_utente.txt");
+
+            TSGPSPoint cSessione = Assert.IsType<TSGPSPoint>(Assert.Single(Program.Libretto));
+            Assert.Equal(44.8794323, cSessione.Latitude, 6);
+            Assert.Equal(4439096.668, cSessione.X, 0.01);
+            Assert.Equal(4478525.675, cSessione.Z, 0.01);
+            // al punto si somma l'altezza d'antenna
+            TSGPSPoint cPunto = Assert.Single(cSessione.PointsList);
+            Assert.Equal(940.1, cPunto.Altitude, 3);
+            Assert.True(cPunto.X > 4.4e6);
             Assert.Equal(new[] { "B1", "P1" }, Program.Coordinate.Select(c => c.Nome));
         }
 

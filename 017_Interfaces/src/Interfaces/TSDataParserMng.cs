@@ -487,7 +487,7 @@ namespace Interfaces
         {
             TSGPSPoint cSessione = null;
             bool bIsInNodes = false;
-            string[] m_csDataInArray = m_csDataIn.Split(new string[] { "\r\n" }, StringSplitOptions.None);
+            string[] m_csDataInArray = m_csDataIn.Split(new string[] { "\r\n", "\r", "\n" }, StringSplitOptions.None);
             foreach (string csLine in m_csDataInArray)
             {
                 if (csLine == "NODES") bIsInNodes = true;
@@ -502,7 +502,7 @@ namespace Interfaces
                     double dLat, dLon;
                     int nFuso =  Interfaces.Properties.Settings.Default.g_nFuso;
                     TSConvertAngle.ConvertGaussBoagaToWGS84(dEst, dNord, nFuso, out dLon, out dLat);
-                    TSGPSPoint cTSGPSPoint = new TSGPSPoint(csName, "", dLat, dLon, dQuota);
+                    TSGPSPoint cTSGPSPoint = TSUtil.GetPointGps(csName, "", 0, dLat, dLon, dQuota);
                     if (cSessione == null)
                     {
                         cSessione = cTSGPSPoint;
@@ -934,6 +934,14 @@ namespace Interfaces
                                 cTSGPSPoint.Altitude = cTSGPSPoint.Altitude + cTSGPSPoint.HAntenna;
                                 cSessione.PointsList.Add(cTSGPSPoint);
                             }
+                            // coordinate geocentriche come per i punti GPS dei plug-in
+                            if (cTSGPSPoint.X == 0)
+                            {
+                                TSGPSPoint cGeo = TSUtil.GetPointGps(cTSGPSPoint.Nome, "", 0, cTSGPSPoint.Latitude, cTSGPSPoint.Longitude, cTSGPSPoint.Altitude);
+                                cTSGPSPoint.X = cGeo.X;
+                                cTSGPSPoint.Y = cGeo.Y;
+                                cTSGPSPoint.Z = cGeo.Z;
+                            }
                         }
                     }
                 }
@@ -958,7 +966,7 @@ namespace Interfaces
                 InitializeColumnsDefault();
             }
             Program.Coordinate = new List<TSObject>();
-            string[] csRighelliInArray = m_csDataIn.Split(new string[] { "\r\n" }, StringSplitOptions.None);
+            string[] csRighelliInArray = m_csDataIn.Split(new string[] { "\r\n", "\r", "\n" }, StringSplitOptions.None);
             foreach (string s in csRighelliInArray)
             {
                 string csRighello = s;

@@ -27,10 +27,12 @@ namespace Interfaces
         }
 
         /// <summary>
-        /// Svuota le griglie e mostra la scheda del libretto
+        /// Svuota il lavoro (gia' confermato dall'utente) e le griglie e mostra la scheda del libretto
         /// </summary>
         public void Initialize()
         {
+            Program.Libretto = new List<TSObject>();
+            Program.Coordinate = new List<TSObject>();
             m_lvLibretto.Items.Clear();
             m_lvCoordinate.Items.Clear();
             m_tabLibretto.SelectedIndex = 0;
