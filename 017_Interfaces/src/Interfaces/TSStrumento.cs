@@ -125,7 +125,7 @@ namespace Interfaces
             }
             string result = m_csExtensionFile.Replace(".", "").ToUpper();
             string res = result;
-            res += " Files|*." + res;
+            res += " Files|*." + res + ";*." + res.ToLower();
             if (result != "TXT")
             {
                 res += "|Txt Files|*.txt";
