@@ -76,6 +76,7 @@ namespace TotalStation.Tests
         [InlineData("0", "Formato Generica", "005_generica.txt")]
         [InlineData("Foif", "OTS538", "009_foif.dat")]
         [InlineData("GEOMAX", "Geomax - GSI", "010_geomax.gsi")]
+        [InlineData("LEICA", "Leica TS 06", "011_leica_ts06.gsi")]
         [InlineData("NIKON", "Nikon Formato RAW", "012_nikon.raw")]
         [InlineData("1", "Pentax R-425 VDN (Dati Polari DC1)", "013_pentax.dc1")]
         [InlineData("SOKKIA", "Sokkia Formato SDR", "014_sokkia.sdr")]

@@ -1045,6 +1045,9 @@ namespace ImportDll
             if (cDataFormat == TSDataFormat.LEICA_ZSOLUTION)
                 return ExtraxtDataZSolution(csDataIn, ref cLibretto);
 
+            if (cDataFormat == TSDataFormat.GSI_TS06 || cDataFormat == TSDataFormat.GSI_TS06_PLUS)
+                return ExtraxtDataLeicaTS06(csDataIn, ref cLibretto, cDataFormat == TSDataFormat.GSI_TS06_PLUS ? 10000 : 1000);
+
 
             return TSErrorCode.TYPENOTFOUND;
         }
@@ -1372,7 +1375,7 @@ namespace ImportDll
                     dVal = TSUtil.ConvertToDouble(csVal) / nDec;
                     return true;
                 }
-                if (csTok.Substring(0, 2) == csID && csID == "88")
+                if (csTok.Substring(0, 2) == csID && (csID == "88" || csID == "87" || csID == "21" || csID == "22" || csID == "31" || csID == "41"))
                 {
                     csTok = csTok.Substring(csTok.Length - nDim, nDim);
                     csVal = QT_GSI2(csTok);
