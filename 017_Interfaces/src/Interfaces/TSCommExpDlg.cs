@@ -118,14 +118,7 @@ namespace Interfaces
 
         private void m_btnStop_Click(object sender, EventArgs e)
         {
-            // eseguo lo stop della comunicazione
-            m_bInvioInCorso = false;
-            Program.SerialPortManager.StopListening(true);
-
-            m_btnStart.Enabled = true;
-            m_btnStop.Enabled = false;
-            m_btnCancel.Enabled = true;
-            this.Cursor = Cursors.Arrow;
+            FermaInvio();
         }
 
         private void m_btnCancel_Click(object sender, EventArgs e)
@@ -177,9 +170,9 @@ namespace Interfaces
         #region private function
 
         /// <summary>
-        /// Chiude la porta, riabilita i comandi e mostra l'esito dell'invio
+        /// Esegue lo stop della comunicazione: chiude la porta e riabilita i comandi
         /// </summary>
-        private void FineInvio(TSErrorCode eRes, string csErrore)
+        private void FermaInvio()
         {
             m_bInvioInCorso = false;
             Program.SerialPortManager.StopListening(true);
@@ -188,6 +181,14 @@ namespace Interfaces
             m_btnStop.Enabled = false;
             m_btnCancel.Enabled = true;
             this.Cursor = Cursors.Arrow;
+        }
+
+        /// <summary>
+        /// Chiude la porta, riabilita i comandi e mostra l'esito dell'invio
+        /// </summary>
+        private void FineInvio(TSErrorCode eRes, string csErrore)
+        {
+            FermaInvio();
 
             if (eRes == TSErrorCode.OK || eRes == TSErrorCode.STOP)
             {

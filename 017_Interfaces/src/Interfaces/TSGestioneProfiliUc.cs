@@ -112,10 +112,6 @@ namespace Interfaces
             this.m_colMarca = new ColumnHeader();
             this.m_colStrumento = new ColumnHeader();
             this.m_colPorta = new ColumnHeader();
-            this.m_linkNuovo = new AppleLinkLabel();
-            this.m_linkModifica = new AppleLinkLabel();
-            this.m_linkElimina = new AppleLinkLabel();
-            this.m_linkCorrente = new AppleLinkLabel();
             this.SuspendLayout();
             // 
             // m_lvProfili
@@ -142,13 +138,13 @@ namespace Interfaces
             // 
             // link
             // 
-            SetupLink(this.m_linkNuovo, "m_linkNuovo", "Nuovo profilo", 10, 0);
+            this.m_linkNuovo = NewLink("m_linkNuovo", "Nuovo profilo", new Point(10, 10), 145, 0);
             this.m_linkNuovo.Click += new EventHandler(this.m_linkNuovo_Click);
-            SetupLink(this.m_linkModifica, "m_linkModifica", "Modifica", 160, 1);
+            this.m_linkModifica = NewLink("m_linkModifica", "Modifica", new Point(160, 10), 145, 1);
             this.m_linkModifica.Click += new EventHandler(this.m_linkModifica_Click);
-            SetupLink(this.m_linkElimina, "m_linkElimina", "Elimina", 310, 2);
+            this.m_linkElimina = NewLink("m_linkElimina", "Elimina", new Point(310, 10), 145, 2);
             this.m_linkElimina.Click += new EventHandler(this.m_linkElimina_Click);
-            SetupLink(this.m_linkCorrente, "m_linkCorrente", "Imposta come corrente", 460, 3);
+            this.m_linkCorrente = NewLink("m_linkCorrente", "Imposta come corrente", new Point(460, 10), 145, 3);
             this.m_linkCorrente.Click += new EventHandler(this.m_linkCorrente_Click);
             // 
             // TSGestioneProfiliUc
@@ -161,20 +157,6 @@ namespace Interfaces
             this.Name = "TSGestioneProfiliUc";
             this.Size = new Size(782, 586);
             this.ResumeLayout(false);
-        }
-
-        private static void SetupLink(AppleLinkLabel link, string sName, string sText, int nLeft, int nTabIndex)
-        {
-            link.BackColorOff = Color.White;
-            link.BackColorOn = Color.FromArgb(214, 229, 242);
-            link.LinkBehavior = LinkBehavior.NeverUnderline;
-            link.LinkColor = Color.FromArgb(0, 118, 177);
-            link.Location = new Point(nLeft, 10);
-            link.Name = sName;
-            link.Size = new Size(145, 20);
-            link.TabIndex = nTabIndex;
-            link.Text = sText;
-            link.TextAlign = ContentAlignment.MiddleLeft;
         }
     }
 }

@@ -192,21 +192,6 @@ namespace Interfaces
             return cList;
         }
 
-        private static AppleLinkLabel NewLink(string csName, string csText, int nLeft)
-        {
-            AppleLinkLabel cLink = new AppleLinkLabel();
-            cLink.BackColorOff = Color.White;
-            cLink.BackColorOn = Color.FromArgb(214, 229, 242);
-            cLink.LinkBehavior = LinkBehavior.NeverUnderline;
-            cLink.LinkColor = Color.FromArgb(0, 118, 177);
-            cLink.Location = new Point(nLeft, 8);
-            cLink.Name = csName;
-            cLink.Size = new Size(100, 20);
-            cLink.Text = csText;
-            cLink.TextAlign = ContentAlignment.MiddleLeft;
-            return cLink;
-        }
-
         private void InitializeComponent()
         {
             this.m_lvLibretto = NewGriglia("m_lvLibretto", "Stazione / Punto", "H strum. / prisma", "Ang. orizz.", "Ang. zenit.",
@@ -215,8 +200,8 @@ namespace Interfaces
             this.m_tabPageLibretto = new TabPage("Libretto");
             this.m_tabPageCoordinate = new TabPage("Coordinate");
             this.m_tabLibretto = new TabControl();
-            this.m_linkFile = NewLink("m_linkFile", "File", 10);
-            this.m_linkGrafica = NewLink("m_linkGrafica", "Grafica", 120);
+            this.m_linkFile = NewLink("m_linkFile", "File", new Point(10, 8), 100, 0);
+            this.m_linkGrafica = NewLink("m_linkGrafica", "Grafica", new Point(120, 8), 100, 1);
             this.SuspendLayout();
             this.m_tabPageLibretto.Controls.Add(this.m_lvLibretto);
             this.m_tabPageCoordinate.Controls.Add(this.m_lvCoordinate);
@@ -230,9 +215,7 @@ namespace Interfaces
             this.m_tabLibretto.Name = "m_tabLibretto";
             this.m_tabLibretto.Size = new Size(776, 549);
             this.m_tabLibretto.TabIndex = 2;
-            this.m_linkFile.TabIndex = 0;
             this.m_linkFile.Click += new EventHandler(this.m_linkFile_Click);
-            this.m_linkGrafica.TabIndex = 1;
             this.m_linkGrafica.Click += new EventHandler(this.m_linkGrafica_Click);
             // 
             // TSLibrettoUc
