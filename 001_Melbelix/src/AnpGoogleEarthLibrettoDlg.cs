@@ -634,7 +634,7 @@ namespace Melbelix
         /// </summary>
         private void m_mnuLocal_Click(object sender, EventArgs e)
         {
-            AnGeLocalitaDlg dlg = new AnGeLocalitaDlg();
+            using AnGeLocalitaDlg dlg = new AnGeLocalitaDlg();
             if (dlg.ShowDialog(this) == DialogResult.Cancel)
                 return;
             // Get what the user entered in the address search box...
@@ -711,7 +711,7 @@ namespace Melbelix
 
             // The edit dialog receives decimal degrees but returns DMS text, which DmsToDeg
             // converts back.
-            AnLatLongEditDlg testDlg = new AnLatLongEditDlg(cPoint.Latitude, cPoint.Longitude);
+            using AnLatLongEditDlg testDlg = new AnLatLongEditDlg(cPoint.Latitude, cPoint.Longitude);
             if (testDlg.ShowDialog(this) == DialogResult.OK)
             {
                 cPoint.Latitude = TSConvertAngle.DmsToDeg(testDlg.Latitudine);

@@ -564,7 +564,7 @@ namespace ImportGeomax
 				if (cType != TSCommunicationType.GEOMAXGSI)
 					return TSErrorCode.TYPENOTFOUND;
 
-				IGParamsDlg cDlgParams = new IGParamsDlg();
+				using IGParamsDlg cDlgParams = new IGParamsDlg();
 				if (cDlgParams.ShowDialog() == DialogResult.Cancel)
 					return TSErrorCode.OK;
 

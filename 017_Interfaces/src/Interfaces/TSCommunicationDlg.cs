@@ -156,7 +156,7 @@ namespace Interfaces
                     if (String.IsNullOrEmpty(m_csProtocollo))
                     {
                         Program.SerialPortManager.StopListening(false);
-                        TSProtocolsDlg newForm = new TSProtocolsDlg(Program.SerialPortManager.GetProtocolsList());
+                        using TSProtocolsDlg newForm = new TSProtocolsDlg(Program.SerialPortManager.GetProtocolsList());
                         if (newForm.ShowDialog() == System.Windows.Forms.DialogResult.Cancel)
                         {
                             return;
@@ -616,7 +616,7 @@ namespace Interfaces
             TSProfile cProfile;
             TSStrumentiMng.GetCurrentProfile(out cProfile);
 
-            TSProfileDlg cDlg = new TSProfileDlg(cProfile);
+            using TSProfileDlg cDlg = new TSProfileDlg(cProfile);
             if (cDlg.ShowDialog(this) == System.Windows.Forms.DialogResult.Cancel)
             {
                 return;

@@ -465,7 +465,7 @@ namespace Interfaces
 
         private string ImportFormatoPregeo()
         {
-            SaveFileDialog cOpenFileDlg = new SaveFileDialog();
+            using SaveFileDialog cOpenFileDlg = new SaveFileDialog();
             cOpenFileDlg.Filter = "Pregeo DAT|*.dat";
 
             if (cOpenFileDlg.ShowDialog() != DialogResult.OK)

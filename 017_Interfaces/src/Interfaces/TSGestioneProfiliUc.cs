@@ -68,7 +68,7 @@ namespace Interfaces
             if (cProfile == null)
                 return;
 
-            TSProfileDlg cDlg = new TSProfileDlg(cProfile);
+            using TSProfileDlg cDlg = new TSProfileDlg(cProfile);
             if (cDlg.ShowDialog(this) == DialogResult.Cancel)
                 return;
 

@@ -121,7 +121,7 @@ namespace Interfaces
                     return;
                 }
 
-                TSProfileDlg dlg = new TSProfileDlg(cProfile);
+                using TSProfileDlg dlg = new TSProfileDlg(cProfile);
                 if (dlg.ShowDialog(this) == DialogResult.Cancel) 
                     return;
             }

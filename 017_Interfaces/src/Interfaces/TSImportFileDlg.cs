@@ -81,7 +81,7 @@ namespace Interfaces
                 return;
             }
 
-            FileDialog cDlg = m_bExport ? (FileDialog)new SaveFileDialog() : new OpenFileDialog();
+            using FileDialog cDlg = m_bExport ? (FileDialog)new SaveFileDialog() : new OpenFileDialog();
             cDlg.Title = (m_bExport ? "Esporta File " : "Apri File ") + cStrumento.Nome;
             cDlg.Filter = cStrumento.GetExtensionFileFromFormat() + "|Tutti i files|*.*";
             cDlg.DefaultExt = cStrumento.ExtensionFile;

@@ -202,7 +202,7 @@ namespace Interfaces
         private void m_btnUserFormat_Click(object sender, EventArgs e)
         {
             TSStrumento strumento = new TSStrumento();
-            TSFormatoUtenteDlg formatoUtenteDlg = new TSFormatoUtenteDlg(strumento, this.m_cmbMarche.SelectedItem as TSStrumento);
+            using TSFormatoUtenteDlg formatoUtenteDlg = new TSFormatoUtenteDlg(strumento, this.m_cmbMarche.SelectedItem as TSStrumento);
             if (formatoUtenteDlg.ShowDialog() == DialogResult.Cancel)
             {
                 return;

@@ -539,7 +539,7 @@ namespace Interfaces
             m_linkScarica.Enabled = false;
             m_linkImport.Enabled = false;
 
-            TSCommExpDlg dlg = new TSCommExpDlg();
+            using TSCommExpDlg dlg = new TSCommExpDlg();
             dlg.ShowDialog(this);
          }
       }
@@ -557,7 +557,7 @@ namespace Interfaces
       public bool CreateProfile()
       {
          TSProfile pProfile = new TSProfile(true);
-         TSProfileDlg ProfileDlg = new TSProfileDlg(pProfile);
+         using TSProfileDlg ProfileDlg = new TSProfileDlg(pProfile);
          if (ProfileDlg.ShowDialog(this) == DialogResult.Cancel)
             return false;
 
@@ -584,7 +584,7 @@ namespace Interfaces
          if (Program.ArchiveManager.Profiles.Count == 0)
          {
             TSProfile pProfile = new TSProfile(true);
-            TSProfileDlg ProfileDlg = new TSProfileDlg(pProfile);
+            using TSProfileDlg ProfileDlg = new TSProfileDlg(pProfile);
             if (ProfileDlg.ShowDialog(this) == DialogResult.Cancel)
                return;
 
@@ -621,7 +621,7 @@ namespace Interfaces
 
          m_cLibrettoPnl.SetTabPage(0);
          
-         TSCommunicationDlg CommunicationDlg = new TSCommunicationDlg(true);
+         using TSCommunicationDlg CommunicationDlg = new TSCommunicationDlg(true);
          DialogResult eRes = CommunicationDlg.ShowDialog(this);
 
          // file scelto con "carica file": viene importato con lo strumento del profilo
@@ -677,7 +677,7 @@ namespace Interfaces
          m_cLibrettoPnl.Visible = true;
          m_linkImport.BackColor = m_cColorEnable;
 
-         TSImportFileDlg FileDlg = new TSImportFileDlg(false);
+         using TSImportFileDlg FileDlg = new TSImportFileDlg(false);
          if (FileDlg.ShowDialog(this) == DialogResult.Cancel)
             return;
 
@@ -693,7 +693,7 @@ namespace Interfaces
       /// </summary>
       private void m_linkImpostazioni_Click(object sender, System.EventArgs e)
       {
-         TSImpostazioniDlg ImpostazioniDlg = new TSImpostazioniDlg();
+         using TSImpostazioniDlg ImpostazioniDlg = new TSImpostazioniDlg();
          ImpostazioniDlg.ShowDialog(this);
       }
 
@@ -709,7 +709,7 @@ namespace Interfaces
             return;
          }
 
-         TSCommExpDlg dlg = new TSCommExpDlg();
+         using TSCommExpDlg dlg = new TSCommExpDlg();
          dlg.ShowDialog(this);
       }
 
@@ -726,7 +726,7 @@ namespace Interfaces
             return;
          }
 
-         TSImportFileDlg FileDlg = new TSImportFileDlg(true);
+         using TSImportFileDlg FileDlg = new TSImportFileDlg(true);
          if (FileDlg.ShowDialog(this) == DialogResult.Cancel)
             return;
 
