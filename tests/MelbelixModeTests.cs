@@ -19,7 +19,7 @@ namespace TotalStation.Tests
         private static readonly string m_csDataDir = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..", "tests", "data", "quaritor");
 
         // Esegue azione chiudendo i messaggi (MessageBox) che apre; restituisce quanti ne ha chiusi
-        private static int ChiudiMessaggi(Action azione)
+        internal static int ChiudiMessaggi(Action azione)
         {
             int nChiusi = 0;
             using (Timer cTimer = new Timer { Interval = 100 })
@@ -52,9 +52,9 @@ namespace TotalStation.Tests
             try
             {
                 Program.MelbelixFolder = csDir;
-                TSStation cStazione = new TSStation("S1", 1.5, "") { X = 10, Y = 20, Z = 30 };
-                TSPoint cPunto = new TSPoint { Nome = "B2", Codice = "PALO", X = 1.25, Y = -2.5, Z = 0.75 };
-                TSPoint cPunto2 = new TSPoint { Nome = "A7", Codice = "MURO", X = 100.125, Y = 200.5, Z = 3 };
+                TSStation cStazione = new TSStation("S1", 1.5, "staz uno") { X = 10, Y = 20, Z = 30 };
+                TSPoint cPunto = new TSPoint { Nome = "B2", Commento = "PALO", X = 1.25, Y = -2.5, Z = 0.75 };
+                TSPoint cPunto2 = new TSPoint { Nome = "A7", Commento = "MURO", X = 100.125, Y = 200.5, Z = 3 };
                 Program.Coordinate = new List<TSObject> { cStazione, cPunto, cPunto2 };
 
                 Assert.Equal(1, ChiudiMessaggi(Program.ExportCoordinateInMelbelix));
@@ -64,8 +64,16 @@ namespace TotalStation.Tests
                 Assert.True(ReadCoordinate());
                 Assert.Equal(new[] { "A7", "B2", "S1" }, Program.Coordinate.Select(c => c.Nome).ToArray());
                 Assert.Equal(new[] { 100.125, 200.5, 3 }, new[] { Program.Coordinate[0].X, Program.Coordinate[0].Y, Program.Coordinate[0].Z });
-                Assert.Equal("PALO", Program.Coordinate[1].Codice);
+                Assert.Equal("PALO", Program.Coordinate[1].Commento);
                 Assert.Equal(new[] { 10.0, 20, 30 }, new[] { Program.Coordinate[2].X, Program.Coordinate[2].Y, Program.Coordinate[2].Z });
+
+                // libretto.dat: commenti della stazione e del punto nelle righe 1 e 2
+                cStazione.ListaPunti.Add(new TSPoint("P1", "spigolo", 1.3, 100, 90, 50));
+                Program.Libretto = new List<TSObject> { cStazione };
+                Assert.Equal(1, ChiudiMessaggi(Program.ExportLibrettoInMelbelix));
+                string[] arLibretto = File.ReadAllLines(Path.Combine(csDir, "libretto.dat"));
+                Assert.EndsWith("|staz uno|", arLibretto[2]);
+                Assert.EndsWith("|spigolo|", arLibretto[3]);
             }
             finally
             {
@@ -147,10 +155,39 @@ namespace TotalStation.Tests
         [Fact]
         public void LibrettoPregeoApertoConIlMotore()
         {
-            string csPlanarMap;
-            Assert.True(Program.EngineMng.OpenFilePregeo(Path.Combine(m_csDataDir, "libretto.dat"), out csPlanarMap));
-            List<TSObject> cLibretto;
-            Program.EngineMng.GetLibretto(out cLibretto);
+            // Importa, marca "Generale", strumento "PREGEO": la copia si salva dove dice la finestra Salva
+            TSStrumento cPregeo = new TSStrumento("PREGEO", "0", "FORMATO_PREGEO", TSDataFormat.FORMATO_PREGEO, 0, ".dat", false, false);
+            cPregeo.PathFile = Path.Combine(m_csDataDir, "libretto.dat");
+            cPregeo.DataIn = File.ReadAllText(cPregeo.PathFile);
+            string csCopia = Path.Combine(Path.GetTempPath(), "pregeo_" + Guid.NewGuid().ToString("N") + ".dat");
+            Program.MainFrm = new TSMainFrm();
+            try
+            {
+                using (Timer cTimer = new Timer { Interval = 100 })
+                {
+                    cTimer.Tick += delegate
+                    {
+                        foreach (Form cForm in Application.OpenForms.Cast<Form>().Where(f => f.Modal).ToList())
+                        {
+                            cForm.Controls.OfType<ComboBox>().First(c => c.DropDownStyle == ComboBoxStyle.DropDown).Text = csCopia;
+                            ((IButtonControl)cForm.AcceptButton).PerformClick();
+                        }
+                    };
+                    cTimer.Start();
+                    Assert.True(cPregeo.ExtractDataByFormat());
+                }
+                Assert.Equal(cPregeo.DataIn, File.ReadAllText(csCopia));
+                // il pannello File mostra le righe del libretto
+                ListView cFile = (ListView)Program.MainFrm.m_cFilePnl.Controls.Find("m_lbData", true)[0];
+                Assert.Equal(File.ReadAllLines(cPregeo.PathFile), cFile.Items.Cast<ListViewItem>().Select(i => i.Text).ToArray());
+            }
+            finally
+            {
+                Program.MainFrm = null;
+                Program.HDraw = 0;
+                File.Delete(csCopia);
+            }
+            List<TSObject> cLibretto = Program.Libretto;
 
             Assert.Equal(new[] { "S1", "S2" }, cLibretto.Select(c => c.Nome).ToArray());
             TSStation cS1 = (TSStation)cLibretto[0];

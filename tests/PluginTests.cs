@@ -97,6 +97,12 @@ namespace TotalStation.Tests
             AssertCoord(Program.Coordinate[0], "S1", 0, 0, 0);
             AssertCoord(Program.Coordinate[1], "P1", 24.999, 0, 0.446);
             AssertCoord(Program.Coordinate[2], "P2", 0, -30.496, -0.429);
+
+            // Dislivello del libretto: P1 sopra la stazione, P2 sotto; P1 uguale letto in seconda faccia
+            Assert.Equal(0.196, cStazione.ListaPunti[0].Dislivello, 3);
+            Assert.Equal(-0.479, cStazione.ListaPunti[1].Dislivello, 3);
+            cStazione.ListaPunti[0].AngZenitale = 400 - 99.5;
+            Assert.Equal(0.196, cStazione.ListaPunti[0].Dislivello, 3);
         }
 
         [Theory]

@@ -4,6 +4,7 @@ using System.Diagnostics;
 using System.Globalization;
 using System.IO;
 using System.Threading;
+using System.Windows.Forms;
 using Interfaces;
 using Xunit;
 
@@ -130,6 +131,46 @@ namespace TotalStation.Tests
                     cMng.NewSerialDataLavoriRecieved -= hEvento;
                     cMng.NewSerialDataRecieved -= hEvento;
                     cMng.StopListening(false);
+                }
+            }
+        }
+
+        [Fact]
+        public void Scarica_Pentax_RigheImportateQuanteLeRigheInviate()
+        {
+            string[] arRighe = File.ReadAllLines(Dati("pentax.dc1"));
+            using (StrumentoSeriale cStrumento = new StrumentoSeriale("pentax", Dati("pentax.dc1")))
+            {
+                // profilo corrente con la porta dello stand-in
+                Program.ArchiveManager.LoadArchive();
+                TSProfile cProfile = new TSProfile(true) { Strumento = new TSStrumento("Pentax R-425 VDN (Dati Polari DC1)", "1", "5743451713633337430", TSDataFormat.DC1, TSCommunicationType.PENTAXR425, ".dc1", false) };
+                cProfile.SerialSettings.PortName = cStrumento.m_csPorta;
+                Program.ArchiveManager.Profiles.Add(cProfile);
+                long nProfilo = Interfaces.Properties.Settings.Default.g_nIdProfilo;
+                Interfaces.Properties.Settings.Default.g_nIdProfilo = cProfile.Id;
+                try
+                {
+                    // Scarica: Avvia, poi Ferma quando e' arrivata l'ultima riga (al piu' 20 s)
+                    using (TSCommunicationDlg cDlg = new TSCommunicationDlg(false))
+                    using (System.Windows.Forms.Timer cAttesa = new System.Windows.Forms.Timer { Interval = 200 })
+                    {
+                        int nTick = 0;
+                        cAttesa.Tick += delegate
+                        {
+                            if (!cDlg.Data.EndsWith(arRighe[arRighe.Length - 1] + "\r\n\r\n") && ++nTick < 100)
+                                return;
+                            cAttesa.Stop();
+                            ((Button)cDlg.Controls.Find("m_btnStop", true)[0]).PerformClick();
+                        };
+                        cDlg.Shown += delegate { ((Button)cDlg.Controls.Find("m_btnStart", true)[0]).PerformClick(); cAttesa.Start(); };
+                        MelbelixModeTests.ChiudiMessaggi(() => Assert.Equal(DialogResult.OK, cDlg.ShowDialog()));
+                        Assert.Equal(TSCustomResource.msgImportRows + " " + arRighe.Length, cDlg.Controls.Find("m_lblRigheNum2", true)[0].Text);
+                    }
+                }
+                finally
+                {
+                    Interfaces.Properties.Settings.Default.g_nIdProfilo = nProfilo;
+                    Program.ArchiveManager.Profiles.Remove(cProfile);
                 }
             }
         }

@@ -223,10 +223,9 @@ namespace Interfaces
             double T1ZA = m_dAngZenitale;
             double diff1zenith = m_dAngZenitale - 200;
             if (diff1zenith > 0)
-                T1ZA -= 200;
+                T1ZA = 400 - T1ZA;
             m_dDistanza = m_dDistInclinata * _sin(T1ZA);
             m_dDislivello = m_dDistInclinata * _cos(T1ZA);
-            m_dDislivello = -m_dDislivello;
         }
 
 

@@ -452,8 +452,6 @@ namespace Interfaces
 
                             // Sokkia
                             m_lvData2.Items.Insert(0, csRiga);
-                            
-                            m_nRighe++;
                         }
 
                         if (i != arRighe.Length - 1 || (i == arRighe.Length - 1 && (e.Data.EndsWith("\r") || e.Data.EndsWith("\n"))))

@@ -426,7 +426,7 @@ namespace Interfaces
                     Program.EngineMng.GetLibretto(out Program.Libretto);//2015: serve per leggere i metadati prima di apirlo e poterli visualizzare...
 
                     Program.EngineMng.DrawLibretto();
-                    Program.MainFrm.m_cFilePnl.Initialize(csPlanarMapPath);
+                    Program.MainFrm.m_cFilePnl.Initialize(m_csDataIn);
                     Program.MainFrm.m_cLibrettoPnl.InitializeControls();
                     Program.MainFrm.HideControls();
                     if (Program.MainFrm.m_cCadPnl != null)

@@ -103,7 +103,7 @@ namespace Interfaces
 
                         Coordinate.Add(oPunto);
                         oPunto.Nome = strArray[0];
-                        oPunto.Codice = strArray[4];
+                        oPunto.Commento = strArray[4];
                         oPunto.X = Interfaces.TSUtil.ConvertToDouble(strArray[1]);
                         oPunto.Y = Interfaces.TSUtil.ConvertToDouble(strArray[2]);
                         oPunto.Z = Interfaces.TSUtil.ConvertToDouble(strArray[3]);

@@ -19,7 +19,7 @@ namespace Interfaces
             foreach (TSObject item in Program.Coordinate)
             {
                 string csLine = String.Format("{0}|{1}|{2}|{3}|{4}|", item.Nome, item.X.ToString(), item.Y.ToString(), item.Z.ToString(),
-                                item.Codice);
+                                item.Commento);
 
                 file.WriteLine(csLine);
             }
@@ -44,13 +44,13 @@ namespace Interfaces
 
             foreach (TSStation cStazione in System.Linq.Enumerable.OfType<TSStation>(Program.Libretto))
             {
-                csLine = String.Format("1|{0}|{1}|{2}|", cStazione.Nome, cStazione.HStrumento, cStazione.Codice);
+                csLine = String.Format("1|{0}|{1}|{2}|", cStazione.Nome, cStazione.HStrumento, cStazione.Commento);
                 file.WriteLine(csLine);
 
                 foreach (TSPoint cPunto in cStazione.ListaPunti)
                 {
                     csLine = String.Format("2|{0}|{1}|{2}|{3}|{4}|{5}|", cPunto.Nome, cPunto.Angolo, cPunto.AngZenitale, cPunto.DistInclinata,
-                                cPunto.HPrisma, cPunto.Codice);
+                                cPunto.HPrisma, cPunto.Commento);
 
                     file.WriteLine(csLine);
                 }
