@@ -12,7 +12,7 @@ namespace TotalStation.Tests
 {
     /// <summary>
     /// Modalita' Melbelix (coordinate.dat scritto e riletto), disegno del libretto nel pannello
-    /// grafico (stand-in LiteCAD) e libretto Pregeo aperto con il motore QuariTor.
+    /// grafico (riletto dal DXF di "Esporta DXF") e libretto Pregeo aperto con il motore QuariTor.
     /// </summary>
     public class MelbelixModeTests
     {
@@ -83,21 +83,42 @@ namespace TotalStation.Tests
             Assert.Empty(Program.Coordinate);
         }
 
-        private static List<string[]> EntitaDisegnate()
+        private static IEnumerable<Control> Controlli(Control cPadre)
         {
-            List<string[]> cEntita = new List<string[]>();
-            int hModel = Lcad.DrwGetFirstObject(Program.HDraw, (int)Lcad.DRW_OBJECT.DRW_BLOCK);
-            for (int h = Lcad.BlockGetFirstEnt(hModel); h != 0; h = Lcad.BlockGetNextEnt(hModel, h))
+            foreach (Control c in cPadre.Controls)
+                foreach (Control cFiglio in new[] { c }.Concat(Controlli(c)))
+                    yield return cFiglio;
+        }
+
+        // "Esporta DXF" del pannello Grafica, con il nome del file scritto nel dialogo di salvataggio;
+        // del DXF restituisce tipo, layer e testo, raggio o posizione di ogni entita'
+        private static List<string[]> EntitaDisegnate(TSLiteCADUc cCadPnl)
+        {
+            string csDxf = Path.Combine(Path.GetTempPath(), "grafica_" + Guid.NewGuid().ToString("N") + ".dxf");
+            using (Timer cTimer = new Timer { Interval = 100 })
             {
-                Lcad.ENT_OBJECT nType = (Lcad.ENT_OBJECT)Lcad.PropGetInt(h, (int)Lcad.ENT_PROPERTY.ENT_TYPE);
-                string csLayer = Lcad.PropGetStr(Lcad.PropGetHandle(h, (int)Lcad.ENT_PROPERTY.ENT_HLAYER), (int)Lcad.ENT_PROPERTY.ENT_TEXT);
-                string csDato = nType == Lcad.ENT_OBJECT.ENT_TEXT ? Lcad.PropGetStr(h, (int)Lcad.ENT_PROPERTY.ENT_TEXT)
-                              : nType == Lcad.ENT_OBJECT.ENT_CIRCLE ? Lcad.PropGetFloat(h, (int)Lcad.ENT_PROPERTY.ENT_RADIUS).ToString("0.0###", System.Globalization.CultureInfo.InvariantCulture)
-                              : string.Format(System.Globalization.CultureInfo.InvariantCulture, "{0};{1};{2}", Lcad.PropGetFloat(h, (int)Lcad.ENT_PROPERTY.ENT_X),
-                                              Lcad.PropGetFloat(h, (int)Lcad.ENT_PROPERTY.ENT_Y), Lcad.PropGetFloat(h, (int)Lcad.ENT_PROPERTY.ENT_ELEVATION));
-                cEntita.Add(new[] { nType.ToString().Substring(4), csLayer, csDato });
+                cTimer.Tick += delegate
+                {
+                    Form cDlg = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.GetType().Name == "DialogForm");
+                    if (cDlg == null) return;
+                    cTimer.Stop();
+                    Controlli(cDlg).OfType<ComboBox>().First(c => c.DropDownStyle == ComboBoxStyle.DropDown).Text = csDxf;
+                    ((Button)cDlg.AcceptButton).PerformClick();
+                };
+                cTimer.Start();
+                typeof(TSLiteCADUc).GetMethod("m_linkExportDxf_LinkClicked", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(cCadPnl, new object[] { null, null });
             }
-            return cEntita;
+            string[] a = File.ReadAllLines(csDxf);
+            File.Delete(csDxf);
+            List<Dictionary<string, string>> cEntita = new List<Dictionary<string, string>>();
+            for (int i = Array.IndexOf(a, "ENTITIES") + 1; a[i + 1] != "ENDSEC"; i += 2)
+            {
+                if (a[i] == "0") cEntita.Add(new Dictionary<string, string>());
+                cEntita.Last()[a[i]] = a[i + 1];
+            }
+            System.Globalization.CultureInfo cInv = System.Globalization.CultureInfo.InvariantCulture;
+            return cEntita.Select(e => new[] { e["0"], e["8"], e["0"] == "TEXT" ? e["1"]
+                : e["0"] == "CIRCLE" ? double.Parse(e["40"], cInv).ToString("0.0###", cInv) : e["10"] + ";" + e["20"] + ";" + e["30"] }).ToList();
         }
 
         [Fact]
@@ -131,11 +152,11 @@ namespace TotalStation.Tests
                         new[] { "TEXT", s.LayerPianoQuotato, "1.250" },
                         new[] { "TEXT", s.LayerCommenti, "spigolo" },
                     };
-                    Assert.Equal(aAttese, EntitaDisegnate());
+                    Assert.Equal(aAttese, EntitaDisegnate(cCadPnl));
 
                     // un nuovo disegno del libretto sostituisce il precedente
                     Program.EngineMng.DrawLibretto();
-                    Assert.Equal(aAttese, EntitaDisegnate());
+                    Assert.Equal(aAttese, EntitaDisegnate(cCadPnl));
                 }
                 finally
                 {

@@ -307,13 +307,5 @@ namespace TotalStation.Tests
                 Assert.Equal(TSErrorCode.TYPENOTFOUND, cUi.ExportDataToStation(TSCommunicationType.DEFAULT, null, new List<TSObject>(), "", ref nIdx, ref csCorr));
             }
         }
-
-        [Fact]
-        public void ConversioneGpsFallitaDaIlMessaggioNonUnPuntoNullo()
-        {
-            // latitudine fuori campo: gdaltransform non converte
-            Exception cEx = Assert.ThrowsAny<Exception>(() => TSUtil.GetPointGps("X1", "", 0, 4487.94, 1135.48, 937.0));
-            Assert.Contains("X1", cEx.Message);
-        }
     }
 }

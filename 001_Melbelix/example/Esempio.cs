@@ -1,5 +1,5 @@
-// Esempio: fa la parte dell'host CAD con lo stand-in di stubs/AutoCAD (NETLOAD di Melbelix.dll e comandi
-// dalla riga di comando) su dati preparati per l'esecuzione, e rilegge ciò che i comandi hanno fatto.
+// Esempio: fa la parte dell'host CAD con lo stand-in di stubs/AutoCAD (NETLOAD di Melbelix.dll, risposte alle
+// richieste, i due dialoghi dei comandi) e poi chiama le classi della libreria su dati preparati per l'esecuzione.
 using System;
 using System.Collections.Generic;
 using System.Drawing;
@@ -10,10 +10,14 @@ using System.Reflection;
 using System.Windows.Forms;
 using System.Xml;
 using Autodesk.AutoCAD.ApplicationServices;
+using Autodesk.AutoCAD.Colors;
 using Autodesk.AutoCAD.DatabaseServices;
+using Autodesk.AutoCAD.Geometry;
 using FiducialiStandIn;
+using Melbelix;
 using UglyToad.PdfPig.Core;
 using UglyToad.PdfPig.Writer;
+using Color = Autodesk.AutoCAD.Colors.Color;
 
 namespace MelbelixExample
 {
@@ -37,7 +41,6 @@ namespace MelbelixExample
         {
             string csDir = Path.Combine(Path.GetTempPath(), "MelbelixEsempio");
             Directory.CreateDirectory(csDir);
-            string csBin = Path.GetDirectoryName(typeof(Esempio).Assembly.Location);
 
             // server stand-in dei punti fiduciali, all'indirizzo dell'impostazione FiducialiUrl
             Dictionary<string, double[]> cFiduciali = new Dictionary<string, double[]>();
@@ -46,58 +49,12 @@ namespace MelbelixExample
             using (new AnFiducialiServer("http://127.0.0.1:8093/fiduciali/", cFiduciali))
             {
                 Document cDoc = Autodesk.AutoCAD.ApplicationServices.Application.DocumentManager.Add("acad.dwt");
-                Esegui(cDoc, "NETLOAD", Path.Combine(csBin, "Melbelix.dll"));
-                Assembly cMelbelix = AppDomain.CurrentDomain.GetAssemblies().First(a => a.GetName().Name == "Melbelix");
-                string csLibretto = (string)cMelbelix.GetType("Melbelix.AnCommon").GetProperty("FileXmlTmpPath").GetValue(null, null);
-
-                // 1. libretto con stazione GPS e stazione totale -> KML
-                Console.WriteLine("\n=== 1. Libretto -> KML ===");
-                File.WriteAllText(csLibretto, LibrettoMisto);
-                string csKml = Path.Combine(csDir, "libretto.kml");
-                Esegui(cDoc, "MLXKML", csKml);
-                XmlDocument xKml = new XmlDocument();
-                xKml.Load(csKml);
-                foreach (XmlNode cPm in xKml.GetElementsByTagName("Placemark"))
-                    Console.WriteLine("  {0,-10} {1}", cPm["name"].InnerText, cPm["Point"]["coordinates"].InnerText);
-
-                // 2. dialogo del libretto: punti trovati dal server, coordinate assegnate a mano
-                Console.WriteLine("\n=== 2. Dialogo libretto Google Earth ===");
-                File.WriteAllText(csLibretto, LibrettoCeli);
-                QuandoAperto("AnpGoogleEarthLibrettoDlg", cDlg =>
-                {
-                    foreach (TreeNode cStaz in Campo<TreeView>(cDlg, "m_tvLibretto").Nodes[0].Nodes)
-                        Console.WriteLine("  stazione {0}: {1}", cStaz.Text, string.Join(", ", cStaz.Nodes.Cast<TreeNode>().Select(n => n.Text)));
-                    ListView cLista = Campo<ListView>(cDlg, "m_lvPoints");
-                    foreach (ListViewItem cRiga in cLista.Items)
-                        Console.WriteLine("  riga {0}: {1}", cRiga.Text, cRiga.SubItems[1].Text);
-                    cLista.Items[1].Selected = true;
-                    Campo<TextBox>(cDlg, "m_txtLatitude").Text = "45°28'0.00\"";
-                    Campo<TextBox>(cDlg, "m_txtLongitude").Text = "9°11'30.00\"";
-                    Campo<ToolStripMenuItem>(cDlg, "m_mnuAssCoordinatw").PerformClick();
-                    Console.WriteLine("  dopo l'assegnazione a mano di {0}: {1}", cLista.Items[1].Text, cLista.Items[1].SubItems[1].Text);
-                });
-                Esegui(cDoc, "MLXLIBRETTO");
-
-                // finestra di importazione del terreno (layout dal suo .resx)
-                QuandoAperto("AnpGoogleEarthImpDlg", cDlg => Console.WriteLine("  aperto \"{0}\", vista di Google Earth in {1}",
-                    cDlg.Text, Campo<Panel>(cDlg, "m_pnlGoogle").Bounds));
-                Esegui(cDoc, "MLXTERRENO");
-
-                // 3. layer, polilinea e testo nel disegno
-                Console.WriteLine("\n=== 3. Layer e disegno ===");
-                Esegui(cDoc, "MLXLAYER", "STRADE", "1");
-                Esegui(cDoc, "MLXPOLILINEA", "STRADE", "3", "0,0", "10,0", "10,10");
-                Esegui(cDoc, "MLXTESTO", "Strada comunale", "5,5", "2.5", "STRADE");
-                Esegui(cDoc, "MLXMODLAYER", "STRADE", "3", "N", "S", "N");
-
-                // 4. immagini da un PDF
-                Console.WriteLine("\n=== 4. Immagini da PDF ===");
-                string csPdf = Path.Combine(csDir, "tavola.pdf");
-                CreaPdf(csPdf);
-                Esegui(cDoc, "MLXPDF", csPdf, "20,0");
-
-                Console.WriteLine("\n=== Contenuto del disegno ===");
-                ElencaDisegno(cDoc.Database);
+                Esegui(cDoc, "NETLOAD", Path.Combine(Path.GetDirectoryName(typeof(Esempio).Assembly.Location), "Melbelix.dll"));
+                // da qui, a plug-in caricato, i metodi seguenti usano le classi di Melbelix
+                Dialoghi(cDoc);
+                Kml();
+                Disegno();
+                Pdf(csDir);
             }
             return 0;
         }
@@ -105,6 +62,83 @@ namespace MelbelixExample
         static void Esegui(Document cDoc, string csComando, params string[] aRisposte)
         {
             cDoc.SendStringToExecute(csComando + "\n" + string.Join("\n", aRisposte) + "\n", true, false, true);
+        }
+
+        /// <summary>I due comandi del plug-in: dialogo del libretto (coordinate dei punti dal server) e del terreno</summary>
+        static void Dialoghi(Document cDoc)
+        {
+            Console.WriteLine("\n=== 1. Dialoghi dei comandi ===");
+            File.WriteAllText(AnCommon.FileXmlTmpPath, LibrettoCeli);
+            QuandoAperto("AnpGoogleEarthLibrettoDlg", cDlg =>
+            {
+                foreach (TreeNode cStaz in Campo<TreeView>(cDlg, "m_tvLibretto").Nodes[0].Nodes)
+                    Console.WriteLine("  stazione {0}: {1}", cStaz.Text, string.Join(", ", cStaz.Nodes.Cast<TreeNode>().Select(n => n.Text)));
+                foreach (ListViewItem cRiga in Campo<ListView>(cDlg, "m_lvPoints").Items)
+                    Console.WriteLine("  riga {0}: {1}", cRiga.Text, cRiga.SubItems[1].Text);
+            });
+            Esegui(cDoc, "MLXLIBRETTO");
+            QuandoAperto("AnpGoogleEarthImpDlg", cDlg => Console.WriteLine("  aperto \"{0}\", vista di Google Earth in {1}",
+                cDlg.Text, Campo<Panel>(cDlg, "m_pnlGoogle").Bounds));
+            Esegui(cDoc, "MLXTERRENO");
+        }
+
+        static void Kml()
+        {
+            Console.WriteLine("\n=== 2. Libretto -> KML ===");
+            File.WriteAllText(AnCommon.FileXmlTmpPath, LibrettoMisto);
+            Libretto cLibretto = new Libretto();
+            cLibretto.ReadLibretto();
+            string csKml = "";
+            if (!cLibretto.ConvertLibrettoToKml(ref csKml)) throw new InvalidOperationException("KML del libretto non creato");
+            XmlDocument xKml = new XmlDocument();
+            xKml.LoadXml(csKml);
+            foreach (XmlNode cPm in xKml.GetElementsByTagName("Placemark"))
+                Console.WriteLine("  {0,-10} {1}", cPm["name"].InnerText, cPm["Point"]["coordinates"].InnerText);
+        }
+
+        /// <summary>Layer creato, polilinea e testo disegnati su di esso, poi layer modificato</summary>
+        static void Disegno()
+        {
+            Console.WriteLine("\n=== 3. Layer e disegno ===");
+            AnLayerMngr cLyrMng = new AnLayerMngr();
+            Func<string> Stato = () => { AnLayer c; cLyrMng.GetLayerFromName("STRADE", out c); return c.Name + ": colore " + c.ColorIndex + (c.IsLocked ? ", bloccato" : ""); };
+            ObjectId cId;
+            cLyrMng.Create("STRADE", false, Color.FromColorIndex(ColorMethod.ByAci, 1), false, out cId);
+            Console.WriteLine("  layer creato " + Stato());
+            AnPromptMng.DrawPolyline(new List<Point3d> { new Point3d(0, 0, 0), new Point3d(10, 0, 0), new Point3d(10, 10, 0) }, "STRADE");
+            AnPromptMng.DrawText("Strada comunale", new Point3d(5, 5, 0), 2.5, "STRADE");
+            ObjectId[] aIds;
+            foreach (string csTipo in new[] { "POLYLINE", "TEXT" })
+                Console.WriteLine("  entita' {0} sul layer STRADE: {1}", csTipo, cLyrMng.GetEntIdArrayFromLayer("STRADE", csTipo, out aIds) ? aIds.Length : 0);
+            cLyrMng.Modify("STRADE", false, true, Color.FromColorIndex(ColorMethod.ByAci, 3), false);
+            Console.WriteLine("  layer modificato " + Stato());
+        }
+
+        /// <summary>Immagine estratta da un PDF creato al momento (un'ellisse rossa 40x20)</summary>
+        static void Pdf(string csDir)
+        {
+            Console.WriteLine("\n=== 4. Immagine da PDF ===");
+            string csPdf = Path.Combine(csDir, "tavola.pdf");
+            using (Bitmap cBmp = new Bitmap(40, 20))
+            using (MemoryStream ms = new MemoryStream())
+            {
+                using (Graphics g = Graphics.FromImage(cBmp))
+                {
+                    g.Clear(System.Drawing.Color.White);
+                    g.FillEllipse(Brushes.DarkRed, 10, 2, 20, 16);
+                }
+                cBmp.Save(ms, ImageFormat.Png);
+                PdfDocumentBuilder cBuilder = new PdfDocumentBuilder();
+                cBuilder.AddPage(595, 842).AddPng(ms.ToArray(), new PdfRectangle(50, 700, 250, 800));
+                File.WriteAllBytes(csPdf, cBuilder.Build());
+            }
+            double dWidth, dHeight;
+            string csFile;
+            byte[] aDati;
+            if (AnPdfMng.ExtractImage(new string[] { csPdf, Path.Combine(csDir, "tavola") }, 0, out dWidth, out dHeight, out csFile, out aDati) != 0 || csFile.Length == 0)
+                throw new InvalidOperationException("Nessuna immagine estratta da " + csPdf);
+            foreach (string csImg in Directory.GetFiles(csDir, Path.GetFileName(csFile) + ".*"))
+                Console.WriteLine("  {0} ({1}x{2})", csImg, dWidth, dHeight);
         }
 
         /// <summary>Agisce sul dialogo modale appena è aperto, poi lo chiude</summary>
@@ -128,44 +162,6 @@ namespace MelbelixExample
         static T Campo<T>(Form f, string csNome)
         {
             return (T)f.GetType().GetField(csNome, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(f);
-        }
-
-        static void CreaPdf(string csPdf)
-        {
-            byte[] aPng;
-            using (Bitmap cBmp = new Bitmap(40, 20))
-            using (MemoryStream ms = new MemoryStream())
-            {
-                using (Graphics g = Graphics.FromImage(cBmp))
-                {
-                    g.Clear(Color.White);
-                    g.FillEllipse(Brushes.DarkRed, 10, 2, 20, 16);
-                }
-                cBmp.Save(ms, ImageFormat.Png);
-                aPng = ms.ToArray();
-            }
-            PdfDocumentBuilder cBuilder = new PdfDocumentBuilder();
-            cBuilder.AddPage(595, 842).AddPng(aPng, new PdfRectangle(50, 700, 250, 800));
-            File.WriteAllBytes(csPdf, cBuilder.Build());
-        }
-
-        static void ElencaDisegno(Database cDb)
-        {
-            using (Transaction t = cDb.TransactionManager.StartTransaction())
-            {
-                foreach (ObjectId cId in (BlockTableRecord)t.GetObject(cDb.CurrentSpaceId, OpenMode.ForRead))
-                {
-                    Entity e = (Entity)t.GetObject(cId, OpenMode.ForRead);
-                    string csDati = "";
-                    if (e is Polyline2d)
-                        for (int i = 0; i < ((Polyline2d)e).NumberOfVertices; i++) csDati += " " + ((Polyline2d)e).GetPoint3dAt(i);
-                    else if (e is DBText)
-                        csDati = " \"" + ((DBText)e).TextString + "\" in " + ((DBText)e).Position;
-                    else if (e is RasterImage)
-                        csDati = " " + ((RasterImage)e).Path + " " + ((RasterImage)e).Width + "x" + ((RasterImage)e).Height;
-                    Console.WriteLine("  {0} (layer {1}){2}", e.DxfName, e.Layer, csDati);
-                }
-            }
         }
     }
 }

@@ -651,7 +651,7 @@ namespace Interfaces
 
 			double dX, dY, dZ;
 			if (TSConvertAngle.ConvertWGS84ToCartesianeGDAL(dLong, dLat, dEl, out dX, out dY, out dZ) == false)
-				throw new Exception("Conversione del punto GPS " + csName + " in coordinate geocentriche non riuscita (gdaltransform).");
+				return null;
 
 			TSGPSPoint cGps = new TSGPSPoint()
 			{

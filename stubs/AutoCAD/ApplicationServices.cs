@@ -24,7 +24,6 @@ namespace Autodesk.AutoCAD.ApplicationServices
 
     public class DocumentCollection
     {
-        private List<Document> m_cDocs = new List<Document>();
         private Dictionary<string, MethodInfo> m_cComandi = new Dictionary<string, MethodInfo>(StringComparer.OrdinalIgnoreCase);
         private Dictionary<Type, object> m_cIstanze = new Dictionary<Type, object>();
 
@@ -33,8 +32,7 @@ namespace Autodesk.AutoCAD.ApplicationServices
         /// <summary>Crea un disegno nuovo e lo rende attivo</summary>
         public Document Add(string csTemplate)
         {
-            Document d = new Document("Disegno" + (m_cDocs.Count + 1) + ".dwg");
-            m_cDocs.Add(d);
+            Document d = new Document();
             MdiActiveDocument = d;
             return d;
         }
@@ -44,7 +42,7 @@ namespace Autodesk.AutoCAD.ApplicationServices
             cDoc.Editor.WriteMessage("\nComando: " + csComando + "\n");
             if (string.Equals(csComando, "NETLOAD", StringComparison.OrdinalIgnoreCase))
             {
-                PromptResult r = cDoc.Editor.GetString(new PromptStringOptions("Assembly da caricare: ") { AllowSpaces = true });
+                PromptResult r = cDoc.Editor.GetString(new PromptStringOptions("Assembly da caricare: "));
                 if (r.Status == PromptStatus.OK) Carica(Assembly.LoadFrom(r.StringResult));
                 return;
             }
@@ -77,22 +75,18 @@ namespace Autodesk.AutoCAD.ApplicationServices
 
     public class Document
     {
-        private int m_nLock;
-        internal Document(string csName)
+        internal Document()
         {
-            Name = csName;
             Database = new Database();
             Editor = new Editor(Database);
             AcadDocument = new Autodesk.AutoCAD.Interop.AcadDocument(this);
         }
 
-        public string Name { get; private set; }
         public Database Database { get; private set; }
         public Editor Editor { get; private set; }
         public object AcadDocument { get; private set; }
-        public bool IsLocked { get { return m_nLock > 0; } }
 
-        public DocumentLock LockDocument() { m_nLock++; return new DocumentLock(() => m_nLock--); }
+        public DocumentLock LockDocument() { return new DocumentLock(); }
 
         /// <summary>Una riga per voce: il nome del comando e poi le risposte alle sue richieste</summary>
         public void SendStringToExecute(string csCommand, bool bActivate, bool bWrapUpInactiveDoc, bool bEchoCommand)
@@ -106,8 +100,7 @@ namespace Autodesk.AutoCAD.ApplicationServices
 
     public class DocumentLock : IDisposable
     {
-        private Action m_cRilascia;
-        internal DocumentLock(Action cRilascia) { m_cRilascia = cRilascia; }
-        public void Dispose() { if (m_cRilascia != null) m_cRilascia(); m_cRilascia = null; }
+        internal DocumentLock() { }
+        public void Dispose() { }
     }
 }

@@ -66,8 +66,6 @@ namespace Autodesk.AutoCAD.DatabaseServices
         public Database Database { get; internal set; }
         public Handle Handle { get { return new Handle(ObjectId.OldIdPtr.ToInt64()); } }
         public bool IsErased { get; private set; }
-        public bool IsWriteEnabled { get; internal set; }
-        public bool IsDisposed { get; private set; }
         /// <summary>Nel vero host è l'oggetto COM; qui le entità implementano esse stesse le interfacce Acad*</summary>
         public object AcadObject { get { return this; } }
 
@@ -90,8 +88,8 @@ namespace Autodesk.AutoCAD.DatabaseServices
             IsErased = true;
         }
 
-        public void UpgradeOpen() { IsWriteEnabled = true; }
-        public void Dispose() { IsDisposed = true; }
+        public void UpgradeOpen() { }
+        public void Dispose() { }
 
         public virtual object Clone()
         {
@@ -195,7 +193,6 @@ namespace Autodesk.AutoCAD.DatabaseServices
             Entity e = o as Entity;
             if (eMode == OpenMode.ForWrite && e != null && !bForceOpenOnLockedLayer && e.SuLayerBloccato)
                 throw new Autodesk.AutoCAD.Runtime.Exception(ErrorStatus.OnLockedLayer);
-            o.IsWriteEnabled = eMode == OpenMode.ForWrite;
             return o;
         }
 

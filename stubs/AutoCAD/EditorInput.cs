@@ -23,7 +23,6 @@ namespace Autodesk.AutoCAD.EditorInput
     {
         public PromptStringOptions(string cs) : base(cs) { DefaultValue = ""; }
         public string DefaultValue { get; set; }
-        public bool AllowSpaces { get; set; }
     }
 
     public class PromptSelectionOptions
@@ -56,7 +55,6 @@ namespace Autodesk.AutoCAD.EditorInput
     {
         private ObjectId[] m_aIds;
         internal SelectionSet(ObjectId[] aIds) { m_aIds = aIds; }
-        public int Count { get { return m_aIds.Length; } }
         public ObjectId[] GetObjectIds() { return m_aIds; }
     }
 

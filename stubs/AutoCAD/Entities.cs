@@ -90,27 +90,17 @@ namespace Autodesk.AutoCAD.DatabaseServices
             m_cPunti.Add(cCenter);
             m_cPunti.Add(new Point3d(cCenter.X + dRadius, cCenter.Y, cCenter.Z));
         }
-        public Point3d Center { get { return m_cPunti[0]; } }
-        public double Radius
-        {
-            get { Point3d a = m_cPunti[0], b = m_cPunti[1]; return Math.Sqrt((b.X - a.X) * (b.X - a.X) + (b.Y - a.Y) * (b.Y - a.Y) + (b.Z - a.Z) * (b.Z - a.Z)); }
-        }
     }
 
     public class DBText : Entity, AcadText
     {
-        /// <summary>Il secondo punto indica la direzione del testo (rotazione)</summary>
-        public DBText(string csText, Point3d cPos, double dHeight) : base("TEXT")
+        public DBText(string csText, Point3d cPos) : base("TEXT")
         {
             TextString = csText;
-            Height = dHeight;
             m_cPunti.Add(cPos);
-            m_cPunti.Add(new Point3d(cPos.X + 1, cPos.Y, cPos.Z));
         }
         public string TextString { get; set; }
-        public double Height { get; set; }
         public Point3d Position { get { return m_cPunti[0]; } }
-        public double Rotation { get { return Math.Atan2(m_cPunti[1].Y - m_cPunti[0].Y, m_cPunti[1].X - m_cPunti[0].X); } }
         object AcadText.InsertionPoint
         {
             get { return ACoordinate(Position); }
@@ -127,8 +117,6 @@ namespace Autodesk.AutoCAD.DatabaseServices
         public Polyline2d(IEnumerable<Point3d> cVertici) : this("POLYLINE", cVertici) { }
         protected Polyline2d(string csDxf, IEnumerable<Point3d> cVertici) : base(csDxf) { m_cPunti.AddRange(cVertici); }
         public bool Closed { get; set; }
-        public int NumberOfVertices { get { return m_cPunti.Count; } }
-        public Point3d GetPoint3dAt(int i) { return m_cPunti[i]; }
     }
 
     public class Polyline3d : Polyline2d, Acad3DPolyline
@@ -139,13 +127,11 @@ namespace Autodesk.AutoCAD.DatabaseServices
     public class DBPoint : Entity, AcadPoint
     {
         public DBPoint(Point3d p) : base("POINT") { m_cPunti.Add(p); }
-        public Point3d Position { get { return m_cPunti[0]; } }
     }
 
     public class Face : Entity, Acad3DFace
     {
         public Face(Point3d p1, Point3d p2, Point3d p3, Point3d p4) : base("3DFACE") { m_cPunti.AddRange(new[] { p1, p2, p3, p4 }); }
-        public Point3d GetVertexAt(short n) { return m_cPunti[n]; }
     }
 
     public class BlockReference : Entity
@@ -161,9 +147,7 @@ namespace Autodesk.AutoCAD.DatabaseServices
         public Vector3d Normal { get; set; }
         public double Elevation { get; set; }
         public bool Associative { get; set; }
-        public string PatternName { get; private set; }
-        public void SetHatchPattern(HatchPatternType eTipo, string csName) { PatternName = csName; }
-        public int NumberOfLoops { get { return m_cContorni.Count; } }
+        public void SetHatchPattern(HatchPatternType eTipo, string csName) { }
 
         public void AppendLoop(HatchLoopTypes eTipo, ObjectIdCollection cIds)
         {
@@ -184,7 +168,7 @@ namespace Autodesk.AutoCAD.DatabaseServices
 
     public class RasterImage : Entity, AcadRasterImage
     {
-        /// <summary>Punti: origine, estremo del lato X, estremo del lato Y</summary>
+        /// <summary>Punti: origine, estremo del lato X</summary>
         public RasterImage(string csPath, Point3d cOrig, double dScala, double dRot) : base("IMAGE")
         {
             Path = csPath;
@@ -196,7 +180,6 @@ namespace Autodesk.AutoCAD.DatabaseServices
             }
             m_cPunti.Add(cOrig);
             m_cPunti.Add(new Point3d(cOrig.X + dScala, cOrig.Y, cOrig.Z));
-            m_cPunti.Add(new Point3d(cOrig.X, cOrig.Y + dScala * Height / Width, cOrig.Z));
             TransformBy(Matrix3d.Rotation(dRot, new Vector3d(0, 0, 1), cOrig));
         }
         public string Name { get; private set; }
@@ -207,8 +190,8 @@ namespace Autodesk.AutoCAD.DatabaseServices
         {
             get
             {
-                Point3d o = m_cPunti[0], x = m_cPunti[1], y = m_cPunti[2];
-                return new CoordinateSystem3d(o, new Vector3d(x.X - o.X, x.Y - o.Y, x.Z - o.Z), new Vector3d(y.X - o.X, y.Y - o.Y, y.Z - o.Z));
+                Point3d o = m_cPunti[0], x = m_cPunti[1];
+                return new CoordinateSystem3d(o, new Vector3d(x.X - o.X, x.Y - o.Y, x.Z - o.Z));
             }
         }
     }

@@ -8,8 +8,6 @@ namespace Autodesk.AutoCAD.Geometry
         public double X, Y, Z;
         public Point3d(double dX, double dY, double dZ) { X = dX; Y = dY; Z = dZ; }
         public static Point3d Origin { get { return new Point3d(0, 0, 0); } }
-        public Point3d TransformBy(Matrix3d cMat) { return cMat.Applica(this); }
-        public override string ToString() { return string.Format(System.Globalization.CultureInfo.InvariantCulture, "({0},{1},{2})", X, Y, Z); }
     }
 
     public struct Point2d
@@ -41,8 +39,7 @@ namespace Autodesk.AutoCAD.Geometry
     {
         public Point3d Origin { get; private set; }
         public Vector3d Xaxis { get; private set; }
-        public Vector3d Yaxis { get; private set; }
-        public CoordinateSystem3d(Point3d cOrig, Vector3d cX, Vector3d cY) : this() { Origin = cOrig; Xaxis = cX; Yaxis = cY; }
+        public CoordinateSystem3d(Point3d cOrig, Vector3d cX) : this() { Origin = cOrig; Xaxis = cX; }
     }
 
     /// <summary>Matrice affine 3x4 (righe: x, y, z)</summary>

@@ -59,7 +59,7 @@ namespace Autodesk.AutoCAD.Interop.Common
         public Acad3DPolyline Add3DPoly(object PointsArray) { return Aggiungi(new Polyline3d(Punti(PointsArray))); }
         public AcadPoint AddPoint(object Point) { return Aggiungi(new DBPoint(Entity.APunto(Point))); }
         public AcadCircle AddCircle(object Center, double Radius) { return Aggiungi(new Circle(Entity.APunto(Center), new Vector3d(0, 0, 1), Radius)); }
-        public AcadText AddText(string TextString, object InsertionPoint, double Height) { return Aggiungi(new DBText(TextString, Entity.APunto(InsertionPoint), Height)); }
+        public AcadText AddText(string TextString, object InsertionPoint, double Height) { return Aggiungi(new DBText(TextString, Entity.APunto(InsertionPoint))); }
         public Acad3DFace Add3DFace(object Point1, object Point2, object Point3, object Point4)
         {
             return Aggiungi(new Face(Entity.APunto(Point1), Entity.APunto(Point2), Entity.APunto(Point3), Entity.APunto(Point4)));

@@ -10,8 +10,7 @@ namespace Autodesk.AutoCAD.Runtime
 
     public class Exception : System.Exception
     {
-        public Exception(ErrorStatus eStato) : base(eStato.ToString()) { ErrorStatus = eStato; }
-        public ErrorStatus ErrorStatus { get; private set; }
+        public Exception(ErrorStatus eStato) : base(eStato.ToString()) { }
     }
 
     public interface IExtensionApplication
@@ -55,42 +54,16 @@ namespace Autodesk.AutoCAD.Colors
     }
 }
 
+// AnPromptMng e Libretto (Windows) e AnLayerMngr (Internal) importano questi spazi dei nomi con using,
+// senza chiamarne alcun membro
 namespace Autodesk.AutoCAD.Windows
 {
-    [Flags]
-    public enum OpenFileDialogFlags { None = 0, AllowAnyExtension = 4, NoUrls = 16 }
-
-    /// <summary>Come con FILEDIA=0: il nome del file si prende dalla riga di comando del documento attivo</summary>
-    public class OpenFileDialog
-    {
-        private string m_csTitolo;
-        public OpenFileDialog(string csTitle, string csDefaultName, string csExtension, string csDialogName, OpenFileDialogFlags eFlags)
-        {
-            m_csTitolo = csTitle;
-        }
-        public string Filename { get; private set; }
-
-        public System.Windows.Forms.DialogResult ShowDialog()
-        {
-            var cRes = Autodesk.AutoCAD.ApplicationServices.Application.DocumentManager.MdiActiveDocument.Editor
-                .GetString(new Autodesk.AutoCAD.EditorInput.PromptStringOptions("\n" + m_csTitolo + ": ") { AllowSpaces = true });
-            if (cRes.Status != Autodesk.AutoCAD.EditorInput.PromptStatus.OK || string.IsNullOrEmpty(cRes.StringResult))
-                return System.Windows.Forms.DialogResult.Cancel;
-            Filename = cRes.StringResult;
-            return System.Windows.Forms.DialogResult.OK;
-        }
-    }
+    public class OpenFileDialog { }
 }
 
 namespace Autodesk.AutoCAD.Internal
 {
-    public static class Utils
-    {
-        public static void PostCommandPrompt()
-        {
-            Autodesk.AutoCAD.ApplicationServices.Application.DocumentManager.MdiActiveDocument.Editor.WriteMessage("\nComando: ");
-        }
-    }
+    public static class Utils { }
 }
 
 namespace DOTNETARX

@@ -2,8 +2,8 @@
  * Stand-in del wrapper LiteCAD (Lcad), il controllo CAD nativo che non si trova su questa macchina.
  * Ha solo i membri che chiamano TSLiteCADUc, TSPromptMng e TSDrawMng. Tiene in memoria disegni,
  * blocchi, layer, stili di testo ed entita' (punti, linee, cerchi, testi, polilinee) con le loro
- * proprieta', cosi' che cio' che e' disegnato si possa rileggere. Le finestre non sono native: gli
- * handle di finestra (HWnd) sono accettati e ignorati, CreateWindow restituisce un handle proprio.
+ * proprieta'. Le finestre non sono native: gli handle di finestra (HWnd) sono accettati e ignorati,
+ * CreateWindow restituisce un handle proprio.
  * DrwSave scrive il disegno in DXF (R12).
  */
 using System;
@@ -32,13 +32,12 @@ public static class Lcad
     public enum LAY_MODE { LAY_NOPLOT = 1 }
     public enum ENT_PROPERTY
     {
-        ENT_TYPE = 3001, ENT_HLAYER = 3010, ENT_COLOR_INDEX = 3011, ENT_ELEVATION = 3012, ENT_USER = 3013,
-        ENT_X = 3020, ENT_Y = 3021, ENT_X2 = 3022, ENT_Y2 = 3023, ENT_RADIUS = 3024, ENT_NVERS = 3025,
+        ENT_HLAYER = 3010, ENT_COLOR_INDEX = 3011, ENT_ELEVATION = 3012, ENT_USER = 3013,
         ENT_PLINEGEN = 3030, ENT_TEXT = 3432, ENT_TEXT_FONT = 3440, ENT_TEXT_SIZE = 3441,
         ENT_LAYER_COLOR = 1410, ENT_LAYER_ISLOCKED = 1411, ENT_LAYER_ISPRINTABLE = 1412
     }
-    /// <summary>Tipi di entita' restituiti da PropGetInt(hEnt, ENT_TYPE)</summary>
-    public enum ENT_OBJECT { ENT_POINT = 1, ENT_LINE = 2, ENT_CIRCLE = 3, ENT_TEXT = 4, ENT_POLYLINE = 5 }
+    /// <summary>Tipi di entita', scritti nel DXF da DrwSave</summary>
+    private enum ENT_OBJECT { ENT_POINT = 1, ENT_LINE = 2, ENT_CIRCLE = 3, ENT_TEXT = 4, ENT_POLYLINE = 5 }
 
     // proprieta' che i chiamanti usano col numero: blocco dell'entita', disegno del blocco
     private const int PROP_ENT_HBLOCK = 3017;
@@ -355,51 +354,17 @@ public static class Lcad
         return cObj.cProps.TryGetValue(nProp, out oVal) && oVal is int ? (int)oVal : 0;
     }
 
-    // Le tre funzioni seguenti non hanno chiamanti nel programma: servono solo a rileggere il disegno.
-    public static int PropGetInt(int h, int nProp)
+    // Proprieta' scritte con PropPut*, lette da DrwSave
+    private static double PropGetFloat(int h, int nProp)
     {
-        LcObj cObj = Get(h);
-        if (cObj == null) return 0;
-        if (nProp == (int)ENT_PROPERTY.ENT_TYPE) return cObj.nKind == KIND_ENT ? (int)cObj.nEntType : cObj.nKind;
-        if (nProp == (int)ENT_PROPERTY.ENT_NVERS) return cObj.cVers.Count;
-        return PropGetHandle(h, nProp);
-    }
-
-    public static double PropGetFloat(int h, int nProp)
-    {
-        LcObj cObj = Get(h);
-        if (cObj == null) return 0;
-        switch ((ENT_PROPERTY)nProp)
-        {
-            case ENT_PROPERTY.ENT_X: return cObj.dX;
-            case ENT_PROPERTY.ENT_Y: return cObj.dY;
-            case ENT_PROPERTY.ENT_X2: return cObj.dX2;
-            case ENT_PROPERTY.ENT_Y2: return cObj.dY2;
-            case ENT_PROPERTY.ENT_RADIUS: return cObj.dRadius;
-        }
         object oVal;
-        return cObj.cProps.TryGetValue(nProp, out oVal) && oVal is double ? (double)oVal : 0;
+        return Get(h).cProps.TryGetValue(nProp, out oVal) && oVal is double ? (double)oVal : 0;
     }
 
-    /// <summary>ENT_TEXT: testo dell'entita' o nome di layer, blocco, stile, disegno.</summary>
-    public static string PropGetStr(int h, int nProp)
+    private static string PropGetStr(int h, int nProp)
     {
-        LcObj cObj = Get(h);
-        if (cObj == null) return "";
-        if (nProp == (int)ENT_PROPERTY.ENT_TEXT) return cObj.csName;
         object oVal;
-        return cObj.cProps.TryGetValue(nProp, out oVal) ? Convert.ToString(oVal, CultureInfo.InvariantCulture) : "";
-    }
-
-    /// <summary>Vertice nIndex (da 0) di una polilinea; solo per rileggere il disegno.</summary>
-    public static bool PlineGetVer(int hPline, int nIndex, out double dX, out double dY)
-    {
-        dX = dY = 0;
-        LcObj cEnt = Get(hPline, KIND_ENT);
-        if (cEnt == null || nIndex < 0 || nIndex >= cEnt.cVers.Count) return false;
-        dX = cEnt.cVers[nIndex][0];
-        dY = cEnt.cVers[nIndex][1];
-        return true;
+        return Get(h).cProps.TryGetValue(nProp, out oVal) ? Convert.ToString(oVal, CultureInfo.InvariantCulture) : "";
     }
     #endregion
 

@@ -348,18 +348,6 @@ EXPORT void anEngineGetErrorAt(int h, int nIndex, wch *szError)
 }
 
 /* ---- dizionario coordinate ---- */
-EXPORT int anEngineCoordDicCount(int h)
-{
-    Engine *pEng = Get(h, K_ENGINE);
-    return pEng ? pEng->nCoords : 0;
-}
-
-EXPORT int anEngineCoordAt(int h, int nIndex)
-{
-    Engine *pEng = Get(h, K_ENGINE);
-    return (pEng && nIndex >= 0 && nIndex < pEng->nCoords) ? pEng->pCoords[nIndex] : 0;
-}
-
 EXPORT int anEngineCoordDicGet(int h, const wch *szName, double *pdX, double *pdY, double *pdZ, int *pnProcessed)
 {
     Engine *pEng = Get(h, K_ENGINE);
@@ -369,16 +357,6 @@ EXPORT int anEngineCoordDicGet(int h, const wch *szName, double *pdX, double *pd
     if (!p) return 0;
     *pdX = p->dX; *pdY = p->dY; *pdZ = p->dZ; *pnProcessed = p->nProcessed;
     return 1;
-}
-
-EXPORT void anCoordGetData(int h, wch *szName, double *pdX, double *pdY, double *pdZ)
-{
-    Coord *p = Get(h, K_COORD);
-    szName[0] = 0;
-    *pdX = *pdY = *pdZ = 0;
-    if (!p) return;
-    WCopy(szName, p->szName, TEXT_LEN);
-    *pdX = p->dX; *pdY = p->dY; *pdZ = p->dZ;
 }
 
 /* ---- survey e collezione ---- */
@@ -409,30 +387,6 @@ EXPORT void anStationCelGetData(int h, wch *szName, wch *szCom, double *pdHStrum
     WCopy(szName, p->szName, TEXT_LEN);
     WCopy(szCom, p->szCom, TEXT_LEN);
     *pdHStrum = p->dHStrum;
-}
-
-EXPORT int anStationCelGetName(int h, wch *szValue)
-{
-    Station *p = Get(h, K_STATION);
-    szValue[0] = 0;
-    if (!p) return 0;
-    WCopy(szValue, p->szName, TEXT_LEN);
-    return 1;
-}
-
-EXPORT int anStationCelGetComm(int h, wch *szValue)
-{
-    Station *p = Get(h, K_STATION);
-    szValue[0] = 0;
-    if (!p) return 0;
-    WCopy(szValue, p->szCom, TEXT_LEN);
-    return 1;
-}
-
-EXPORT double anStationCelGetHStrum(int h)
-{
-    Station *p = Get(h, K_STATION);
-    return p ? p->dHStrum : 0;
 }
 
 EXPORT int anStationCelGetPointsCount(int h)
