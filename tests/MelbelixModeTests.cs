@@ -91,18 +91,9 @@ namespace TotalStation.Tests
             Assert.Empty(Program.Coordinate);
         }
 
-        private static IEnumerable<Control> Controlli(Control cPadre)
+        // Esegue azione scrivendo csFile nella finestra Salva che apre (FileDialog di Mono) e confermandola
+        private static void SalvaCome(string csFile, Action azione)
         {
-            foreach (Control c in cPadre.Controls)
-                foreach (Control cFiglio in new[] { c }.Concat(Controlli(c)))
-                    yield return cFiglio;
-        }
-
-        // "Esporta DXF" del pannello Grafica, con il nome del file scritto nel dialogo di salvataggio;
-        // del DXF restituisce tipo, layer e testo, raggio o posizione di ogni entita'
-        private static List<string[]> EntitaDisegnate(TSLiteCADUc cCadPnl)
-        {
-            string csDxf = Path.Combine(Path.GetTempPath(), "grafica_" + Guid.NewGuid().ToString("N") + ".dxf");
             using (Timer cTimer = new Timer { Interval = 100 })
             {
                 cTimer.Tick += delegate
@@ -110,12 +101,20 @@ namespace TotalStation.Tests
                     Form cDlg = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.GetType().Name == "DialogForm");
                     if (cDlg == null) return;
                     cTimer.Stop();
-                    Controlli(cDlg).OfType<ComboBox>().First(c => c.DropDownStyle == ComboBoxStyle.DropDown).Text = csDxf;
-                    ((Button)cDlg.AcceptButton).PerformClick();
+                    cDlg.Controls.OfType<ComboBox>().First(c => c.DropDownStyle == ComboBoxStyle.DropDown).Text = csFile;
+                    ((IButtonControl)cDlg.AcceptButton).PerformClick();
                 };
                 cTimer.Start();
-                typeof(TSLiteCADUc).GetMethod("m_linkExportDxf_LinkClicked", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(cCadPnl, new object[] { null, null });
+                azione();
             }
+        }
+
+        // "Esporta DXF" del pannello Grafica, con il nome del file scritto nel dialogo di salvataggio;
+        // del DXF restituisce tipo, layer e testo, raggio o posizione di ogni entita'
+        private static List<string[]> EntitaDisegnate(TSLiteCADUc cCadPnl)
+        {
+            string csDxf = Path.Combine(Path.GetTempPath(), "grafica_" + Guid.NewGuid().ToString("N") + ".dxf");
+            SalvaCome(csDxf, () => typeof(TSLiteCADUc).GetMethod("m_linkExportDxf_LinkClicked", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(cCadPnl, new object[] { null, null }));
             string[] a = File.ReadAllLines(csDxf);
             File.Delete(csDxf);
             List<Dictionary<string, string>> cEntita = new List<Dictionary<string, string>>();
@@ -184,19 +183,7 @@ namespace TotalStation.Tests
             Program.MainFrm = new TSMainFrm();
             try
             {
-                using (Timer cTimer = new Timer { Interval = 100 })
-                {
-                    cTimer.Tick += delegate
-                    {
-                        foreach (Form cForm in Application.OpenForms.Cast<Form>().Where(f => f.Modal).ToList())
-                        {
-                            cForm.Controls.OfType<ComboBox>().First(c => c.DropDownStyle == ComboBoxStyle.DropDown).Text = csCopia;
-                            ((IButtonControl)cForm.AcceptButton).PerformClick();
-                        }
-                    };
-                    cTimer.Start();
-                    Assert.True(cPregeo.ExtractDataByFormat());
-                }
+                SalvaCome(csCopia, () => Assert.True(cPregeo.ExtractDataByFormat()));
                 Assert.Equal(cPregeo.DataIn, File.ReadAllText(csCopia));
                 // il pannello File mostra le righe del libretto
                 ListView cFile = (ListView)Program.MainFrm.m_cFilePnl.Controls.Find("m_lbData", true)[0];
