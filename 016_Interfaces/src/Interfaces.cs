@@ -324,23 +324,30 @@ namespace Interfaces
 		}
 
 
-		public static void ConvertUTMToWGS84(double aXIn, double aYIn, int nFuso, out double aXOut, out double aYOut)
+		/// Proiezioni WGS84 in gradi (src) e UTM del fuso in metri (dst)
+		private static void ProiezioniUTM(int nFuso, out GM_Projection_t src, out GM_Projection_t dst)
 		{
-			aXOut = 0;
-			aYOut = 0;
-
-			GM_Projection_t src = new GM_Projection_t();
+			src = new GM_Projection_t();
 			src.ProjSys = (PROJSYS)PROJSYS.PROJSYS_NONE;
 			src.Datum = (DATUM)DATUM.DATUM_WGS84;
 			src.Unit = (UNIT)UNIT.UNIT_DEGREE;
 
-			GM_Projection_t dst = new GM_Projection_t();
+			dst = new GM_Projection_t();
 			dst.ProjSys = (PROJSYS)(PROJSYS.PROJSYS_UTM_FIRST + 60); // Central Meridian = 11
 			dst.Datum = (DATUM)DATUM.DATUM_WGS84;
 			dst.Unit = (UNIT)UNIT.UNIT_METER;
 			dst.Attr1.mAttr = (PROJATTR)PROJATTR.PROJATTR_COORD_BIAS; // include false easting
 			dst.Attr1.mValue = Convert.ToDouble(nFuso); ;
 			dst.NumAttrs = 1; // set the number of attributes used
+		}
+
+		public static void ConvertUTMToWGS84(double aXIn, double aYIn, int nFuso, out double aXOut, out double aYOut)
+		{
+			aXOut = 0;
+			aYOut = 0;
+
+			GM_Projection_t src, dst;
+			ProiezioniUTM(nFuso, out src, out dst);
 
 			GlobalMapperDLLWrapper.GlobalMapperDLL.GM_ProjectPoint(aXIn, aYIn, ref aXOut, ref aYOut, ref dst, ref src);
 
@@ -354,18 +361,8 @@ namespace Interfaces
 			aXOut = 0;
 			aYOut = 0;
 
-			GM_Projection_t src = new GM_Projection_t();
-			src.ProjSys = (PROJSYS)PROJSYS.PROJSYS_NONE;
-			src.Datum = (DATUM)DATUM.DATUM_WGS84;
-			src.Unit = (UNIT)UNIT.UNIT_DEGREE;
-
-			GM_Projection_t dst = new GM_Projection_t();
-			dst.ProjSys = (PROJSYS)(PROJSYS.PROJSYS_UTM_FIRST + 60);
-			dst.Datum = (DATUM)DATUM.DATUM_WGS84;
-			dst.Unit = (UNIT)UNIT.UNIT_METER;
-			dst.Attr1.mAttr = (PROJATTR)PROJATTR.PROJATTR_COORD_BIAS;
-			dst.Attr1.mValue = Convert.ToDouble(nFuso);
-			dst.NumAttrs = 1;
+			GM_Projection_t src, dst;
+			ProiezioniUTM(nFuso, out src, out dst);
 
 			GlobalMapperDLLWrapper.GlobalMapperDLL.GM_ProjectPoint(aXIn, aYIn, ref aXOut, ref aYOut, ref src, ref dst);
 		}
