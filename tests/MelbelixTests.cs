@@ -55,13 +55,19 @@ namespace TotalStation.Tests
             return x;
         }
 
-        [Fact]
-        public void MixedLibrettoBecomesKmlWithWgs84Positions()
+        [Theory]
+        [InlineData("")]
+        [InlineData("it-IT")]
+        public void MixedLibrettoBecomesKmlWithWgs84Positions(string csCultura)
         {
             File.Copy(Dati("libretto_misto.xml"), AnCommon.FileXmlTmpPath, true);
             Libretto cLibretto = new Libretto();
             cLibretto.ReadLibretto();
-            XmlDocument x = Kml(cLibretto);
+            CultureInfo cCultura = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = new CultureInfo(csCultura);
+            XmlDocument x;
+            try { x = Kml(cLibretto); }
+            finally { CultureInfo.CurrentCulture = cCultura; }
 
             double dLat, dLon;
             string csStyle;

@@ -9,6 +9,7 @@
  */
 using Melbelix;
 using Autodesk.AutoCAD.Geometry;
+using System.Globalization;
 
 namespace Melbelix
 {
@@ -27,7 +28,7 @@ namespace Melbelix
             string tt = "<Folder>\n";
             tt += string.Format("<name>Stazione:{0}</name>\n", csName);
             tt += "<visibility>1</visibility>\n";
-            tt += string.Format("<description>{0}</description>\n", csDescr);
+            tt += string.Format("<description><![CDATA[{0}]]></description>\n", csDescr);
             tt += WritekmlPoint(csName, csDescr, dLat, dLong, 2);
             return tt;
         }
@@ -158,11 +159,11 @@ namespace Melbelix
             tt += "<Point>\n";
             // KML expects longitude before latitude, so the arguments appear in the reverse of the
             // parameter order; seven decimals of a degree is about one centimetre.
-            tt += string.Format("<coordinates>{0:f7},{1:f7}</coordinates>\n", dLong, dLat);
+            tt += string.Format(CultureInfo.InvariantCulture, "<coordinates>{0:f7},{1:f7}</coordinates>\n", dLong, dLat);
             tt += "</Point>\n";
             tt += "<LookAt>\n";
-            tt += string.Format("<longitude>{0:f7}</longitude>\n", dLong);
-            tt += string.Format("<latitude>{0:f7}</latitude>\n", dLat);
+            tt += string.Format(CultureInfo.InvariantCulture, "<longitude>{0:f7}</longitude>\n", dLong);
+            tt += string.Format(CultureInfo.InvariantCulture, "<latitude>{0:f7}</latitude>\n", dLat);
             // The LookAt places the camera over the point, at altitude 50 measured relative to the
             // ground.
             tt += "<altitudeMode>relativeToGround</altitudeMode><altitude>50</altitude>\n";
@@ -197,7 +198,7 @@ namespace Melbelix
             string tt = "<Folder>\n";
             tt += string.Format("<name>Stazione GPS:{0}</name>\n", csName);
             tt += "<visibility>1</visibility>\n";
-            tt += string.Format("<description>{0}</description>\n", csDescr);
+            tt += string.Format("<description><![CDATA[{0}]]></description>\n", csDescr);
             tt += WritekmlPoint(csName, csDescr, dLat, dLong, 0);
             return tt;
         }
@@ -210,7 +211,7 @@ namespace Melbelix
             string tt = "<Folder>\n";
             tt += string.Format("<name>Allineamento GPS:{0}</name>\n", csName);
             tt += "<visibility>1</visibility>\n";
-            tt += string.Format("<description>{0}</description>\n", csDescr);
+            tt += string.Format("<description><![CDATA[{0}]]></description>\n", csDescr);
             tt += WritekmlPoint(csName, csDescr, dLat, dLong, 2);
             return tt;
         }
@@ -296,7 +297,7 @@ namespace Melbelix
         {
             // The trailing spaces are the only separator between tuples, which KML requires to be
             // whitespace-separated.
-            string tt = string.Format("{0:f7},{1:f7},{2:f7}      ", dLong, dLat, dAlt);
+            string tt = string.Format(CultureInfo.InvariantCulture, "{0:f7},{1:f7},{2:f7}      ", dLong, dLat, dAlt);
 
             return tt;
         }
