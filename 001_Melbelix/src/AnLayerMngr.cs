@@ -43,7 +43,7 @@ namespace Melbelix
 							string csRead;
 							if ( Program.AnDocument.Database.GetXData(oId, "MELBELIX_P", csBlockdata, out csRead) )
 							{
-								var oBlock = oTrans.GetObject(oId, OpenMode.ForWrite) as BlockReference;
+								var oBlock = oTrans.GetObject(oId, OpenMode.ForRead) as BlockReference;
 								if ( oBlock.Layer == csLayer )
 									cObjIdList.Add(oBlock.ObjectId);
 
@@ -265,7 +265,7 @@ namespace Melbelix
 						foreach (ObjectId cId in cLayerTable)
 						{
 							LayerTableRecord cLayerTableRecord = (LayerTableRecord)oDBTrans.GetObject(cId, OpenMode.ForWrite);
-							if (cLayerTableRecord.Name == csLayer)
+							if (string.Equals(cLayerTableRecord.Name, csLayer, StringComparison.OrdinalIgnoreCase))
 							{
 								try
 								{
@@ -357,7 +357,7 @@ namespace Melbelix
 						foreach (ObjectId cId in cLayerTable)
 						{
 							LayerTableRecord cLayerTableRecord = (LayerTableRecord)oDBTrans.GetObject(cId, OpenMode.ForWrite);
-							if (cLayerTableRecord.Name == csLayer)
+							if (string.Equals(cLayerTableRecord.Name, csLayer, StringComparison.OrdinalIgnoreCase))
 							{
 								try
 								{
@@ -372,7 +372,7 @@ namespace Melbelix
 
 									if ( cLayerTableRecord.IsFrozen != bIsFrozen )
 										cLayerTableRecord.IsFrozen	= bIsFrozen;
-								} catch{}
+								} catch { return false; }
 								break;
 							}
 						}
@@ -410,7 +410,7 @@ namespace Melbelix
 						foreach (ObjectId cId in cLayerTable)
 						{
 							LayerTableRecord cLayerTableRecord = (LayerTableRecord)oDBTrans.GetObject(cId, OpenMode.ForWrite);
-							if (cLayerTableRecord.Name == csLayer)
+							if (string.Equals(cLayerTableRecord.Name, csLayer, StringComparison.OrdinalIgnoreCase))
 							{
 								cLayerId				= cLayerTableRecord.ObjectId;
 								cLayerTableRecord.IsLocked				= false;
@@ -489,7 +489,7 @@ namespace Melbelix
 
 							try
 							{
-								var cEntity			= oDBTrans.GetObject(cEntId, OpenMode.ForWrite) as Entity;
+								var cEntity			= oDBTrans.GetObject(cEntId, OpenMode.ForRead) as Entity;
 								csLayerEntry		= cEntity.Layer.ToUpper();
 								if (csLayerEntry == csLayer)
 								{
@@ -560,7 +560,7 @@ namespace Melbelix
 							}
 							else
 							{
-								var cEntity			= oDBTrans.GetObject(cEntId, OpenMode.ForWrite) as Entity;
+								var cEntity			= oDBTrans.GetObject(cEntId, OpenMode.ForRead) as Entity;
 								csLayerEntry			= cEntity.Layer.ToUpper();
 								if (csLayerEntry == csLayer)
 								{
@@ -629,7 +629,7 @@ namespace Melbelix
 							}
 							if ( bEsclude )continue;
 
-							var cEntity			= oDBTrans.GetObject(cEntId, OpenMode.ForWrite) as Entity;
+							var cEntity			= oDBTrans.GetObject(cEntId, OpenMode.ForRead) as Entity;
 							csLayerEntry			= cEntity.Layer.ToUpper();
 							if (csLayerEntry == csLayer)
 							{
@@ -757,7 +757,7 @@ namespace Melbelix
 							{
 								var oEntity	= trans.GetObject(oId, OpenMode.ForWrite) as Entity;
 								string csEntity	= oEntity.Layer;
-								if (csEntity == csLayer)
+								if (string.Equals(csEntity, csLayer, StringComparison.OrdinalIgnoreCase))
 								{
 									oEntity.UpgradeOpen();
 									oEntity.Erase();
@@ -832,7 +832,7 @@ namespace Melbelix
 
 							var oEntity	= trans.GetObject(oId, OpenMode.ForWrite) as Entity;
 							string csEntity	= oEntity.Layer;
-							if (csEntity == csLayer)
+							if (string.Equals(csEntity, csLayer, StringComparison.OrdinalIgnoreCase))
 							{
 								oEntity.UpgradeOpen();
 								oEntity.Erase();
