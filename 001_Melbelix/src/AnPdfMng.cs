@@ -38,7 +38,8 @@ namespace Melbelix
                 strFileName = (string)args.GetValue(1);
             }
             name = strFileName + ".txt";
-            fs = File.Create(name);
+            bool existed = File.Exists(name);
+            fs = File.Open(name, FileMode.OpenOrCreate);
 
             return1 = new TET();
             try
@@ -130,6 +131,10 @@ namespace Melbelix
             finally
             {
                 fs.Close();
+                if (!existed)
+                {
+                    File.Delete(name);
+                }
 
                 if (return1 != null)
                 {
