@@ -132,7 +132,7 @@ namespace Melbelix
             bool bRes = GetEntityById(cId, out cObj);
             if (!bRes) return false;
             nHandle = cObj.Handle.Value;
-            return false;
+            return true;
         }
 
         public static bool GetHandleByObjectId(Int32 cId, out Int64 nHandle)
@@ -143,7 +143,7 @@ namespace Melbelix
             bool bRes = GetEntityById(cId, out cObj);
             if (!bRes) return false;
             else nHandle = cObj.Handle.Value;
-            return false;
+            return true;
         }
 
         public static bool GetEntitiesIdByType(string csEntType, out ObjectId[] objIdArray)
@@ -535,6 +535,7 @@ namespace Melbelix
                 if (nErr == 1)
                 {
                     Program.AnDocument.ActiveEditor.WriteMessage(AnCustomResource.msgFindZero);
+                    return false;
                 }
                 else if (nErr == 2)
                 {
@@ -560,6 +561,7 @@ namespace Melbelix
                 if (nErr == 1)
                 {
                     Program.AnDocument.ActiveEditor.WriteMessage(AnCustomResource.msgFindZero);
+                    return false;
                 }
                 else if (nErr == 2)
                 {
@@ -579,6 +581,7 @@ namespace Melbelix
         public static Acad3DPolyline DrawPolyline3D(List<Point3d> cPoints,
             string csLayerName, bool bLayerIsHidden)
         {
+            if (Program.AnDocument.DocumentDestroyed) return null;
             if (cPoints.Count < 2) return null;
 
             Autodesk.AutoCAD.ApplicationServices.Document mydoc =
@@ -606,6 +609,7 @@ namespace Melbelix
         public static Acad3DPolyline DrawPolyline3D(List<Point3d> cPoints,
             string csLayerName, bool bLayerIsHidden, short nColorIndex)
         {
+            if (Program.AnDocument.DocumentDestroyed) return null;
             if (cPoints.Count < 2) return null;
 
             Autodesk.AutoCAD.ApplicationServices.Document mydoc =
@@ -1530,14 +1534,20 @@ namespace Melbelix
             AcadLine cLineProgr = AnPromptMng.DrawLine(
                 new Point3d(cPoint.X, cPoint.Y + 1, 0),
                 new Point3d(cPoint.X, cPoint.Y + 5, 0), csLayerProgr, (short)1);
-            cId = new ObjectId(new IntPtr(cLineProgr.ObjectID));
-            Program.AnDocument.Database.SetXData(cId, AnCommon.AppXDataName, "ANP_PROGRESSIVE", "");
+            if (cLineProgr != null)
+            {
+                cId = new ObjectId(new IntPtr(cLineProgr.ObjectID));
+                Program.AnDocument.Database.SetXData(cId, AnCommon.AppXDataName, "ANP_PROGRESSIVE", "");
+            }
             
             AcadText cTextProgr = AnPromptMng.DrawVertText(System.Math.Round(dDist, 2).ToString(),
                 new Point3d(cPoint.X + 1.5, cPoint.Y + 1, 0),
                 1, csLayerProgr, (short)1);
-            cId = new ObjectId(new IntPtr(cTextProgr.ObjectID));
-            Program.AnDocument.Database.SetXData(cId, AnCommon.AppXDataName, "ANP_PROGRESSIVE", "");
+            if (cTextProgr != null)
+            {
+                cId = new ObjectId(new IntPtr(cTextProgr.ObjectID));
+                Program.AnDocument.Database.SetXData(cId, AnCommon.AppXDataName, "ANP_PROGRESSIVE", "");
+            }
         }
 
         public static void MirrorEntity(Database db,
@@ -1593,7 +1603,7 @@ namespace Melbelix
                 using (Transaction trans = db.TransactionManager.StartTransaction())
                 {
                     Entity ent =
-                      trans.GetObject(id, OpenMode.ForRead) as Entity;
+                      trans.GetObject(id, OpenMode.ForWrite) as Entity;
 
                     ent.TransformBy(mat);
 
