@@ -356,7 +356,7 @@ namespace Melbelix
 
         private bool ConvertLibrettoCeliToKml(ref string csKml)
         {
-            if (m_cListPointCeliGPS.Count == 0) return false;
+            if (m_cListPointCeliGPS == null || m_cListPointCeliGPS.Count == 0) return false;
             if (m_cListPointCeliGPS.Count < 2) return false;
             AnPointGps cP1 = new AnPointGps(m_cListPointCeliGPS[0]);
             AnPointGps cP2 = new AnPointGps(m_cListPointCeliGPS[1]);
@@ -393,7 +393,7 @@ namespace Melbelix
             csKml = AnKml.WriteHeadKml();
             foreach (AnStazione cStaz in m_cListStazione)
             {
-                x1 = cStaz.X; y1 = cStaz.Y; // non ruoto le quote...
+                x1 = cStaz.X; y1 = cStaz.Y; z1 = zd; // non ruoto le quote...
                 AnGpsUtil.RotatePoint(ref x1, ref y1, AngRot);
 
                 cNew.TrasformPointInv(ref x1, ref y1, ref z1);
@@ -403,7 +403,7 @@ namespace Melbelix
                                         AnGpsUtil.Rad2Deg(lat), AnGpsUtil.Rad2Deg(lon));
                 foreach (AnPoint cPoint in cStaz.Points)
                 {
-                    x1 = cPoint.X; y1 = cPoint.Y; // non ruoto le quote...
+                    x1 = cPoint.X; y1 = cPoint.Y; z1 = zd; // non ruoto le quote...
                     AnGpsUtil.RotatePoint(ref x1, ref y1, AngRot);
 
                     cNew.TrasformPointInv(ref x1, ref y1, ref z1);
@@ -423,7 +423,7 @@ namespace Melbelix
                 csKml += AnKml.WriteKmlPolyHead(cPol.Name, cPol.Colore);
                 foreach (AnVertex cVert in cPol.Vertex)
                 {
-                    x1 = cVert.X; y1 = cVert.Y; // non ruoto le quote...
+                    x1 = cVert.X; y1 = cVert.Y; z1 = zd; // non ruoto le quote...
                     AnGpsUtil.RotatePoint(ref x1, ref y1, AngRot);
 
                     cNew.TrasformPointInv(ref x1, ref y1, ref z1);
@@ -437,7 +437,7 @@ namespace Melbelix
 
             foreach (AnAllineamento cAll in m_cListAllineamento)
             {
-                x1 = cAll.X; y1 = cAll.Y; // non ruoto le quote...
+                x1 = cAll.X; y1 = cAll.Y; z1 = zd; // non ruoto le quote...
                 AnGpsUtil.RotatePoint(ref x1, ref y1, AngRot);
 
                 cNew.TrasformPointInv(ref x1, ref y1, ref z1);
@@ -447,7 +447,7 @@ namespace Melbelix
                                         AnGpsUtil.Rad2Deg(lat), AnGpsUtil.Rad2Deg(lon));
                 foreach (AnPoint cPoint in cAll.Points)
                 {
-                    x1 = cPoint.X; y1 = cPoint.Y; // non ruoto le quote...
+                    x1 = cPoint.X; y1 = cPoint.Y; z1 = zd; // non ruoto le quote...
                     AnGpsUtil.RotatePoint(ref x1, ref y1, AngRot);
 
                     cNew.TrasformPointInv(ref x1, ref y1, ref z1);
