@@ -286,7 +286,7 @@ namespace AlteRen
                     m_cProgressBarDlg = null;
 
                 }
-                if (e.Cancelled)
+                if (e.Cancelled || e.Error != null)
                 {
                     return;
                 }
