@@ -113,7 +113,7 @@ namespace ImportMelbelix
             {
               csCode = entity.Code;
             }
-            csCode = csCode.Replace("\n", "");
+            csCode = (csCode ?? String.Empty).Replace("\n", "");
             csCode = csCode.Replace("\r", "");
 
             var xData = entity.XData;
@@ -127,7 +127,7 @@ namespace ImportMelbelix
                 XData.Get(csGpsData, "poleHeight", out csPoleHeight);
                 if (!String.IsNullOrEmpty(csPoleHeight))
                 {
-                  dPoleHeight = Convert.ToDouble(csPoleHeight);
+                  dPoleHeight = Convert.ToDouble(csPoleHeight, System.Globalization.CultureInfo.InvariantCulture);
                 }
                 XData.Get(csGpsData, "referenceStationId", out csReferenceId);
               }
