@@ -76,7 +76,7 @@ namespace ImportDll
                     {
                         string Nome = splitLine2[1];
                         double HStrumento = TSUtil.ConvertToDouble(splitLine2[2]);
-                        string Commento = splitLine2[3];
+                        string Commento = splitLine2.Length > 3 ? splitLine2[3] : "";
 
                         cCurStation = new TSStation(Nome, HStrumento, Commento);
                         cLibretto.Add(cCurStation);
@@ -154,13 +154,13 @@ namespace ImportDll
                 else if (csDataCorr == "?\r\n" && nIndex == -4)
                 {
                     nIndex = 0;
-                    SendData(cSerialPort, "Prova_TotalStation,1,1," + cCoordinate.Count + "\r\n");
+                    SendData(cSerialPort, csNomeLav + ",1,1," + cCoordinate.Count + "\r\n");
                     csDataCorr = "";
                     return TSErrorCode.OK;
                 }
                 else if (csDataCorr == "JOB/CONF/LIST\r\n")
                 {
-                    SendData(cSerialPort, "TotalStation,1,1," + cCoordinate.Count + "\r\n");
+                    SendData(cSerialPort, csNomeLav + ",1,1," + cCoordinate.Count + "\r\n");
                     csDataCorr = "";
                     return TSErrorCode.OK;
                 }
