@@ -105,11 +105,21 @@ namespace ImportDetronix
                             csPrecVert = csArray[4];
                         }
 
+                        bool bSud = csLat.IndexOf('S') >= 0;
+                        bool bOvest = csLon.IndexOf('O') >= 0;
                         csLat = csLat.Replace('N', ' ').Replace('S', ' ');
                         csLon = csLon.Replace('E', ' ').Replace('O', ' ');
                         
                         double dLat = TSUtil.ConvertToDouble(csLat);
                         double dLon = TSUtil.ConvertToDouble(csLon);
+                        if (bSud)
+                        {
+                            dLat = -dLat;
+                        }
+                        if (bOvest)
+                        {
+                            dLon = -dLon;
+                        }
                         double dHgt = TSUtil.ConvertToDouble(csHgt);
                         double dPrecVert = TSUtil.ConvertToDouble(csPrecVert);
                         
