@@ -79,6 +79,7 @@ namespace TotalStation.Tests
         [InlineData("LEICA", "Leica TS 06", "011_leica_ts06.gsi")]
         [InlineData("NIKON", "Nikon Formato RAW", "012_nikon.raw")]
         [InlineData("1", "Pentax R-425 VDN (Dati Polari DC1)", "013_pentax.dc1")]
+        [InlineData("1", "Pentax R-425 VDN (Dati Polari DC1)", "013_pentax_ppd.dc1")]
         [InlineData("SOKKIA", "Sokkia Formato SDR", "014_sokkia.sdr")]
         [InlineData("TOPCON", "Topcon GPT TXT", "015_topcon_gpt.txt")]
         public void StazioneTotaleLibrettoECoordinate(string csMarca, string csNome, string csFile)

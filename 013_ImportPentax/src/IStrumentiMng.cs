@@ -312,6 +312,7 @@ namespace ImportPentax
                     if (cStation != null)
                     {                        
                         cPoint = new TSPoint();
+                        csNotaPunto = "";
                         //Corrisponde alla tipologia di battuta
                         //SD 054.000,104/00320/104
                         int nLast = (csFirstLine.Length) - 8;
@@ -347,6 +348,9 @@ namespace ImportPentax
                         csFirstLine = csFirstLine.Substring((csFirstLine.Length) - nLast, nLast);
 
                         //HVD 328.500,243.200,77.440
+                        csLectHz = "";
+                        csLectV = "";
+                        csLectDist = "";
                         string[] strArray = csFirstLine.Split(new string[] { "," }, System.StringSplitOptions.None);
                         if (strArray.Length == 3)
                         {   
@@ -430,7 +434,9 @@ namespace ImportPentax
                 csFirstLine = flines[i];
                 if (string.IsNullOrEmpty(csFirstLine))
                     continue;
-                string[] strArray = csFirstLine.Split(new string[] { " " }, System.StringSplitOptions.None);
+                string[] strArray = csFirstLine.Split(new string[] { " " }, System.StringSplitOptions.RemoveEmptyEntries);
+                if (strArray.Length < 5)
+                    continue;
                 string csStazione = strArray[0];
                 if (csOldStazione != csStazione)
                 {
@@ -458,7 +464,8 @@ namespace ImportPentax
                     }
                     if (csChiave == "3")   //significa traguardo a vuoto
                     {
-                        csPunto = (Convert.ToInt32(csStazione) + ++nProgPnts).ToString();
+                        int nStazione;
+                        csPunto = int.TryParse(csStazione, out nStazione) ? (nStazione + ++nProgPnts).ToString() : csStazione + (++nProgPnts).ToString();
                     }
 
                     double Hz = TSUtil.ConvertToDouble(csLectHz);
@@ -662,12 +669,12 @@ namespace ImportPentax
                     {
                         if (!string.IsNullOrEmpty(csValue))
                         {
+                            if (char.IsLetterOrDigit(csValue[csValue.Length - 1]) || char.IsPunctuation(csValue[csValue.Length - 1])
+                                || char.IsSymbol(csValue[csValue.Length - 1]))
+                                csValue = csValue.Remove(csValue.Length - 1, 1);
                             if (cStation == null || cStation.Nome != csValue)
                             {
                                 cStation = new TSStation();
-                                if (char.IsLetterOrDigit(csValue[csValue.Length - 1]) || char.IsPunctuation(csValue[csValue.Length - 1])
-                                    || char.IsSymbol(csValue[csValue.Length - 1]))
-                                    csValue = csValue.Remove(csValue.Length - 1, 1);
                                 cStation.Nome = csValue;
 
                             
@@ -684,7 +691,7 @@ namespace ImportPentax
                     {
                         if (cStation != null)
                         {
-                            if (char.IsLetterOrDigit(csValue[csValue.Length - 1]))
+                            if (csValue.Length > 0 && char.IsLetterOrDigit(csValue[csValue.Length - 1]))
                                 csValue = csValue.Remove(csValue.Length - 1, 1);
                             cStation.HStrumento = TSUtil.ConvertToDouble(csValue);
                         }
@@ -709,7 +716,7 @@ namespace ImportPentax
                     {
                         if (cStation != null && cPoint != null)
                         {
-                            if (char.IsLetterOrDigit(csValue[csValue.Length - 1]))
+                            if (csValue.Length > 0 && char.IsLetterOrDigit(csValue[csValue.Length - 1]))
                                 csValue = csValue.Remove(csValue.Length - 1, 1);
                             cPoint.HPrisma = TSUtil.ConvertToDouble(csValue);
                         }
@@ -718,7 +725,7 @@ namespace ImportPentax
                     {
                         if (cStation != null && cPoint != null)
                         {
-                            if (char.IsLetterOrDigit(csValue[csValue.Length - 1]))
+                            if (csValue.Length > 0 && char.IsLetterOrDigit(csValue[csValue.Length - 1]))
                                 csValue = csValue.Remove(csValue.Length - 1, 1);
                             cPoint.AngZenitale = TSUtil.ConvertToDouble(csValue);
                         }
@@ -727,7 +734,7 @@ namespace ImportPentax
                     {
                         if (cStation != null && cPoint != null)
                         {
-                            if (char.IsLetterOrDigit(csValue[csValue.Length - 1]))
+                            if (csValue.Length > 0 && char.IsLetterOrDigit(csValue[csValue.Length - 1]))
                                 csValue = csValue.Remove(csValue.Length - 1, 1);
                             cPoint.Angolo = TSUtil.ConvertToDouble(csValue);
                         }
@@ -736,7 +743,7 @@ namespace ImportPentax
                     {
                         if (cStation != null && cPoint != null)
                         {
-                            if (char.IsLetterOrDigit(csValue[csValue.Length - 1]))
+                            if (csValue.Length > 0 && char.IsLetterOrDigit(csValue[csValue.Length - 1]))
                                 csValue = csValue.Remove(csValue.Length - 1, 1);
                             cPoint.DistInclinata = TSUtil.ConvertToDouble(csValue);
                         }
@@ -794,15 +801,16 @@ namespace ImportPentax
                         if (cStation != null)
                             cStation.HStrumento = TSUtil.ConvertToDouble(csValue);
                     }
-                    else if (csOldFirstLine == "PPT")   //PUNTO
+                    else if (csOldFirstLine == "PPD" || csOldFirstLine == "PPT")   //PUNTO
                     {
                         if (!string.IsNullOrEmpty(csValue))
                         {
                             if (cStation != null)
                             {
-                                if (cPoint != null && (csOldFirstLine == "PPT" && csPrevAbbr == "PPD"))
+                                if (cPoint != null && ((csOldFirstLine == "PPT" && csPrevAbbr == "PPD") || (csOldFirstLine == "PPD" && csPrevAbbr == "PPT")))
                                 {
-                                    cPoint.Nome = csValue;
+                                    if (csOldFirstLine == "PPT")
+                                        cPoint.Nome = csValue;
                                 }
                                 else
                                 {
