@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO.Ports;
 using System.Windows.Forms;
 using System.Xml;
@@ -300,7 +301,7 @@ namespace ImportDll
                         csNome = csNome.TrimEnd();
 
 
-                        TSPoint cPointTmp = new TSPoint(csCod, csNome, nHPrismaCorr, dZen, dDist, dAng);
+                        TSPoint cPointTmp = new TSPoint(csIdPunto, csNome, nHPrismaCorr, dZen, dDist, dAng);
 
                         cCurrLib.ListaPunti.Add(cPointTmp);
                     }
@@ -658,7 +659,7 @@ namespace ImportDll
 
                 if (csTp == "M")
                 {
-                    csCod = csTp;
+                    csCod = valuesTmp[2];
                     csCod = csCod.Trim();
                     csCod = TSUtil.TrimLeadingZero(csCod);
                     TSStation cLibTmp = FindStazione(cLibretto, csCod);
@@ -670,7 +671,7 @@ namespace ImportDll
 
                     cCurrLib = new TSStation();
                     cLibretto.Add(cCurrLib);
-                    cCurrLib.Nome = valuesTmp[2];
+                    cCurrLib.Nome = csCod;
                     nHSta = TSUtil.ConvertToDouble(valuesTmp[4]);
                     cCurrLib.HStrumento = nHSta;
                     csNome = valuesTmp[3];
@@ -1197,7 +1198,7 @@ namespace ImportDll
                         csNome = csRow.Substring(77, 16);
                         csNome = csNome.TrimEnd();
 
-                        TSPoint cPointTmp = new TSPoint(csCod, csNome, nHPrismaCorr, dZen, dDist, dAng);
+                        TSPoint cPointTmp = new TSPoint(csIdPunto, csNome, nHPrismaCorr, dZen, dDist, dAng);
                         cCurrLib.ListaPunti.Add(cPointTmp);
                     }
 
@@ -1713,7 +1714,7 @@ namespace ImportDll
                 cSerialPort.Write(send, 0, send.Length);
                 System.Threading.Thread.Sleep(150);
 
-                send = TSUtil.ConvertStringToBytes(csSend + "10NMprova2          121111\r\n");
+                send = TSUtil.ConvertStringToBytes("10NMprova2          121111\r\n");
                 cSerialPort.Write(send, 0, send.Length);
                 System.Threading.Thread.Sleep(150);
 
@@ -1721,9 +1722,9 @@ namespace ImportDll
                 {
                     string cTp = SDR_FIS("09F1", 14, false);
                     string csCod = SDR_FIS("1", 17);
-                    string csOrd = SDR_FIS(item.X.ToString("f4"), 17);
-                    string csAxis = SDR_FIS(item.Y.ToString("f4"), 17);
-                    string csH = SDR_FIS(item.Z.ToString("f4"), 10);
+                    string csOrd = SDR_FIS(item.X.ToString("f4", CultureInfo.InvariantCulture), 17);
+                    string csAxis = SDR_FIS(item.Y.ToString("f4", CultureInfo.InvariantCulture), 17);
+                    string csH = SDR_FIS(item.Z.ToString("f4", CultureInfo.InvariantCulture), 10);
                     string csName = SDR_FIS("", 26);
                     string csLine = cTp + csCod + csOrd + csAxis + csH + csName + "\r\n";
                     send = TSUtil.ConvertStringToBytes(csLine);
@@ -1759,9 +1760,9 @@ namespace ImportDll
                 {
                     string cTp = SDR_FIS("09F1", 14, false);
                     string csCod = SDR_FIS("1", 17);
-                    string csOrd = SDR_FIS(item.X.ToString("f4"), 17);
-                    string csAxis = SDR_FIS(item.Y.ToString("f4"), 17);
-                    string csH = SDR_FIS(item.Z.ToString("f4"), 10);
+                    string csOrd = SDR_FIS(item.X.ToString("f4", CultureInfo.InvariantCulture), 17);
+                    string csAxis = SDR_FIS(item.Y.ToString("f4", CultureInfo.InvariantCulture), 17);
+                    string csH = SDR_FIS(item.Z.ToString("f4", CultureInfo.InvariantCulture), 10);
                     string csName = SDR_FIS("", 26);
                     string csLine = cTp + csCod + csOrd + csAxis + csH + csName + "\r\n";
                     csDataOut += csLine;
@@ -1781,9 +1782,9 @@ namespace ImportDll
                 {
                     string cTp = "08TP";
                     string csCod = SDR_FIS(item.Nome, 16);
-                    string csOrd = SDR_FIS(item.Y.ToString(), 16);
-                    string csAxis = SDR_FIS(item.X.ToString(), 16);
-                    string csH = SDR_FIS(item.Z.ToString(), 16);
+                    string csOrd = SDR_FIS(item.Y.ToString(CultureInfo.InvariantCulture), 16);
+                    string csAxis = SDR_FIS(item.X.ToString(CultureInfo.InvariantCulture), 16);
+                    string csH = SDR_FIS(item.Z.ToString(CultureInfo.InvariantCulture), 16);
                     string csName = SDR_FIS("", 16);
                     string csLine = cTp + csCod + csOrd + csAxis + csH + csName + "\r\n";
                     csDataOut += csLine;
@@ -1843,7 +1844,7 @@ namespace ImportDll
             dNum = Math.Abs(dNum);
             int nCifreIntere = Math.Floor(dNum).ToString().Length;
             nLen -= nCifreIntere;
-            return dNum.ToString("f" + nLen);
+            return dNum.ToString("f" + nLen, CultureInfo.InvariantCulture);
         }
 
 
