@@ -76,6 +76,22 @@ namespace Interfaces
             m_dLatitude     = cPntCopy.Latitude;
             m_dLongitude    = cPntCopy.Longitude;
             m_dAltitude     = cPntCopy.Altitude;
+            m_csType        = cPntCopy.m_csType;
+            m_dHAntenna     = cPntCopy.m_dHAntenna;
+            m_cDateStartOss = cPntCopy.m_cDateStartOss;
+            m_cDateEndOss   = cPntCopy.m_cDateEndOss;
+            m_dCovarianceXX = cPntCopy.m_dCovarianceXX;
+            m_dCovarianceXY = cPntCopy.m_dCovarianceXY;
+            m_dCovarianceXZ = cPntCopy.m_dCovarianceXZ;
+            m_dCovarianceYY = cPntCopy.m_dCovarianceYY;
+            m_dCovarianceYZ = cPntCopy.m_dCovarianceYZ;
+            m_dCovarianceZZ = cPntCopy.m_dCovarianceZZ;
+            m_dRMS          = cPntCopy.m_dRMS;
+            m_bIsPDOP       = cPntCopy.m_bIsPDOP;
+            m_dValueDOP     = cPntCopy.m_dValueDOP;
+            m_dGeoX         = cPntCopy.m_dGeoX;
+            m_dGeoY         = cPntCopy.m_dGeoY;
+            m_dGeoZ         = cPntCopy.m_dGeoZ;
         }
 
         public string Tipologia
@@ -229,7 +245,7 @@ namespace Interfaces
             string[] stringSplittate = csFld5.Split('=');
             if (stringSplittate.Length == 2)
             {
-                m_dValueDOP = (int)TSUtil.ConvertToDouble(stringSplittate[1]);
+                m_dValueDOP = TSUtil.ConvertToDouble(stringSplittate[1]);
             }
         }
     }
