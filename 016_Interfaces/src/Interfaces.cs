@@ -81,21 +81,22 @@ namespace Interfaces
 			double dSecondi = TSUtil.ConvertToDouble(csSecondi);
 
 			///il numero dei gradi deriva da somma dei gradi il numero dei minuti diviso 60 ed il numero dei secondi diviso 3600
-			double dVal = (dGradi) + (dMinuti / 60) + ((dSecondi / 3600));
+			double dVal = Math.Abs(dGradi) + (Math.Abs(dMinuti) / 60) + (Math.Abs(dSecondi) / 3600);
+			if (csGradi.Trim().StartsWith("-") || dMinuti < 0 || dSecondi < 0) dVal = -dVal;
 
 			return dVal;
 		}
 
 		public static string DegToDms(double dAngle)
 		{
-			double dVal = dAngle;
+			double dVal = Math.Abs(dAngle);
 			double dGradi = (int)dVal;
 			dVal = (dVal - dGradi) * 60;
 			double dMinuti = (int)dVal;
 			dVal = (dVal - dMinuti) * 60;
 			double dSecondi = dVal;
 
-			return dGradi.ToString("N0") + "°" + dMinuti.ToString("N0") + "'" + dSecondi.ToString("N2") + "\"";
+			return (dAngle < 0 ? "-" : "") + dGradi.ToString("N0") + "°" + dMinuti.ToString("N0") + "'" + dSecondi.ToString("N2") + "\"";
 
 		}
 
@@ -176,7 +177,7 @@ namespace Interfaces
 			double dAppo_2 = Math.Atan((dZ + (dEcc2 * dRadiusy) * Math.Pow(Math.Sin(dAppo_1), 3)) / (dDX - (dEcc1 * dRadiusx) * Math.Pow(Math.Cos(dAppo_1), 3)));
 			dLat = dAppo_2;
 
-			double dAppo_3 = Math.Atan(dY / dX);
+			double dAppo_3 = Math.Atan2(dY, dX);
 			dLong = dAppo_3;
 
 			double dAppo_4 = dRadiusx / Math.Sqrt(1 - dEcc1 * Math.Pow(Math.Sin(dLat), 2));
@@ -260,7 +261,7 @@ namespace Interfaces
 				}
 
 				Directory.CreateDirectory(csDir);
-				StreamWriter sw = new StreamWriter(csDir + "\\gdaltransform.bat");				
+				using StreamWriter sw = new StreamWriter(csDir + "\\gdaltransform.bat");				
 				
 
 				sw.WriteLine("setlocal");
@@ -271,7 +272,7 @@ namespace Interfaces
 
 				File.Delete(csResultFile);
 
-				string csCmd = string.Format("echo {0} {1} {2}|\"{3}\" -s_srs EPSG:4326 -t_srs EPSG:4978 > \"{4}\"", dLong, dLat,dAlt,csExe,csResultFile);
+				string csCmd = string.Format(System.Globalization.CultureInfo.InvariantCulture, "echo {0} {1} {2}|\"{3}\" -s_srs EPSG:4326 -t_srs EPSG:4978 > \"{4}\"", dLong, dLat,dAlt,csExe,csResultFile);
 				sw.WriteLine(csCmd);
 				sw.WriteLine("endlocal");
 
@@ -286,9 +287,9 @@ namespace Interfaces
 						string[] ar1 = csLine.Split(new char[] { ' ' });
 						if (ar1.Length < 3)
 							return false;
-						dX = double.Parse(ar1[0]);
-						dY = double.Parse(ar1[1]);
-						dZ = double.Parse(ar1[2]);
+						dX = double.Parse(ar1[0], System.Globalization.CultureInfo.InvariantCulture);
+						dY = double.Parse(ar1[1], System.Globalization.CultureInfo.InvariantCulture);
+						dZ = double.Parse(ar1[2], System.Globalization.CultureInfo.InvariantCulture);
 					}
 				}
 				else
@@ -309,13 +310,16 @@ namespace Interfaces
 		{
 			try
 			{
-				System.Diagnostics.Process p = new System.Diagnostics.Process();
-				p.StartInfo.FileName = str;
-				p.StartInfo.Arguments = csCmd;
-				p.StartInfo.CreateNoWindow = true;
-				p.StartInfo.UseShellExecute = false;
-				p.Start();
-				p.WaitForExit();
+				using (System.Diagnostics.Process p = new System.Diagnostics.Process())
+				{
+					p.StartInfo.FileName = str;
+					p.StartInfo.Arguments = csCmd;
+					p.StartInfo.CreateNoWindow = true;
+					p.StartInfo.UseShellExecute = false;
+					p.Start();
+					if (bWait)
+						p.WaitForExit();
+				}
 			}
 			catch (Exception ex)
 			{
@@ -408,7 +412,7 @@ namespace Interfaces
 			double dAppo_2 = Math.Atan((dZ + (dEcc2 * dRadiusy) * Math.Pow(Math.Sin(dAppo_1), 3)) / (dDX - (dEcc1 * dRadiusx) * Math.Pow(Math.Cos(dAppo_1), 3)));
 			dLat = dAppo_2;
 
-			double dAppo_3 = Math.Atan(dY / dX);
+			double dAppo_3 = Math.Atan2(dY, dX);
 			dLong = dAppo_3;
 
 			double dAppo_4 = dRadiusx / Math.Sqrt(1 - dEcc1 * Math.Pow(Math.Sin(dLat), 2));
@@ -670,22 +674,30 @@ namespace Interfaces
 		{
 			try
 			{
-				using (Cursors.WaitCursor)
+				Cursor.Current = Cursors.WaitCursor;
 				{
 					Uri uri1 = new Uri(@"http://downloads.example/Download/Melbelix/TotalStationPatch.exe");
 					WebClient client1 = new WebClient();
 					Byte[] filebytes1 = client1.DownloadData(uri1);
-					string csTempFile = Path.GetTempFileName() + ".exe";
-					File.WriteAllBytes(csTempFile, filebytes1);
-					Process cProcess = Process.Start(new ProcessStartInfo()
+					string csTempBase = Path.GetTempFileName();
+					string csTempFile = csTempBase + ".exe";
+					try
 					{
-						FileName = csTempFile
-					});
-					///con questo aspetto che l'installazione finisca
-					cProcess.WaitForExit();
+						File.WriteAllBytes(csTempFile, filebytes1);
+						using Process cProcess = Process.Start(new ProcessStartInfo()
+						{
+							FileName = csTempFile
+						});
+						///con questo aspetto che l'installazione finisca
+						cProcess.WaitForExit();
 					
-					///con questo elimino il file temporaneo
-					File.Delete(csTempFile);
+					}
+					finally
+					{
+						///con questo elimino il file temporaneo
+						File.Delete(csTempFile);
+						File.Delete(csTempBase);
+					}
 				}
 				return true;
 
@@ -693,6 +705,10 @@ namespace Interfaces
 			catch(Exception)
 			{
 				return false;
+			}
+			finally
+			{
+				Cursor.Current = Cursors.Default;
 			}
 		}
 	}
