@@ -79,8 +79,12 @@ namespace Interfaces
                     LoadStrumentiUtente(cXmlDocument);
                     LoadProfiles(cXmlDocument);
                 }
-                catch(Exception)
+                catch(Exception ex)
                 {
+                    Program.log.Info("LoadArchive() error: " + ex.ToString());
+                    m_cProfiles = new List<TSProfile>();
+                    m_cStrumentiUtente.RemoveAll(delegate(TSStrumento cStrumento) { return !cStrumento.IsDefault; });
+                    File.Copy(TSCommon.FilePathProfiles, TSCommon.FilePathProfiles + ".bak", true);
                     File.Delete(TSCommon.FilePathProfiles);
                 }
             }
