@@ -81,8 +81,8 @@ namespace Interfaces
 			TSPromptMng.AddPoint(dX, dY, dZ, Settings.Default.LayerRILFiduciali, out long _);
 			TSPromptMng.AddCircle(dX, dY, dZ, Program.RadiusCerchiPF, Settings.Default.LayerRILFiduciali, out long _);
 			TSPromptMng.AddText(csName, dX + Program.RadiusCerchiPF, dY + Program.RadiusCerchiPF, dZ, Program.HeightTestiPF, Settings.Default.LayerRILFiduciali, out long _);
-			TSPromptMng.AddText(dZ.ToString("f3"), dX + Program.RadiusCerchiPunti, dY - Program.RadiusCerchiPunti, dZ, Program.HeightTestiQuote, Settings.Default.LayerPianoQuotato, out long _);
-			TSPromptMng.AddText(csComm, dX + Program.RadiusCerchiPunti, dY - Program.RadiusCerchiPunti * 2, dZ, Program.HeightTestiQuote, Settings.Default.LayerCommenti, out long _);
+			TSPromptMng.AddText(dZ.ToString("f3"), dX + Program.RadiusCerchiPF, dY - Program.RadiusCerchiPF, dZ, Program.HeightTestiQuote, Settings.Default.LayerPianoQuotato, out long _);
+			TSPromptMng.AddText(csComm, dX + Program.RadiusCerchiPF, dY - Program.RadiusCerchiPF * 2, dZ, Program.HeightTestiQuote, Settings.Default.LayerCommenti, out long _);
 		}
 
 
