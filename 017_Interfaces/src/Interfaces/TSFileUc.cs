@@ -54,7 +54,8 @@ namespace Interfaces
             if (e.Data.Contains("\r") || e.Data.Contains("\n")) 
                 isNewLine = true;
 
-            string data = e.Data.Replace("\n", "").Replace("\r", "");
+            string[] lines = e.Data.Replace("\r\n", "\n").Replace("\r", "\n").Split('\n');
+            string data = lines[0];
             
             if (m_lbData.Items.Count > 0)
                 m_lbData.Items[m_lbData.Items.Count - 1].Text += data;
@@ -62,7 +63,11 @@ namespace Interfaces
                 m_lbData.Items.Add(data);
 
             if (isNewLine)
-                m_lbData.Items.Add("");
+                for (int i = 1; i < lines.Length; i++)
+                    if (m_lbData.Items[m_lbData.Items.Count - 1].Text.Length == 0)
+                        m_lbData.Items[m_lbData.Items.Count - 1].Text = lines[i];
+                    else
+                        m_lbData.Items.Add(lines[i]);
         }
 
         // Salva il file testo delle ricezioni
@@ -80,13 +85,14 @@ namespace Interfaces
             string csFilePath = saveFileDialog1.FileName;
             try
             {
-                StreamWriter outFile = new StreamWriter(csFilePath);
+                using (StreamWriter outFile = new StreamWriter(csFilePath))
+                {
+                    foreach (ListViewItem lvItem in m_lbData.Items)
+                        outFile.WriteLine(lvItem.Text);
 
-                foreach (ListViewItem lvItem in m_lbData.Items)
-                    outFile.WriteLine(lvItem.Text);
-
-                outFile.Flush();
-                outFile.Close();
+                    outFile.Flush();
+                    outFile.Close();
+                }
                 System.Windows.Forms.MessageBox.Show(TSCustomResource.msgFileSaveSuccess);
             }
             catch (Exception ex)
