@@ -152,7 +152,18 @@ namespace Interfaces
 				return;
 			}
 
-			int nCountCol = 0;
+			if (m_lvColumns.Columns.Count == 0)
+			{
+				MessageBox.Show(TSCustomResource.msgNoColInser);
+				return;
+			}
+
+			if (m_cmbMarche.SelectedItem == null)
+			{
+				MessageBox.Show(TSCustomResource.msgNoBrandSel);
+				return;
+			}
+
 			if (m_bIsGPS)
 			{
                 List<TSGPSUserFormatColumn> cListCol = new List<TSGPSUserFormatColumn>();
@@ -160,7 +171,6 @@ namespace Interfaces
 				{
                     cListCol.Add((TSGPSUserFormatColumn)cItemCol.Tag);
 				}
-				nCountCol = cListCol.Count;
                 m_cStrumento.ColumnsGPSList = cListCol;
 
                 int nFuso = 1;
@@ -189,20 +199,7 @@ namespace Interfaces
 				{
 					cListCol.Add((TSUserFormatColumn)cItemCol.Tag);
 				}
-				nCountCol = cListCol.Count;
 				m_cStrumento.ColumnsList = cListCol;
-			}
-
-			if (nCountCol == 0)
-			{
-				MessageBox.Show(TSCustomResource.msgNoColInser);
-				return;
-			}
-
-			if (m_cmbMarche.SelectedItem == null)
-			{
-				MessageBox.Show(TSCustomResource.msgNoBrandSel);
-				return;
 			}
 
 
