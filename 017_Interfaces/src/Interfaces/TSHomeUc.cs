@@ -35,7 +35,7 @@ namespace Interfaces
         #region Event Listener
         private void m_linkClubMelbelix_Click(object sender, EventArgs e)
         {
-            System.Diagnostics.Process proc = new System.Diagnostics.Process();
+            using System.Diagnostics.Process proc = new System.Diagnostics.Process();
             proc.StartInfo.FileName = @"http://www.club-portal.example";
             proc.StartInfo.Verb = "Open";
             proc.StartInfo.WindowStyle = System.Diagnostics.ProcessWindowStyle.Normal;
@@ -43,7 +43,7 @@ namespace Interfaces
         }
         private void m_linkBravedorGroup_Click(object sender, EventArgs e)
         {
-            System.Diagnostics.Process proc = new System.Diagnostics.Process();
+            using System.Diagnostics.Process proc = new System.Diagnostics.Process();
             proc.StartInfo.FileName = @"http://www.vendor-site.example";
             proc.StartInfo.Verb = "Open";
             proc.StartInfo.WindowStyle = System.Diagnostics.ProcessWindowStyle.Normal;
