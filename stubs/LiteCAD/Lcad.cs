@@ -26,6 +26,7 @@ public delegate void F_SELECTION(int hDrw, int hBlock, bool bSelect, int nEnts, 
 public static class Lcad
 {
     public const int CMD_ZOOM_PREV = 4;
+    public const int CMD_ZOOM_EXT = 5;
 
     public enum DRW_OBJECT { DRW_BLOCK = 1, DRW_LAYER = 2, DRW_TEXTSTYLE = 3 }
     public enum DRW_PROPERTY { DRW_HLAYER = 1220 }
@@ -153,8 +154,9 @@ public static class Lcad
     public static bool WndExeCommand(int hWnd, int nCmd, int nParam)
     {
         LcObj cWnd = Get(hWnd, KIND_WND);
-        if (cWnd == null || nCmd != CMD_ZOOM_PREV) return false;
-        if (cWnd.cZoom.Count > 0) cWnd.cProps[0] = cWnd.cZoom.Pop();
+        if (cWnd == null || (nCmd != CMD_ZOOM_PREV && nCmd != CMD_ZOOM_EXT)) return false;
+        if (nCmd == CMD_ZOOM_EXT) { cWnd.cZoom.Push((double)cWnd.cProps[0]); cWnd.cProps[0] = 1.0; }   // tutto il disegno
+        else if (cWnd.cZoom.Count > 0) cWnd.cProps[0] = cWnd.cZoom.Pop();
         if (m_fCmdFinish != null) m_fCmdFinish(nCmd);
         return true;
     }

@@ -21,12 +21,12 @@ namespace Interfaces
             while (ent != 0)
             {
                 modS = Lcad.PropGetHandle(ent, (int)Lcad.ENT_PROPERTY.ENT_HLAYER);
+                int next = Lcad.BlockGetNextEnt(model, ent);
                 if (modS == layrId)
                 {
-                    Lcad.BlockClear(ent, modS);
                     Lcad.EntErase(ent, true);
                 }
-                ent = Lcad.BlockGetNextEnt(model, ent);
+                ent = next;
             }
             return true;
         }
@@ -69,9 +69,9 @@ namespace Interfaces
         {
             SetFocusToActiveDocument();
             Lcad.DrwRegenViews(Program.HDraw, 0);
-            Lcad.WndRedraw(Program.HDraw);
+            Lcad.WndRedraw(Program.HWnd);
             Lcad.WndZoomScale(Program.HWnd,1);
-            Lcad.WndSetFocus(Program.HDraw);
+            Lcad.WndSetFocus(Program.HWnd);
         }
 
         public static void SetCurrentLayer(string csLayer)
@@ -92,7 +92,7 @@ namespace Interfaces
         }
         public static void ZoomExtents()
         {
-            Lcad.WndExeCommand(Program.HWnd, Lcad.CMD_ZOOM_PREV, 0);
+            Lcad.WndExeCommand(Program.HWnd, Lcad.CMD_ZOOM_EXT, 0);
         }
 
         public static bool AddCircle(double dX, double dY, double dZ, double dRadius, string csLayer, out long nId)
@@ -155,6 +155,8 @@ namespace Interfaces
             SetCurrentLayer(csLayer);
             int model = Lcad.DrwGetFirstObject(Program.HDraw, (int)Lcad.DRW_OBJECT.DRW_BLOCK);
             nId = Lcad.BlockAddLine(model, dPointX, dPointY, dPointX2, dPointY2);
+            Lcad.PropPutFloat((int)nId, (int)Lcad.ENT_PROPERTY.ENT_ELEVATION, dPointZ);
+            SetEntityColor(nId, (short)nColorIndex);
             SetCurrentLayer(modS);
             return true;
         }
@@ -175,7 +177,7 @@ namespace Interfaces
             double dArea;
             TSPromptMng.AddPolyline(new List<AnPoint3d>() { new AnPoint3d(cPoint1[0],cPoint1[1],cPoint1[2]), new AnPoint3d(cPoint2[0],cPoint2[1],cPoint2[2]),
                 new AnPoint3d(cPoint3[0],cPoint3[1],cPoint3[2]), new AnPoint3d(cPoint1[0],cPoint1[1],cPoint1[2])},csLayer, true, out dArea, out nId);
-            return false;
+            return true;
         }
 
         public static bool AddPolyline(List<AnPoint3d> cPolyPoints, string csLayer, bool bIsClosed, bool bIsFilled, short nColorIndex, out double dArea, out long nPolyId)
@@ -205,6 +207,16 @@ namespace Interfaces
             foreach (AnPoint3d cPoint in cPolyPoints)
             {
                 Lcad.PlineAddVer(nPoly, 0, cPoint.X, cPoint.Y);
+            }
+            if (bIsClosed)
+            {
+                for (int i = 0; i < cPolyPoints.Count; i++)
+                {
+                    AnPoint3d p1 = cPolyPoints[i];
+                    AnPoint3d p2 = cPolyPoints[(i + 1) % cPolyPoints.Count];
+                    dArea += p1.X * p2.Y - p2.X * p1.Y;
+                }
+                dArea = Math.Abs(dArea) / 2;
             }
             Lcad.PropPutInt(nPoly,(int)Lcad.ENT_PROPERTY.ENT_USER,KeyPline);
             SetCurrentLayer(modS);
