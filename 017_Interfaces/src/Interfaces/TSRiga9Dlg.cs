@@ -45,8 +45,8 @@ namespace Interfaces
             if (String.IsNullOrEmpty(sNota))
                 sNota = "Nota:";
             else
-                sNota.Replace("Nota:", "");
-            m_txtNota.Text = cRiga9.Note; 
+                sNota = sNota.Replace("Nota:", "");
+            m_txtNota.Text = sNota; 
            
 
             m_cmbPrecAng.Text = cRiga9.PrecAng;
@@ -63,7 +63,7 @@ namespace Interfaces
             LoadElencoTipoAttiAgg(out oListTipoAtti);
             m_cmbTipoAttAgg.DataSource = oListTipoAtti;
             m_cmbTipoAttAgg.DisplayMember = "Name";
-            m_cmbTipoAttAgg.ValueMember = "Name";
+            m_cmbTipoAttAgg.ValueMember = "Value";
             if(!String.IsNullOrEmpty(cRiga9.TipoAttoAgg))
                 m_cmbTipoAttAgg.SelectedValue = cRiga9.TipoAttoAgg;
 
