@@ -55,6 +55,7 @@ namespace Interfaces
         /// A BindingList, so controls bound to it see each Clear and Add.
         /// </summary>
         BindingList<int> m_cBaudRateCollection = new BindingList<int>();
+        bool m_bBaudRatesFiltered;
         int[] m_cDataBitsCollection = new int[] { 5, 6, 7, 8 };
 
 
@@ -138,9 +139,9 @@ namespace Interfaces
         {
             get
             {
-                // Every read rebuilds the fixed 13-rate list, replacing any list the masked
-                // overload built.
-                this.UpdateBaudRateCollection();
+                // Rebuilds the fixed 13-rate list unless the masked overload built the list.
+                if (!m_bBaudRatesFiltered)
+                    this.UpdateBaudRateCollection();
                 return this.m_cBaudRateCollection;
             }
         }
@@ -164,6 +165,7 @@ namespace Interfaces
         public void UpdateBaudRateCollection()
         {
             // Fixed list from 1200 to 128000 that does not depend on the port.
+            m_bBaudRatesFiltered = false;
             m_cBaudRateCollection.Clear();
             
             m_cBaudRateCollection.Add(1200);
@@ -190,6 +192,7 @@ namespace Interfaces
             // Each flag bit in the mask adds one rate, in ascending order of rate. For example, a
             // mask of 0x00000A00 sets bits 0x200 and 0x800 and gives 4800 and 9600. A mask of 0
             // leaves the list empty.
+            m_bBaudRatesFiltered = true;
             m_cBaudRateCollection.Clear();
             if ((possibleBaudRates & 0x00000040) > 0)
                 m_cBaudRateCollection.Add(1200);
