@@ -293,7 +293,7 @@ namespace QuariTor
         internal double CalcAreaCatastale()
         {
             double dArea = this.Area;
-            string csArea = dArea.ToString("N0");
+            string csArea = dArea.ToString("N0", System.Globalization.CultureInfo.InvariantCulture);
             csArea = csArea.Replace(",", "");
             this.ParticellaArea = csArea;
             return dArea;
