@@ -32,7 +32,6 @@ typedef uint16_t wch;
 #define PELVIDOR_STATION_ALL (1 << 5)
 /* tipi di AN_TYPE (AnTypes.cs) */
 #define ST_STATION_CEL 1
-#define ST_POINT_CEL 100
 
 #define NAME_LEN 128
 #define TEXT_LEN 255
@@ -392,10 +391,14 @@ EXPORT void anStationCelGetData(int h, wch *szName, wch *szCom, double *pdHStrum
 EXPORT int anStationCelGetPointsCount(int h)
 {
     Station *p = Get(h, K_STATION);
-    CollReset();
-    if (!p) return 0;
-    for (int i = 0; i < p->nPts; i++) CollAdd(p->pPts[i], ST_POINT_CEL);
-    return g_nColl;
+    return p ? p->nPts : 0;
+}
+
+EXPORT int anStationCelGetPointAt(int h, int nIndex)
+{
+    Station *p = Get(h, K_STATION);
+    if (!p || nIndex < 0 || nIndex >= p->nPts) return 0;
+    return p->pPts[nIndex];
 }
 
 EXPORT void anPointCelGetData(int h, wch *szName, wch *szCom, double *pdAngOriz, double *pdAngVert, double *pdDistInc, double *pdHPrisma)

@@ -112,7 +112,7 @@ namespace QuariTor
 
             for (int j = 0; j < i; j++)
             {
-                AnPointCel cAnPointCel = new AnPointCel(AnSurvey.collectionGetAtIndex(j, out nError));
+                AnPointCel cAnPointCel = new AnPointCel(StationCelGetPointAt(m_hHandle, j));
 
                 cList.Add(cAnPointCel);
             }
