@@ -147,7 +147,7 @@ namespace QuariTor
             StringBuilder csbFoglio = new StringBuilder(256), csbMappale = new StringBuilder(256), csbTecnico = new StringBuilder(256); 
             StringBuilder csbProf = new StringBuilder(256), csbProv = new StringBuilder(256);
 
-            iSurveyGetRiga0(m_hSurvey, csbAnno, csbProt, csbCodCom, csbFoglio, csbMappale, csbTecnico, csbProf, csbProv);
+            int nRet = iSurveyGetRiga0(m_hSurvey, csbAnno, csbProt, csbCodCom, csbFoglio, csbMappale, csbTecnico, csbProf, csbProv);
             csAnno = csbAnno.ToString();
             csProt = csbProt.ToString();
             csCodCom = csbCodCom.ToString();
@@ -157,7 +157,7 @@ namespace QuariTor
             csProf = csbProf.ToString();
             csProv = csbProv.ToString();
 
-            return true;
+            return nRet != 0;
         }
 
         public bool SetRiga9ex(string csData)
@@ -206,7 +206,7 @@ namespace QuariTor
             StringBuilder csbQuota = new StringBuilder(256), csbPrecLin = new StringBuilder(256), csbPrecAng = new StringBuilder(256); 
             StringBuilder csbEstMedia = new StringBuilder(256), csbVer = new StringBuilder(256), csbTipoAgg = new StringBuilder(256);
             StringBuilder csbNote = new StringBuilder(256);
-            iSurveyGetRiga9(m_hSurvey, csbQuota, csbPrecLin, csbPrecAng, csbEstMedia, csbVer, csbTipoAgg, csbNote); 
+            int nRet = iSurveyGetRiga9(m_hSurvey, csbQuota, csbPrecLin, csbPrecAng, csbEstMedia, csbVer, csbTipoAgg, csbNote); 
             csQuota = csbQuota.ToString();
             csPrecLin = csbPrecLin.ToString();
             csPrecAng = csbPrecAng.ToString();
@@ -215,7 +215,7 @@ namespace QuariTor
             csTipoAgg = csbTipoAgg.ToString();
             csNote = csbNote.ToString();
 
-            return true;
+            return nRet != 0;
         }
         public bool SetRiga9(string csQuota, string csPrecLin, string csPrecAng, string csEstMedia, 
                             string csVer, string csTipoAgg, string csNote)
