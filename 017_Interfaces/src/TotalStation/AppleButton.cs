@@ -51,6 +51,7 @@ namespace Interfaces
             m_cImageOff = cImageOff;
             m_cImageOn = cImageOn;
             this.Image = cImageOff;            
+            InitializeComponent();
         }
 
         public AppleButton(IContainer container)
