@@ -544,7 +544,7 @@ namespace Interfaces
                     }
                 }
 
-                if (m_cNameTypeDict.Count > 0)
+                if (m_cNameTypeDict.ContainsKey("IStrumentiMng"))
                 {
                     GetMarcheFromDll("IStrumentiMng");
                     GetStrumentiFromDll("IStrumentiMng");

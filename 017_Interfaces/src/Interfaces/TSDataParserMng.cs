@@ -282,7 +282,7 @@ namespace Interfaces
                     m_cNameTypeDict.Add(type.Name, type);
                 }
             }
-            if (m_cNameTypeDict.Count == 0)
+            if (!m_cNameTypeDict.ContainsKey("IStrumentiMng"))
             {
                 return false;
             }

@@ -360,7 +360,7 @@ namespace TotalStation
                     }
                 }
 
-                if (m_cNameTypeDict.Count != 0)
+                if (m_cNameTypeDict.ContainsKey("IStrumentiMng"))
                 {
                     GetMarcheFromDll("IStrumentiMng");
                     GetStrumentiFromDll("IStrumentiMng");
