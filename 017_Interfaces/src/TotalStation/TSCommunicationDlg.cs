@@ -95,14 +95,14 @@ namespace TotalStation
 				// Reset here because the list button leaves it true.
 				Program.SerialPortManager.IsReadLavori = false;
 				bOk = Program.SerialPortManager.StartListening(out csErr, false);
-				Program.SerialPortManager.StartReadDataFromStation(nome, m_csProtocollo);
+				if (bOk) Program.SerialPortManager.StartReadDataFromStation(nome, m_csProtocollo);
 			}
 			else
 			{
 				Program.SerialPortManager.IsReadLavori = false;
 				bOk = Program.SerialPortManager.StartListening(out csErr, false);
 
-				Program.SerialPortManager.StartReadDataFromStation("", "");
+				if (bOk) Program.SerialPortManager.StartReadDataFromStation("", "");
 
 				m_btnStart.Enabled = false;
 				m_btnStop.Enabled = true;
@@ -193,8 +193,14 @@ namespace TotalStation
 			Program.SerialPortManager.CurrentProfile = cProfile;
 			Program.SerialPortManager.IsReadLavori = true;
 			string csErr;
-			// The error text from StartListening is not checked on this path.
-			Program.SerialPortManager.StartListening(out csErr, false);
+			// A StartListening failure shows csErr and puts the list buttons back.
+			if (!Program.SerialPortManager.StartListening(out csErr, false))
+			{
+				MessageBox.Show(csErr);
+				m_btnElencoLavori.Enabled = true;
+				m_btnStopLavori.Enabled = false;
+				return;
+			}
 			Program.SerialPortManager.StartReadLavoriFromStation();
 		}
 
@@ -263,6 +269,13 @@ namespace TotalStation
 			m_btnStopLavori.Enabled = false;
 		}
 
+		//***************************************
+		private void TSCommunicationDlg_FormClosed(object sender, FormClosedEventArgs e)
+		{
+			if (m_btnStop.Enabled || m_btnStopLavori.Enabled)
+				Program.SerialPortManager.StopListening();
+		}
+
 		#endregion
 
 		#endregion
@@ -271,6 +284,11 @@ namespace TotalStation
 
 		protected override void Dispose(bool disposing)
 		{
+			if (disposing)
+			{
+				Program.SerialPortManager.NewSerialDataLavoriRecieved -= new EventHandler<SerialDataEventArgs>(_spManager_NewSerialDataLavoriRecieved);
+				Program.SerialPortManager.NewSerialDataRecieved -= new EventHandler<SerialDataEventArgs>(_spManager_NewSerialDataRecieved);
+			}
 			if (disposing && (components != null))
 			{
 				components.Dispose();
@@ -487,6 +505,7 @@ namespace TotalStation
 			this.Name = "TSCommunicationDlg";
 			this.Text = "Scarica dati dalla Stazione totale";
 			this.Load += new System.EventHandler(this.TSCommunicationDlg_Load);
+			this.FormClosed += new System.Windows.Forms.FormClosedEventHandler(this.TSCommunicationDlg_FormClosed);
 			this.m_pnlElencoLavori.ResumeLayout(false);
 			this.ResumeLayout(false);
 			this.PerformLayout();
