@@ -359,7 +359,9 @@ namespace TotalStation
             else
             {
                 //altirmenti estraggo i dati con la dll
-                ExtractDataFromDll();
+                TSErrorCode e = ExtractDataFromDll();
+                if (e != TSErrorCode.SUCCESS) return false;
+                ConvertLibrettoToCoordinate();
             }
             return true;
         }
@@ -379,7 +381,7 @@ namespace TotalStation
             else
             {
                 //altirmenti estraggo i dati con la dll
-                ExportDataByFormatDll();
+                e = ExportDataByFormatDll();
             }
 
             // Only INTERFACCIA_NON_TROVATA reaches the default layout; an error from the user
