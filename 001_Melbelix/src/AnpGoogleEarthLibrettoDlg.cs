@@ -1033,8 +1033,8 @@ namespace Melbelix
             }
 
             // Stream out the kml
-            FileStream oStream = new FileStream(sFolder, FileMode.Create);
-            StreamWriter eStreamWriter = new StreamWriter(oStream);
+            using FileStream oStream = new FileStream(sFolder, FileMode.Create);
+            using StreamWriter eStreamWriter = new StreamWriter(oStream);
             eStreamWriter.Write(sFileKml);
             eStreamWriter.Flush();
             eStreamWriter.Close();

@@ -352,8 +352,7 @@ namespace Interfaces
 
             try
             {
-                StreamWriter cStreamWriter;
-                cStreamWriter = new StreamWriter(TSCommon.LocalFolderPath + "\\serial_in.txt", true);
+                using StreamWriter cStreamWriter = new StreamWriter(TSCommon.LocalFolderPath + "\\serial_in.txt", true);
                 cStreamWriter.Write(csLine);
                 cStreamWriter.Flush();
                 cStreamWriter.Close();
@@ -473,7 +472,7 @@ namespace Interfaces
                 return "";
             }
 
-            StreamWriter cStreamWriter = new StreamWriter(cOpenFileDlg.FileName);
+            using StreamWriter cStreamWriter = new StreamWriter(cOpenFileDlg.FileName);
             cStreamWriter.Write(m_csDataIn);
             cStreamWriter.Close();
 
@@ -550,7 +549,7 @@ namespace Interfaces
                 return false;
             }
 
-            StreamWriter cStreamWriter = new StreamWriter(csFilePath);
+            using StreamWriter cStreamWriter = new StreamWriter(csFilePath);
             cStreamWriter.Write(m_csDataOut);
             cStreamWriter.Flush();
             cStreamWriter.Close();

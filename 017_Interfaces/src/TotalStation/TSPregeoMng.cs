@@ -14,7 +14,7 @@ namespace Interfaces
             if (File.Exists(csFilePath))
                 File.Delete(csFilePath);
 
-            StreamWriter file = new StreamWriter(csFilePath);
+            using StreamWriter file = new StreamWriter(csFilePath);
 
             foreach (TSObject item in Program.Coordinate)
             {
@@ -35,7 +35,7 @@ namespace Interfaces
             if (Program.Libretto.Count == 0)
                 return false;
 
-            StreamWriter file = new StreamWriter(csFilePath);
+            using StreamWriter file = new StreamWriter(csFilePath);
 
             string csLine = "0|||||||||";
             file.WriteLine(csLine);
