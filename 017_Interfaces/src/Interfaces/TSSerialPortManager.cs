@@ -223,15 +223,20 @@ namespace Interfaces
         {
             String error;
             // Reopens the port in export mode, writes the whole payload at once and closes it
-            // again. A failed open returns false, but exceptions from Write are not caught and
-            // reach the caller.
+            // again. A failed open returns false; exceptions from Write reach the caller after the
+            // port is closed.
             if (!this.StartListening(out error,true)) return false;
 
             byte[] toSend = TSDataParserMng.ConvertStringToBytes(csData);
 
-            m_cSerialPort.Write(toSend, 0, toSend.Length);
-
-            m_cSerialPort.Close();
+            try
+            {
+                m_cSerialPort.Write(toSend, 0, toSend.Length);
+            }
+            finally
+            {
+                m_cSerialPort.Close();
+            }
             return true;
         }
 

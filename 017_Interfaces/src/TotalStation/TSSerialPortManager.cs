@@ -263,11 +263,16 @@ namespace TotalStation
 			//	Convert string to bytes
 			Byte[] rawData = TSDataParserMng.ConvertStringToBytes( csData );
 
-			//	Send all data
-			m_cSerialPort.Write( rawData, 0, rawData.Length );
-
-			//	Close serial port
-			m_cSerialPort.Close();
+			try
+			{
+				//	Send all data
+				m_cSerialPort.Write( rawData, 0, rawData.Length );
+			}
+			finally
+			{
+				//	Close serial port
+				m_cSerialPort.Close();
+			}
 
 			return true;
 		}
@@ -282,7 +287,7 @@ namespace TotalStation
 				//	Send one sample
 				m_cSerialPort.Write( rawData, 0, rawData.Length );
 				
-				return false;
+				return true;
 			}
 			catch (Exception)
 			{
@@ -306,6 +311,10 @@ namespace TotalStation
 
 		private void UpdateBaudRateCollection()
 		{
+			if ((null != m_cSerialPort) && (true == m_cSerialPort.IsOpen))
+			{
+				m_cSerialPort.Close();
+			}
 			m_cSerialPort = new SerialPort( m_cCurrentSerialSettings.PortName );
 			// The port is opened only to read its capabilities; if it is busy the exception
 			// propagates to whoever set PortName.
