@@ -79,8 +79,12 @@ namespace Interfaces
                     LoadStrumentiUtente(cXmlDocument);
                     LoadProfiles(cXmlDocument);
                 }
-                catch(Exception)
+                catch(Exception ex)
                 {
+                    Program.log.Info("LoadArchive() error: " + ex.ToString());
+                    m_cProfiles = new List<TSProfile>();
+                    m_cStrumentiUtente.RemoveAll(delegate(TSStrumento cStrumento) { return !cStrumento.IsDefault; });
+                    File.Copy(TSCommon.FilePathProfiles, TSCommon.FilePathProfiles + ".bak", true);
                     File.Delete(TSCommon.FilePathProfiles);
                 }
             }
@@ -540,7 +544,7 @@ namespace Interfaces
                     }
                 }
 
-                if (m_cNameTypeDict.Count > 0)
+                if (m_cNameTypeDict.ContainsKey("IStrumentiMng"))
                 {
                     GetMarcheFromDll("IStrumentiMng");
                     GetStrumentiFromDll("IStrumentiMng");
