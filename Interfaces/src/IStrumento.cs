@@ -252,7 +252,7 @@ namespace Interfaces
         /// </summary>
         private double _sin(double r)
         {
-            return (double)Math.Sin((r * Math.PI) / 200);
+            return Math.Sin((r * Math.PI) / 200);
         }
         ///**********************************************/
         /// <summary>
@@ -263,7 +263,7 @@ namespace Interfaces
         /// <returns>Il valore calcolato</returns>
         private double _cos(double r)
         {
-            return (double)Math.Cos((r * Math.PI) / 200);
+            return Math.Cos((r * Math.PI) / 200);
         }
     }
 }

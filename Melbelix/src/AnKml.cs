@@ -38,9 +38,7 @@ namespace Melbelix
         /// </summary>
         public static string WriteKmlCloseStation()
         {
-            string tt;
-            tt = "</Folder>\n";
-            return tt;
+            return "</Folder>\n";
         }
         /// <summary>
         /// Returns the XML declaration and opens the kml, Document and an outer Folder element,
@@ -297,9 +295,7 @@ namespace Melbelix
         {
             // The trailing spaces are the only separator between tuples, which KML requires to be
             // whitespace-separated.
-            string tt = string.Format(CultureInfo.InvariantCulture, "{0:f7},{1:f7},{2:f7}      ", dLong, dLat, dAlt);
-
-            return tt;
+            return string.Format(CultureInfo.InvariantCulture, "{0:f7},{1:f7},{2:f7}      ", dLong, dLat, dAlt);
         }
     }
     

@@ -918,8 +918,7 @@ namespace Melbelix
             {
                 AcadDatabase cDwg = Program.AnDocument.ActiveAcadDatabase;
                 double[] cPoint1 = { cPoint.X, cPoint.Y, cPoint.Z };
-                AcadPoint pPoint = cDwg.ModelSpace.AddPoint(cPoint1);
-                return pPoint;
+                return cDwg.ModelSpace.AddPoint(cPoint1);
             }
         }
 
@@ -975,8 +974,7 @@ namespace Melbelix
             {
                 AcadDatabase cDwg = Program.AnDocument.ActiveAcadDatabase;
                 double[] cPoint1 = { cPointCenter.X, cPointCenter.Y, cPointCenter.Z };
-                AcadCircle pCircle = cDwg.ModelSpace.AddCircle(cPoint1, dRafius);
-                return pCircle;
+                return cDwg.ModelSpace.AddCircle(cPoint1, dRafius);
             }
         }
 

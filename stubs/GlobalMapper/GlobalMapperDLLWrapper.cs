@@ -63,7 +63,7 @@ namespace GlobalMapperDLLWrapper
                     "TOWGS84[0,0,0,0,0,0,0]],PRIMEM[\"Greenwich\",0],UNIT[\"degree\",0.0174532925199433]]",
                     nFuso * 6 - 183, 0.9996, 500000);
             }
-            return (CoordinateSystem)new CoordinateSystemFactory().CreateFromWkt(csWkt);
+            return new CoordinateSystemFactory().CreateFromWkt(csWkt);
         }
 
         private static string Tm(string csName, string csGeo, double dMeridiano, double dScala, double dFalseEast)

@@ -138,8 +138,7 @@ namespace Interfaces
             int nPortDataLen = cSerialPort.BytesToRead;
             byte[] bytes = new byte[nPortDataLen];
             cSerialPort.Read(bytes, 0, nPortDataLen);
-            string csMsg = TSUtil.ConvertBytesToString(bytes);
-            return csMsg;
+            return TSUtil.ConvertBytesToString(bytes);
         }
 
         private bool SendDataAndWait(SerialPort cSerialPort, string csData, string csEnd)

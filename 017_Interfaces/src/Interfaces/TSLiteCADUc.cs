@@ -169,19 +169,19 @@ namespace Interfaces
             // these texts still work.
             if (nEnty > 0)
             {
-                Lcad.PropPutStr(nEnty, 3432, iGrip.ToString());
+                Lcad.PropPutStr(nEnty, (int)Lcad.ENT_PROPERTY.ENT_TEXT, iGrip.ToString());
                 Lcad.DrwRegenViews(hDrw, nEnty);
             }
             nEnty = Lcad.BlockGetEntByKey(hBlock, KeyTextX);
             if (nEnty > 0)
             {
-                Lcad.PropPutStr(nEnty, 3432, X.ToString("F02"));
+                Lcad.PropPutStr(nEnty, (int)Lcad.ENT_PROPERTY.ENT_TEXT, X.ToString("F02"));
                 Lcad.DrwRegenViews(hDrw, nEnty);
             }
             nEnty = Lcad.BlockGetEntByKey(hBlock, KeyTextY);
             if (nEnty > 0)
             {
-                Lcad.PropPutStr(nEnty, 3432, Y.ToString("F02"));
+                Lcad.PropPutStr(nEnty, (int)Lcad.ENT_PROPERTY.ENT_TEXT, Y.ToString("F02"));
                 Lcad.DrwRegenViews(hDrw, nEnty);
             }
         }
@@ -198,19 +198,19 @@ namespace Interfaces
                 int nEnty = Lcad.BlockGetEntByKey(hBlock, KeyTextV);
                 if (nEnty > 0)
                 {
-                    Lcad.PropPutStr(nEnty, 3432, iGrip.ToString());
+                    Lcad.PropPutStr(nEnty, (int)Lcad.ENT_PROPERTY.ENT_TEXT, iGrip.ToString());
                     Lcad.DrwRegenViews(hDrw, nEnty);
                 }
                 nEnty = Lcad.BlockGetEntByKey(hBlock, KeyTextX);
                 if (nEnty > 0)
                 {
-                    Lcad.PropPutStr(nEnty, 3432, pX.ToString("F02"));
+                    Lcad.PropPutStr(nEnty, (int)Lcad.ENT_PROPERTY.ENT_TEXT, pX.ToString("F02"));
                     Lcad.DrwRegenViews(hDrw, nEnty);
                 }
                 nEnty = Lcad.BlockGetEntByKey(hBlock, KeyTextY);
                 if (nEnty > 0)
                 {
-                    Lcad.PropPutStr(nEnty, 3432, pY.ToString("F02"));
+                    Lcad.PropPutStr(nEnty, (int)Lcad.ENT_PROPERTY.ENT_TEXT, pY.ToString("F02"));
                     Lcad.DrwRegenViews(hDrw, nEnty);
                 }
             }

@@ -15,8 +15,7 @@ namespace TotalStation
             get
             {
                 Assembly l_assembly = Assembly.GetExecutingAssembly();
-                String l_sFolderPath = Directory.GetParent(l_assembly.Location).FullName;
-                return l_sFolderPath;
+                return Directory.GetParent(l_assembly.Location).FullName;
             }
         }
 
@@ -41,16 +40,14 @@ namespace TotalStation
         {
             get
             {
-                String l_sArchiveProfilesFilePath = LocalFolderPath + @"\" + "Archive.xml";
-                return l_sArchiveProfilesFilePath;
+                return LocalFolderPath + @"\" + "Archive.xml";
             }
         }
         public static String FilePathDefaultProfiles
         {
             get
             {
-                String l_sArchiveProfilesFilePath = ExecutingAssemblyFolderPath + @"\" + "Archive.xml";
-                return l_sArchiveProfilesFilePath;
+                return ExecutingAssemblyFolderPath + @"\" + "Archive.xml";
             }
         }
         #endregion
@@ -58,8 +55,7 @@ namespace TotalStation
         {
             get
             {
-                String l_sFolderPathDllImport = ExecutingAssemblyFolderPath + @"\" + "DllImport";
-                return l_sFolderPathDllImport;
+                return ExecutingAssemblyFolderPath + @"\" + "DllImport";
             }
         }
 

@@ -93,8 +93,7 @@ namespace TotalStation
         {
             // Returns the code of the first plug-in that answers, or STRUMENTO_NON_SUPPORTATO with
             // empty outputs when none does; job lists have no built-in fallback.
-            TSErrorCode e = ReadLavoriFromDll(cSerialPort, out csLineOut, out csValueOut);
-            return e;
+            return ReadLavoriFromDll(cSerialPort, out csLineOut, out csValueOut);
         }
         /// <summary>
         /// Funzione per far partire la ricezione dei dati dalla stazione totale
@@ -156,8 +155,7 @@ namespace TotalStation
         public TSErrorCode StartReadLavoriFromStation(SerialPort cSerialPort)
         {
             this.Stato = 0;
-            TSErrorCode e = StartReadLavoriFromDll(cSerialPort);
-            return e;
+            return StartReadLavoriFromDll(cSerialPort);
         }
         /// <summary>
         /// Funzione per far partire la lettura dei lavori da Dll

@@ -224,14 +224,12 @@ namespace TotalStation
 		{
 			// Expects StartListening to have created the port; otherwise Strumento receives a null
 			// port.
-			bool ret = m_cCurrentProfile.Strumento.StartReadDataFromStation( m_cSerialPort, csIdLavoro , csProtocollo);
-			return ret;
+			return m_cCurrentProfile.Strumento.StartReadDataFromStation( m_cSerialPort, csIdLavoro , csProtocollo);
 		}
 
         public TSErrorCode StartReadLavoriFromStation()
         {
-            TSErrorCode ret = m_cCurrentProfile.Strumento.StartReadLavoriFromStation(m_cSerialPort);
-            return ret;
+            return m_cCurrentProfile.Strumento.StartReadLavoriFromStation(m_cSerialPort);
         }
 
 		public TSErrorCode ExportDataToStation( string csNomeLav )
