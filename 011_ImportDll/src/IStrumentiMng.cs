@@ -409,9 +409,9 @@ namespace ImportDll
                     continue;
 
                 string csNomePuntoGps       = csToks[0];
-                string csLatitudePuntoGps   = csToks[1];
-                string csLongitutePuntoGps  = csToks[2];
-                string csAltitudePuntoGps   = csToks[3];
+                string csXPuntoGps          = csToks[1];
+                string csYPuntoGps          = csToks[2];
+                string csZPuntoGps          = csToks[3];
                 string csAltezzaAntenna     = csToks[7];
                 csAltezzaAntenna            = csAltezzaAntenna.Replace("-", "");
 
@@ -423,12 +423,12 @@ namespace ImportDll
                         dAltezzaAntenna = 0;
                 }
 
-                double dListtude = TSUtil.ConvertToDouble(csLatitudePuntoGps);
-                double dLongitude = TSUtil.ConvertToDouble(csLongitutePuntoGps);
-                double dHeight = TSUtil.ConvertToDouble(csAltitudePuntoGps);
+                double dX = TSUtil.ConvertToDouble(csXPuntoGps);
+                double dY = TSUtil.ConvertToDouble(csYPuntoGps);
+                double dZ = TSUtil.ConvertToDouble(csZPuntoGps);
 
                 double dLat = 0, dLong = 0, dAlt = 0;
-                TSConvertAngle.ConvertCartesianeToWGS84Browing(dListtude, dLongitude, dHeight, out dLong, out dLat, out dAlt);
+                TSConvertAngle.ConvertCartesianeToWGS84Browing(dX, dY, dZ, out dLong, out dLat, out dAlt);
 
                 TSGPSPoint cPointGPS = new TSGPSPoint();
                 cPointGPS.Nome = csNomePuntoGps;

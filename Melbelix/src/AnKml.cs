@@ -25,12 +25,12 @@ namespace Melbelix
         /// </summary>
         public static string WriteKmlStation(string csName, string csDescr, double dLat, double dLong)
         {
-            string tt = "<Folder>\n";
-            tt += string.Format("<name>Stazione:{0}</name>\n", csName);
-            tt += "<visibility>1</visibility>\n";
-            tt += string.Format("<description><![CDATA[{0}]]></description>\n", csDescr);
-            tt += WritekmlPoint(csName, csDescr, dLat, dLong, 2);
-            return tt;
+            string csKml = "<Folder>\n";
+            csKml += string.Format("<name>Stazione:{0}</name>\n", csName);
+            csKml += "<visibility>1</visibility>\n";
+            csKml += string.Format("<description><![CDATA[{0}]]></description>\n", csDescr);
+            csKml += WritekmlPoint(csName, csDescr, dLat, dLong, 2);
+            return csKml;
         }
         /// <summary>
         /// Closes the Folder opened by WriteKmlStation, WriteKmlStationGPS or WriteKmlAllineamento;
@@ -47,86 +47,86 @@ namespace Melbelix
         /// </summary>
         public static string WriteHeadKml()
         {
-            string tt = "<?xml version=\"1.0\" encoding=\"UTF-8\"?>\n";
-            tt += "<kml xmlns=\"http://www.opengis.net/kml/2.2\">\n";
-            tt += "<Document>\n";
-            tt += "<name>Melbelix 2009</name>\n";
-            tt += "<Name>Rilievo GPS</Name>\n";
-            tt += "<Icon>\n";
-            tt += "<href>http://www.kmlassets.example/kml/Rilievo/images/rilievo.png</href>\n";
-            tt += "</Icon>\n";
-            tt += "<Name>Rilievo GPS</Name>\n";
-            tt += "<open>1</open>\n";
+            string csKml = "<?xml version=\"1.0\" encoding=\"UTF-8\"?>\n";
+            csKml += "<kml xmlns=\"http://www.opengis.net/kml/2.2\">\n";
+            csKml += "<Document>\n";
+            csKml += "<name>Melbelix 2009</name>\n";
+            csKml += "<Name>Rilievo GPS</Name>\n";
+            csKml += "<Icon>\n";
+            csKml += "<href>http://www.kmlassets.example/kml/Rilievo/images/rilievo.png</href>\n";
+            csKml += "</Icon>\n";
+            csKml += "<Name>Rilievo GPS</Name>\n";
+            csKml += "<open>1</open>\n";
             // The style ids declared here are the targets that GetKmlStyle and the polyline heads
             // refer to with a leading '#'; renaming one without changing those methods leaves the
             // matching placemarks unstyled.
-            tt += "<Style id='BaseGps'>\n";
-            tt += "<IconStyle>\n";
-            tt += "<Icon>\n";
-            tt += "<href>http://www.kmlassets.example/kml/Rilievo/images/basegps.png</href>\n";
-            tt += "</Icon>\n";
-            tt += " <scale>0.8</scale>\n";
-            tt += "</IconStyle>\n";
-            tt += "</Style>\n";
-            tt += "<Style id='PointGps'>\n";
-            tt += "<IconStyle>\n";
-            tt += "<Icon>\n";
-            tt += "<href>http://www.kmlassets.example/kml/Rilievo/images/puntogps.png</href>\n";
-            tt += "</Icon>\n";
-            tt += " <scale>0.8</scale>\n";
-            tt += "</IconStyle>\n";
-            tt += "</Style>\n";
-            tt += "<Style id='Totale'>\n";
-            tt += "<IconStyle>\n";
-            tt += "<Icon>\n";
-            tt += "<href>http://www.kmlassets.example/kml/Rilievo/images/basetotale.png</href>\n";
-            tt += "</Icon>\n";
-            tt += " <scale>0.8</scale>\n";
-            tt += "</IconStyle>\n";
-            tt += "</Style>\n";
-            tt += "<Style id='PointTotale'>\n";
-            tt += "<IconStyle>\n";
-            tt += "<Icon>\n";
-            tt += "<href>http://www.kmlassets.example/kml/Rilievo/images/puntototale.png</href>\n";
-            tt += "</Icon>\n";
-            tt += " <scale>0.8</scale>\n";
-            tt += "</IconStyle>\n";
-            tt += "</Style>\n";
+            csKml += "<Style id='BaseGps'>\n";
+            csKml += "<IconStyle>\n";
+            csKml += "<Icon>\n";
+            csKml += "<href>http://www.kmlassets.example/kml/Rilievo/images/basegps.png</href>\n";
+            csKml += "</Icon>\n";
+            csKml += " <scale>0.8</scale>\n";
+            csKml += "</IconStyle>\n";
+            csKml += "</Style>\n";
+            csKml += "<Style id='PointGps'>\n";
+            csKml += "<IconStyle>\n";
+            csKml += "<Icon>\n";
+            csKml += "<href>http://www.kmlassets.example/kml/Rilievo/images/puntogps.png</href>\n";
+            csKml += "</Icon>\n";
+            csKml += " <scale>0.8</scale>\n";
+            csKml += "</IconStyle>\n";
+            csKml += "</Style>\n";
+            csKml += "<Style id='Totale'>\n";
+            csKml += "<IconStyle>\n";
+            csKml += "<Icon>\n";
+            csKml += "<href>http://www.kmlassets.example/kml/Rilievo/images/basetotale.png</href>\n";
+            csKml += "</Icon>\n";
+            csKml += " <scale>0.8</scale>\n";
+            csKml += "</IconStyle>\n";
+            csKml += "</Style>\n";
+            csKml += "<Style id='PointTotale'>\n";
+            csKml += "<IconStyle>\n";
+            csKml += "<Icon>\n";
+            csKml += "<href>http://www.kmlassets.example/kml/Rilievo/images/puntototale.png</href>\n";
+            csKml += "</Icon>\n";
+            csKml += " <scale>0.8</scale>\n";
+            csKml += "</IconStyle>\n";
+            csKml += "</Style>\n";
             // The last two point styles use scale 1.2 instead of 0.8, so those markers are drawn
             // larger than the other points.
-            tt += "<Style id='PointFiduciale'>\n";
-            tt += "<IconStyle>\n";
-            tt += "<Icon>\n";
-            tt += "<href>http://www.kmlassets.example/kml/Rilievo/images/puntofiduciale.png</href>\n";
-            tt += "</Icon>\n";
-            tt += " <scale>1.2</scale>\n";
-            tt += "</IconStyle>\n";
-            tt += "</Style>\n";
-            tt += "<Style id='PointAllineamento'>\n";
-            tt += "<IconStyle>\n";
-            tt += "<Icon>\n";
-            tt += "<href>http://www.kmlassets.example/kml/Rilievo/images/puntoallineamento.png</href>\n";
-            tt += "</Icon>\n";
-            tt += " <scale>1.2</scale>\n";
-            tt += "</IconStyle>\n";
-            tt += "</Style>\n";
+            csKml += "<Style id='PointFiduciale'>\n";
+            csKml += "<IconStyle>\n";
+            csKml += "<Icon>\n";
+            csKml += "<href>http://www.kmlassets.example/kml/Rilievo/images/puntofiduciale.png</href>\n";
+            csKml += "</Icon>\n";
+            csKml += " <scale>1.2</scale>\n";
+            csKml += "</IconStyle>\n";
+            csKml += "</Style>\n";
+            csKml += "<Style id='PointAllineamento'>\n";
+            csKml += "<IconStyle>\n";
+            csKml += "<Icon>\n";
+            csKml += "<href>http://www.kmlassets.example/kml/Rilievo/images/puntoallineamento.png</href>\n";
+            csKml += "</Icon>\n";
+            csKml += " <scale>1.2</scale>\n";
+            csKml += "</IconStyle>\n";
+            csKml += "</Style>\n";
 
             // These are the only three line styles, so WriteKmlPolyHead maps its five codes onto
             // them.
-            tt += "<Style id='PoligonRosso'>\n<LineStyle>\n<color>ff0000ff</color>\n<width>3</width>\n</LineStyle>\n<PolyStyle>\n<color>ff0000ff</color>\n</PolyStyle>\n</Style>\n";
-            tt += "<Style id='PoligonNero'>\n<LineStyle>\n<color>ff000000</color>\n<width>3</width>\n</LineStyle>\n<PolyStyle>\n<color>ff000000</color>\n<width>3</width>\n</PolyStyle>\n</Style>\n";
-            tt += "<Style id='PoligonVerde'>\n<LineStyle>\n<color>ff4c8f47</color>\n<width>3</width>\n</LineStyle>\n<PolyStyle>\n<color>ff4c8f47</color>\n<width>3</width>\n</PolyStyle>\n</Style>\n";
+            csKml += "<Style id='PoligonRosso'>\n<LineStyle>\n<color>ff0000ff</color>\n<width>3</width>\n</LineStyle>\n<PolyStyle>\n<color>ff0000ff</color>\n</PolyStyle>\n</Style>\n";
+            csKml += "<Style id='PoligonNero'>\n<LineStyle>\n<color>ff000000</color>\n<width>3</width>\n</LineStyle>\n<PolyStyle>\n<color>ff000000</color>\n<width>3</width>\n</PolyStyle>\n</Style>\n";
+            csKml += "<Style id='PoligonVerde'>\n<LineStyle>\n<color>ff4c8f47</color>\n<width>3</width>\n</LineStyle>\n<PolyStyle>\n<color>ff4c8f47</color>\n<width>3</width>\n</PolyStyle>\n</Style>\n";
 
             // This outer Folder holds every station and polyline and is closed by the first tag
             // that WriteTailKml returns.
-            tt += "<Folder>\n";
-            tt += "<name>Rilievo GPS</name>\n";
-            tt += "<description>KML creato da Melbelix </description>\n";
-            tt += "<Icon>\n";
-            tt += "<href>http://www.kmlassets.example/kml/Rilievo/images/rilievo.png</href>\n";
-            tt += "</Icon>\n";
+            csKml += "<Folder>\n";
+            csKml += "<name>Rilievo GPS</name>\n";
+            csKml += "<description>KML creato da Melbelix </description>\n";
+            csKml += "<Icon>\n";
+            csKml += "<href>http://www.kmlassets.example/kml/Rilievo/images/rilievo.png</href>\n";
+            csKml += "</Icon>\n";
 
-            return tt;
+            return csKml;
         }
         /// <summary>
         /// Closes, in reverse order, the Folder, Document and kml elements opened by WriteHeadKml;
@@ -135,10 +135,10 @@ namespace Melbelix
         /// </summary>
         public static string WriteTailKml()
         {
-            string tt = "</Folder>\n";
-            tt += "</Document>\n";
-            tt += "</kml>\n";
-            return tt;
+            string csKml = "</Folder>\n";
+            csKml += "</Document>\n";
+            csKml += "</kml>\n";
+            return csKml;
         }
         /// <summary>
         /// Builds a complete, self-contained Placemark, so it can go inside a station Folder or
@@ -146,29 +146,29 @@ namespace Melbelix
         /// </summary>
         public static string WritekmlPoint(string csName, string csDescr, double dLat, double dLong, int nStyle)
         {
-            string tt = "<Placemark>\n";
-            tt += string.Format("<name>{0}</name>\n", csName);
+            string csKml = "<Placemark>\n";
+            csKml += string.Format("<name>{0}</name>\n", csName);
             // The description is wrapped in CDATA so it can carry markup; the name is inserted
             // exactly as given.
-            tt += string.Format("<description><![CDATA[{0}]]></description>\n", csDescr);
+            csKml += string.Format("<description><![CDATA[{0}]]></description>\n", csDescr);
             // An nStyle outside 0–5 makes GetKmlStyle return an empty string, so the placemark
             // then gets an empty styleUrl.
-            tt += string.Format("<styleUrl>{0}</styleUrl>\n", AnKml.GetKmlStyle(nStyle));
-            tt += "<Point>\n";
+            csKml += string.Format("<styleUrl>{0}</styleUrl>\n", AnKml.GetKmlStyle(nStyle));
+            csKml += "<Point>\n";
             // KML expects longitude before latitude, so the arguments appear in the reverse of the
             // parameter order; seven decimals of a degree is about one centimetre.
-            tt += string.Format(CultureInfo.InvariantCulture, "<coordinates>{0:f7},{1:f7}</coordinates>\n", dLong, dLat);
-            tt += "</Point>\n";
-            tt += "<LookAt>\n";
-            tt += string.Format(CultureInfo.InvariantCulture, "<longitude>{0:f7}</longitude>\n", dLong);
-            tt += string.Format(CultureInfo.InvariantCulture, "<latitude>{0:f7}</latitude>\n", dLat);
+            csKml += string.Format(CultureInfo.InvariantCulture, "<coordinates>{0:f7},{1:f7}</coordinates>\n", dLong, dLat);
+            csKml += "</Point>\n";
+            csKml += "<LookAt>\n";
+            csKml += string.Format(CultureInfo.InvariantCulture, "<longitude>{0:f7}</longitude>\n", dLong);
+            csKml += string.Format(CultureInfo.InvariantCulture, "<latitude>{0:f7}</latitude>\n", dLat);
             // The LookAt places the camera over the point, at altitude 50 measured relative to the
             // ground.
-            tt += "<altitudeMode>relativeToGround</altitudeMode><altitude>50</altitude>\n";
-            tt += "</LookAt>\n";
-            tt += "</Placemark>\n";
+            csKml += "<altitudeMode>relativeToGround</altitudeMode><altitude>50</altitude>\n";
+            csKml += "</LookAt>\n";
+            csKml += "</Placemark>\n";
             
-            return tt;
+            return csKml;
         }
         //nStyle= 0 base gps, 1 punto gps, 2 stazione totale, 3 punto stazione totale
         //4 punto fiduciale, 5 punto allineamento
@@ -193,12 +193,12 @@ namespace Melbelix
         //Stazione GPS
         public static string WriteKmlStationGPS(string csName, string csDescr, double dLat, double dLong)
         {
-            string tt = "<Folder>\n";
-            tt += string.Format("<name>Stazione GPS:{0}</name>\n", csName);
-            tt += "<visibility>1</visibility>\n";
-            tt += string.Format("<description><![CDATA[{0}]]></description>\n", csDescr);
-            tt += WritekmlPoint(csName, csDescr, dLat, dLong, 0);
-            return tt;
+            string csKml = "<Folder>\n";
+            csKml += string.Format("<name>Stazione GPS:{0}</name>\n", csName);
+            csKml += "<visibility>1</visibility>\n";
+            csKml += string.Format("<description><![CDATA[{0}]]></description>\n", csDescr);
+            csKml += WritekmlPoint(csName, csDescr, dLat, dLong, 0);
+            return csKml;
         }
         /// <summary>
         /// Titles the folder "Allineamento GPS:" and uses style 2 (#Totale), the same as
@@ -206,12 +206,12 @@ namespace Melbelix
         /// </summary>
         public static string WriteKmlAllineamento(string csName, string csDescr, double dLat, double dLong)
         {
-            string tt = "<Folder>\n";
-            tt += string.Format("<name>Allineamento GPS:{0}</name>\n", csName);
-            tt += "<visibility>1</visibility>\n";
-            tt += string.Format("<description><![CDATA[{0}]]></description>\n", csDescr);
-            tt += WritekmlPoint(csName, csDescr, dLat, dLong, 2);
-            return tt;
+            string csKml = "<Folder>\n";
+            csKml += string.Format("<name>Allineamento GPS:{0}</name>\n", csName);
+            csKml += "<visibility>1</visibility>\n";
+            csKml += string.Format("<description><![CDATA[{0}]]></description>\n", csDescr);
+            csKml += WritekmlPoint(csName, csDescr, dLat, dLong, 2);
+            return csKml;
         }
         /// <summary>
         /// Codes 0 and 2 give #PoligonNero, 1 and 4 give #PoligonRosso, and 3 gives #PoligonVerde.
@@ -240,41 +240,41 @@ namespace Melbelix
         /// </summary>
         public static string WriteKmlPolyRossoHead(string csName)
         {
-            string tt = "<Placemark>\n";
-            tt += string.Format("<name>{0}</name>\n", csName);
-            tt += string.Format("<description>{0}</description>\n", csName);
-            tt += "<styleUrl>#PoligonRosso</styleUrl>\n";
-            tt += "<LineString>\n";
+            string csKml = "<Placemark>\n";
+            csKml += string.Format("<name>{0}</name>\n", csName);
+            csKml += string.Format("<description>{0}</description>\n", csName);
+            csKml += "<styleUrl>#PoligonRosso</styleUrl>\n";
+            csKml += "<LineString>\n";
             // With clampToGround each vertex is placed on the terrain, so the viewer ignores the
             // altitude that WriteKmlVertex writes.
-            tt += "<extrude>0</extrude>\n<tessellate>0</tessellate>\n<altitudeMode>clampToGround</altitudeMode>\n<coordinates>\n";
-            return tt;
+            csKml += "<extrude>0</extrude>\n<tessellate>0</tessellate>\n<altitudeMode>clampToGround</altitudeMode>\n<coordinates>\n";
+            return csKml;
         }
         /// <summary>
         /// Same as the #PoligonRosso head, but with the #PoligonNero style.
         /// </summary>
         public static string WriteKmlPolyNeroHead(string csName)
         {
-            string tt = "<Placemark>\n";
-            tt += string.Format("<name>{0}</name>\n", csName);
-            tt += string.Format("<description>{0}</description>\n", csName);
-            tt += "<styleUrl>#PoligonNero</styleUrl>\n";
-            tt += "<LineString>\n";
-            tt += "<extrude>0</extrude>\n<tessellate>0</tessellate>\n<altitudeMode>clampToGround</altitudeMode>\n<coordinates>\n";
-            return tt;
+            string csKml = "<Placemark>\n";
+            csKml += string.Format("<name>{0}</name>\n", csName);
+            csKml += string.Format("<description>{0}</description>\n", csName);
+            csKml += "<styleUrl>#PoligonNero</styleUrl>\n";
+            csKml += "<LineString>\n";
+            csKml += "<extrude>0</extrude>\n<tessellate>0</tessellate>\n<altitudeMode>clampToGround</altitudeMode>\n<coordinates>\n";
+            return csKml;
         }
         /// <summary>
         /// Same as the #PoligonRosso head, but with the #PoligonVerde style.
         /// </summary>
         public static string WriteKmlPolyVerdeHead(string csName)
         {
-            string tt = "<Placemark>\n";
-            tt += string.Format("<name>{0}</name>\n", csName);
-            tt += string.Format("<description>{0}</description>\n", csName);
-            tt += "<styleUrl>#PoligonVerde</styleUrl>\n";
-            tt += "<LineString>\n";
-            tt += "<extrude>0</extrude>\n<tessellate>0</tessellate>\n<altitudeMode>clampToGround</altitudeMode>\n<coordinates>\n";
-            return tt;
+            string csKml = "<Placemark>\n";
+            csKml += string.Format("<name>{0}</name>\n", csName);
+            csKml += string.Format("<description>{0}</description>\n", csName);
+            csKml += "<styleUrl>#PoligonVerde</styleUrl>\n";
+            csKml += "<LineString>\n";
+            csKml += "<extrude>0</extrude>\n<tessellate>0</tessellate>\n<altitudeMode>clampToGround</altitudeMode>\n<coordinates>\n";
+            return csKml;
         }
         /// <summary>
         /// Closes the coordinates, LineString and Placemark elements opened by any of the three
@@ -282,10 +282,10 @@ namespace Melbelix
         /// </summary>
         public static string WriteKmlPolyTail()
         {
-            string tt = "</coordinates>\n";
-            tt += "</LineString>\n";
-            tt += "</Placemark>\n";
-            return tt;
+            string csKml = "</coordinates>\n";
+            csKml += "</LineString>\n";
+            csKml += "</Placemark>\n";
+            return csKml;
         }
         /// <summary>
         /// Returns one coordinate tuple in KML order, longitude, latitude, altitude, each formatted

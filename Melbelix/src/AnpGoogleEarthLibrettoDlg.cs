@@ -1021,7 +1021,7 @@ namespace Melbelix
             if (this.saveFileDialog1.ShowDialog() == DialogResult.Cancel) return;
 
             // Holds the full file path chosen in the dialog.
-            string sFolder = this.saveFileDialog1.FileName;
+            string csKmlPath = this.saveFileDialog1.FileName;
 
             string sFileKml = "";
             bool bRet = m_cLibretto.ConvertLibrettoToKml(ref sFileKml);
@@ -1033,7 +1033,7 @@ namespace Melbelix
             }
 
             // Stream out the kml
-            using FileStream oStream = new FileStream(sFolder, FileMode.Create);
+            using FileStream oStream = new FileStream(csKmlPath, FileMode.Create);
             using StreamWriter eStreamWriter = new StreamWriter(oStream);
             eStreamWriter.Write(sFileKml);
             eStreamWriter.Flush();

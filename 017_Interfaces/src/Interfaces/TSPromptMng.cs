@@ -15,14 +15,14 @@ namespace Interfaces
         public static bool Clear(string csLayer)
         {
             int layrId = Lcad.DrwGetObjectByName(Program.HDraw, (int)Lcad.DRW_OBJECT.DRW_LAYER, csLayer);
-            int modS;
+            int nEntLayer;
             int model = Lcad.DrwGetFirstObject(Program.HDraw, (int)Lcad.DRW_OBJECT.DRW_BLOCK);
             int ent = Lcad.BlockGetFirstEnt(model);
             while (ent != 0)
             {
-                modS = Lcad.PropGetHandle(ent, (int)Lcad.ENT_PROPERTY.ENT_HLAYER);
+                nEntLayer = Lcad.PropGetHandle(ent, (int)Lcad.ENT_PROPERTY.ENT_HLAYER);
                 int next = Lcad.BlockGetNextEnt(model, ent);
-                if (modS == layrId)
+                if (nEntLayer == layrId)
                 {
                     Lcad.EntErase(ent, true);
                 }
@@ -98,77 +98,77 @@ namespace Interfaces
         public static bool AddCircle(double dX, double dY, double dZ, double dRadius, string csLayer, out long nId)
         {
             nId = 0;
-            int modS = GetCurrentLayer();
+            int nOldLayer = GetCurrentLayer();
             SetCurrentLayer(csLayer);
             int model = Lcad.DrwGetFirstObject(Program.HDraw, (int)Lcad.DRW_OBJECT.DRW_BLOCK);
             nId = Lcad.BlockAddCircle(model, dX, dY, dRadius, false);
             Lcad.PropPutFloat((int)nId, (int)Lcad.ENT_PROPERTY.ENT_ELEVATION, dZ);
-            SetCurrentLayer(modS);
+            SetCurrentLayer(nOldLayer);
             return true;
         }
         public static bool AddText(string csText, double dPosX, double dPosY, double dPosZ, double dHeight, string csLayer, out long nId)
         {
             nId = 0;
             if (Program.HDraw <= 0) return false;
-            int modS = GetCurrentLayer();
+            int nOldLayer = GetCurrentLayer();
             SetCurrentLayer(csLayer);
-            int modT = Lcad.DrwGetFirstObject(Program.HDraw, (int)Lcad.DRW_OBJECT.DRW_TEXTSTYLE);
-            Lcad.PropPutStr(modT, (int)Lcad.ENT_PROPERTY.ENT_TEXT_FONT, "Arial");
-            Lcad.PropPutFloat(modT, (int)Lcad.ENT_PROPERTY.ENT_TEXT_SIZE, dHeight);
+            int nTextStyle = Lcad.DrwGetFirstObject(Program.HDraw, (int)Lcad.DRW_OBJECT.DRW_TEXTSTYLE);
+            Lcad.PropPutStr(nTextStyle, (int)Lcad.ENT_PROPERTY.ENT_TEXT_FONT, "Arial");
+            Lcad.PropPutFloat(nTextStyle, (int)Lcad.ENT_PROPERTY.ENT_TEXT_SIZE, dHeight);
             int model = Lcad.DrwGetFirstObject(Program.HDraw, (int)Lcad.DRW_OBJECT.DRW_BLOCK);
             nId = Lcad.BlockAddTextWin(model, csText, dPosX, dPosY);
             Lcad.PropPutFloat((int)nId, (int)Lcad.ENT_PROPERTY.ENT_ELEVATION, dPosZ);
-            SetCurrentLayer(modS);
+            SetCurrentLayer(nOldLayer);
             return true;
         }
         public static bool AddText(string csText, double dPosX, double dPosY, double dPosZ, double dHeight, double dRot, string csLayer, out long nId)
         {
             nId = 0;
             if (Program.HDraw <= 0) return false;
-            int modS = GetCurrentLayer();
+            int nOldLayer = GetCurrentLayer();
             SetCurrentLayer(csLayer);
-            int modT = Lcad.DrwGetFirstObject(Program.HDraw, (int)Lcad.DRW_OBJECT.DRW_TEXTSTYLE);
-            Lcad.PropPutStr(modT, (int)Lcad.ENT_PROPERTY.ENT_TEXT_FONT, "Arial");
-            Lcad.PropPutFloat(modT, (int)Lcad.ENT_PROPERTY.ENT_TEXT_SIZE, dHeight);
+            int nTextStyle = Lcad.DrwGetFirstObject(Program.HDraw, (int)Lcad.DRW_OBJECT.DRW_TEXTSTYLE);
+            Lcad.PropPutStr(nTextStyle, (int)Lcad.ENT_PROPERTY.ENT_TEXT_FONT, "Arial");
+            Lcad.PropPutFloat(nTextStyle, (int)Lcad.ENT_PROPERTY.ENT_TEXT_SIZE, dHeight);
             int model = Lcad.DrwGetFirstObject(Program.HDraw, (int)Lcad.DRW_OBJECT.DRW_BLOCK);
             nId = Lcad.BlockAddTextWin(model, csText, dPosX, dPosY);
             Lcad.PropPutFloat((int)nId, (int)Lcad.ENT_PROPERTY.ENT_ELEVATION, dPosZ);
-            SetCurrentLayer(modS);
+            SetCurrentLayer(nOldLayer);
             return true;
         }
         public static bool AddPoint(double dPosX, double dPosY, double dPosZ, string csLayer, out long nId)
         {
             nId = 0;
-            int modS = GetCurrentLayer();
+            int nOldLayer = GetCurrentLayer();
             SetCurrentLayer(csLayer);
             int model = Lcad.DrwGetFirstObject(Program.HDraw, (int)Lcad.DRW_OBJECT.DRW_BLOCK);
             nId = Lcad.BlockAddPoint2(model, dPosX, dPosY, 0, -3);
             Lcad.PropPutFloat((int)nId, (int)Lcad.ENT_PROPERTY.ENT_ELEVATION, dPosZ);
-            SetCurrentLayer(modS);
+            SetCurrentLayer(nOldLayer);
             return true;
         }
         public static bool AddLine(double dPointX, double dPointY, double dPointZ, double dPointX2,
             double dPointY2, double dPointZ2, string csLayer, int nColorIndex, string csLineType, out long nId)
         {
             
-            int modS = GetCurrentLayer();
+            int nOldLayer = GetCurrentLayer();
             SetCurrentLayer(csLayer);
             int model = Lcad.DrwGetFirstObject(Program.HDraw, (int)Lcad.DRW_OBJECT.DRW_BLOCK);
             nId = Lcad.BlockAddLine(model, dPointX, dPointY, dPointX2, dPointY2);
             Lcad.PropPutFloat((int)nId, (int)Lcad.ENT_PROPERTY.ENT_ELEVATION, dPointZ);
             SetEntityColor(nId, (short)nColorIndex);
-            SetCurrentLayer(modS);
+            SetCurrentLayer(nOldLayer);
             return true;
         }
         public static bool AddLine(double dPointX, double dPointY, double dPointZ, double dPointX2,
             double dPointY2, double dPointZ2, string csLayer, out long nId)
         {
             nId = 0;
-            int modS = GetCurrentLayer();
+            int nOldLayer = GetCurrentLayer();
             SetCurrentLayer(csLayer);
             int model = Lcad.DrwGetFirstObject(Program.HDraw, (int)Lcad.DRW_OBJECT.DRW_BLOCK);
             nId = Lcad.BlockAddLine(model, dPointX, dPointY, dPointX2, dPointY2);
-            SetCurrentLayer(modS);
+            SetCurrentLayer(nOldLayer);
             return true;
         }
         public static bool AddFace(double[] cPoint1, double[] cPoint2, double[] cPoint3, string csLayer, out long nId)
@@ -199,7 +199,7 @@ namespace Interfaces
         {
             nObjectId = 0;
             dArea = 0;
-            int modS = GetCurrentLayer();
+            int nOldLayer = GetCurrentLayer();
             SetCurrentLayer(csLayer);
             int model = Lcad.DrwGetFirstObject(Program.HDraw, (int)Lcad.DRW_OBJECT.DRW_BLOCK);
             int nPoly = Lcad.BlockAddPolyline(model, 0, bIsClosed, false);
@@ -219,7 +219,7 @@ namespace Interfaces
                 dArea = Math.Abs(dArea) / 2;
             }
             Lcad.PropPutInt(nPoly,(int)Lcad.ENT_PROPERTY.ENT_USER,KeyPline);
-            SetCurrentLayer(modS);
+            SetCurrentLayer(nOldLayer);
             return true;
         }
     }
