@@ -310,16 +310,14 @@ namespace Interfaces
 		{
 			try
 			{
-				using (System.Diagnostics.Process p = new System.Diagnostics.Process())
-				{
-					p.StartInfo.FileName = str;
-					p.StartInfo.Arguments = csCmd;
-					p.StartInfo.CreateNoWindow = true;
-					p.StartInfo.UseShellExecute = false;
-					p.Start();
-					if (bWait)
-						p.WaitForExit();
-				}
+				using System.Diagnostics.Process p = new System.Diagnostics.Process();
+				p.StartInfo.FileName = str;
+				p.StartInfo.Arguments = csCmd;
+				p.StartInfo.CreateNoWindow = true;
+				p.StartInfo.UseShellExecute = false;
+				p.Start();
+				if (bWait)
+					p.WaitForExit();
 			}
 			catch (Exception ex)
 			{

@@ -108,7 +108,6 @@ namespace QuariTor
             cList.Clear();
 
             int i = GetPointsCount();
-            int nError;
 
             for (int j = 0; j < i; j++)
             {

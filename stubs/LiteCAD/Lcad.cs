@@ -155,7 +155,7 @@ public static class Lcad
     {
         LcObj cWnd = Get(hWnd, KIND_WND);
         if (cWnd == null || (nCmd != CMD_ZOOM_PREV && nCmd != CMD_ZOOM_EXT)) return false;
-        if (nCmd == CMD_ZOOM_EXT) { cWnd.cZoom.Push((double)cWnd.cProps[0]); cWnd.cProps[0] = 1.0; }   // tutto il disegno
+        if (nCmd == CMD_ZOOM_EXT) WndZoomScale(hWnd, 1.0);   // tutto il disegno
         else if (cWnd.cZoom.Count > 0) cWnd.cProps[0] = cWnd.cZoom.Pop();
         if (m_fCmdFinish != null) m_fCmdFinish(nCmd);
         return true;

@@ -85,14 +85,13 @@ namespace Interfaces
             string csFilePath = saveFileDialog1.FileName;
             try
             {
-                using (StreamWriter outFile = new StreamWriter(csFilePath))
-                {
-                    foreach (ListViewItem lvItem in m_lbData.Items)
-                        outFile.WriteLine(lvItem.Text);
+                using StreamWriter outFile = new StreamWriter(csFilePath);
 
-                    outFile.Flush();
-                    outFile.Close();
-                }
+                foreach (ListViewItem lvItem in m_lbData.Items)
+                    outFile.WriteLine(lvItem.Text);
+
+                outFile.Flush();
+                outFile.Close();
                 System.Windows.Forms.MessageBox.Show(TSCustomResource.msgFileSaveSuccess);
             }
             catch (Exception ex)
