@@ -112,6 +112,9 @@ namespace ImportDetronix
                         
                         double dLat = TSUtil.ConvertToDouble(csLat);
                         double dLon = TSUtil.ConvertToDouble(csLon);
+                        // gradi e primi (ggmm.mmmmm, come nell'esempio) in gradi decimali
+                        dLat = Math.Truncate(dLat / 100) + (dLat % 100) / 60;
+                        dLon = Math.Truncate(dLon / 100) + (dLon % 100) / 60;
                         if (bSud)
                         {
                             dLat = -dLat;
