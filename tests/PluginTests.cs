@@ -107,6 +107,24 @@ namespace TotalStation.Tests
         }
 
         [Theory]
+        [InlineData("GEOMAX", "Geomax - GSI", "010_geomax.gsi")]
+        [InlineData("LEICA", "Leica TS 06", "011_leica_ts06.gsi")]
+        public void OsservazioneGsiSenzaZenitDistanzaEPrismaNonPrendeQuelliDelPuntoPrima(string csMarca, string csNome, string csFile)
+        {
+            // la riga di P2 senza le parole 22, 31 e 87
+            TSStrumento cStrumento = Strumento(csMarca, csNome);
+            cStrumento.PathFile = Path.Combine(DataDir, csFile);
+            cStrumento.DataIn = string.Join("\r\n", File.ReadAllLines(cStrumento.PathFile).Select(l => !l.Contains("P2 ") ? l :
+                string.Join(" ", l.Split(' ').Where(w => !w.StartsWith("22") && !w.StartsWith("31") && !w.StartsWith("87")))));
+            Assert.True(cStrumento.ExtractDataByFormat());
+
+            TSStation cStazione = Assert.IsType<TSStation>(Assert.Single(Program.Libretto));
+            AssertPunto(cStazione.ListaPunti[0], "P1", 100, 99.5, 25, 1.3);
+            // lo zenit che manca vale 100 (orizzontale), come per TSPoint
+            AssertPunto(cStazione.ListaPunti[1], "P2", 200, 100, 0, 0);
+        }
+
+        [Theory]
         [InlineData("Melbelix", "Gps ProTrack", "004_melbelix.anls", "BASE1", "P1")]
         [InlineData("CHC", "CHC - i80", "006_chc_i80.csv", "B1", "P1")]
         [InlineData("Datronix", "D1", "008_datronix_d1.csv", "EMO15xx15.raw", "EMO16xx16.raw")]

@@ -1158,6 +1158,8 @@ namespace ImportDll
                                 cLibretto.Add(cStazAtt);
                             }
 
+                            // una parola che manca vale 0, non quella del punto prima
+                            dDeltaV = 0; dDistInc = 0; dHPrisma = 0;
                             GSI_Parse2(csLinea, "22", bSt, ref csCodSt, ref dDeltaV, nDec);
                             GSI_Parse2(csLinea, "31", bSt, ref csCodSt, ref dDistInc, nDec);
                             GSI_Parse2(csLinea, "87", bSt, ref csCodSt, ref dHPrisma, 10000);

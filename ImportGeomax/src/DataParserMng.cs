@@ -507,7 +507,8 @@ namespace ImportGeomax
 									cLibretto.Add(cStazione);
 								}
 
-								// dati angolari, calcolo angoli e distanze
+								// dati angolari, calcolo angoli e distanze: una parola che manca vale 0, non quella del punto prima
+								dVAngle = 0; dSght = 0; dHPrisma = 0;
 								GSI_Parse2(csLinea, "22", bWord24, ref csComment, ref dVAngle);
 								GSI_Parse2(csLinea, "31", bWord24, ref csComment, ref dSght);
 								GSI_Parse2(csLinea, "87", bWord24, ref csComment, ref dHPrisma);
