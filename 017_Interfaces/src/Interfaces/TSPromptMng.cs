@@ -52,6 +52,8 @@ namespace Interfaces
             nObjectId = 0;
             nObjectId = Lcad.DrwGetObjectByName(Program.HDraw, (int)Lcad.DRW_OBJECT.DRW_LAYER, csLayer);
             if (nObjectId == 0) return false;
+            if (bIsFrozen != null)
+                Lcad.PropPutBool((int)nObjectId, (int)Lcad.ENT_PROPERTY.ENT_LAYER_ISFROZEN, (bool)bIsFrozen);
             if (bIsOff != null)
                 Lcad.PropPutBool((int)nObjectId, (int)Lcad.ENT_PROPERTY.ENT_LAYER_ISPRINTABLE, !((bool)bIsOff));
             if (bIsLocked != null)
@@ -133,6 +135,7 @@ namespace Interfaces
             int model = Lcad.DrwGetFirstObject(Program.HDraw, (int)Lcad.DRW_OBJECT.DRW_BLOCK);
             nId = Lcad.BlockAddTextWin(model, csText, dPosX, dPosY);
             Lcad.PropPutFloat((int)nId, (int)Lcad.ENT_PROPERTY.ENT_ELEVATION, dPosZ);
+            Lcad.PropPutFloat((int)nId, (int)Lcad.ENT_PROPERTY.ENT_TEXT_ANGLE, dRot);
             SetCurrentLayer(nOldLayer);
             return true;
         }
