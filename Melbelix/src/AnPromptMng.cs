@@ -387,7 +387,7 @@ namespace Melbelix
                 PromptPointResult pPtRes = ed.GetPoint(pPtOpts);
 
                 if (pPtRes.Status == PromptStatus.Cancel) return 1;
-                else if (pPtRes.Status == PromptStatus.Error) return 2;
+                else if (pPtRes.Status == PromptStatus.Error || pPtRes.Status == PromptStatus.None) return 2;
                 else if (pPtRes.Status == PromptStatus.Keyword) return 3;
                 //coordinate del punto
                 cPoint = pPtRes.Value;
